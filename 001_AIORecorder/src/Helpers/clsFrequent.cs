@@ -282,11 +282,11 @@ namespace AIORecorder.Helpers
         {
             bool blnShouldRecord = false;
 
-            if (clsSettings.CALL_RECORD_CONTACT_TYPE == (int)enCallFilterContactType.enCallFilterAllCalls)
+            if (clsSettings.CALL_RECORD_CONTACT_TYPE == (int)enRecordContactTypes.Auto_Record_All_Calls)
             {
                 blnShouldRecord = true;
             }
-            else if (clsSettings.CALL_RECORD_CONTACT_TYPE == (int)enCallFilterContactType.enCallFilterKnownContactsOnly && string.IsNullOrEmpty(strContactName))
+            else if (clsSettings.CALL_RECORD_CONTACT_TYPE == (int)enRecordContactTypes.Manually_Record_On_Call && string.IsNullOrEmpty(strContactName))
             {
                 blnShouldRecord = false;
             }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static AIORecorder.Enums;
+using AIORecorder.Enums;
 using Android.Util;
 using AIORecorder.Interfaces;
 using Xamarin.Forms;

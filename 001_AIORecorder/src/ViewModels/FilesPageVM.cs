@@ -1,5 +1,4 @@
 using AIORecorder.Models;
-using AIORecorder.Services;
 using AIORecorder.Views;
 
 namespace AIORecorder.ViewModels

@@ -1,4 +1,3 @@
-using AIORecorder.Services;
 using Xamarin.Forms;
 
 namespace AIORecorder.ViewModels

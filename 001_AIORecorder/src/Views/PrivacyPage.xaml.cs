@@ -61,7 +61,7 @@ namespace AIORecorder.Views
             }
             catch (Exception ex)
             {
-                clsFrequent.Toast_Message(ex.Message, is_long: true, Convert_To_English:true);
+                clsFrequent.Toast_Message(ex.Message, blnShowShort: false);
             }
         }
 

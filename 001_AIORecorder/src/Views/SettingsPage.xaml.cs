@@ -27,6 +27,9 @@ namespace AIORecorder.Views
 		  { "tr", "Turkish" }
 		};
 
+		private bool _blnCallSettingsLoaded, _blnAudioSettingsLoaded, _blnVideoSettingsLoaded, _blnScreenSettingsLoaded, _blnGeneralSettingsLoaded;
+		private Helpers.clsShowAds _objShowAds;
+
 		public SettingsPage()
 		{
 			try
