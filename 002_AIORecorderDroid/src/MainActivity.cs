@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using AndroidX.Core.App;
 using AIORecorder.Droid.Helpers;
-using PortableStorage.Models;
 using Xamarin.Essentials;
 using AIORecorder.ResX;
 using Xamarin.Forms;

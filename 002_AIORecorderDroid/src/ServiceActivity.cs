@@ -1,7 +1,5 @@
 using System;
 
-using AIORecorder.Droid.ServiceBinders;
-
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -35,7 +33,7 @@ namespace AIORecorder.Droid
             }
             catch (Exception ex)
             {
-                AIORecorder.Helpers.clsFrequent.Toast_Message(ex.Message, show_msg: false, hide_timer: true, logit: true, data: ex.StackTrace);
+                AIORecorder.Helpers.clsFrequent.Toast_Message(ex.Message, blnShowMsg: false, blnShowShort: true, blnLogMsg: true, strStackTrace: ex.StackTrace);
             }
         }
 

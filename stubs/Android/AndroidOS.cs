@@ -16,7 +16,7 @@ namespace Stubs.Device
 {
     public static class AndroidOS
     {
-        public static string PackageName = "in.mirenor.aior";
+        public static string PackageName = "app";
         public static Assembly AppAssembly;
 
         public static readonly Android.Content.Res.Resources Resources = new Android.Content.Res.Resources();
@@ -61,6 +61,7 @@ namespace Stubs.Device
         public static void Launch(Type applicationType, Type mainActivity, Intent intent)
         {
             AppAssembly = applicationType.Assembly;
+            Read_Manifest();
             if (Application.Current == null)
             {
                 var app = (Application)Activator.CreateInstance(applicationType, new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer });
@@ -69,6 +70,18 @@ namespace Stubs.Device
             }
             intent.Component = mainActivity;
             StartActivity(Application.Context, intent, -1);
+        }
+
+        /// <summary>The app's package name, label and version, from the AndroidManifest.xml installed beside it.</summary>
+        static void Read_Manifest()
+        {
+            string strFile = Path.Combine(Path.GetDirectoryName(AppAssembly.Location), "AndroidManifest.xml");
+            if (!File.Exists(strFile)) return;
+            XNamespace android = "http://schemas.android.com/apk/res/android";
+            var manifest = XDocument.Load(strFile).Root;
+            PackageName = (string)manifest.Attribute("package") ?? PackageName;
+            Application.AppVersion = (string)manifest.Attribute(android + "versionName") ?? Application.AppVersion;
+            Application.AppLabel = (string)manifest.Element("application")?.Attribute(android + "label") ?? Application.AppLabel;
         }
 
         #endregion
@@ -220,11 +233,7 @@ namespace Stubs.Device
 
         public static void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => Receivers.Add((receiver, filter));
 
-        public static void UnregisterReceiver(BroadcastReceiver receiver)
-        {
-            if (Receivers.RemoveAll(r => r.Receiver == receiver) == 0)
-                throw new Java.Lang.IllegalStateException("Receiver not registered: " + receiver);
-        }
+        public static void UnregisterReceiver(BroadcastReceiver receiver) => Receivers.RemoveAll(r => r.Receiver == receiver);
 
         public static void SendBroadcast(Intent intent)
         {

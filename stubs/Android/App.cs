@@ -70,22 +70,22 @@ namespace Android.App
 
     #endregion
 
-    public interface IActivityLifecycleCallbacks
-    {
-        void OnActivityCreated(Activity activity, Bundle savedInstanceState);
-        void OnActivityStarted(Activity activity);
-        void OnActivityResumed(Activity activity);
-        void OnActivityPaused(Activity activity);
-        void OnActivityStopped(Activity activity);
-        void OnActivitySaveInstanceState(Activity activity, Bundle outState);
-        void OnActivityDestroyed(Activity activity);
-    }
-
     public class Application : ContextWrapper
     {
         internal static Application Current;
-        internal static string AppLabel = "All-In-One Recorder";
+        internal static string AppLabel = "app";
         internal static string AppVersion = "1.0.0";
+
+        public interface IActivityLifecycleCallbacks
+        {
+            void OnActivityCreated(Activity activity, Bundle savedInstanceState);
+            void OnActivityStarted(Activity activity);
+            void OnActivityResumed(Activity activity);
+            void OnActivityPaused(Activity activity);
+            void OnActivityStopped(Activity activity);
+            void OnActivitySaveInstanceState(Activity activity, Bundle outState);
+            void OnActivityDestroyed(Activity activity);
+        }
 
         readonly List<IActivityLifecycleCallbacks> _callbacks = new List<IActivityLifecycleCallbacks>();
 

@@ -141,6 +141,13 @@ namespace Android.Content
         public IReadOnlyList<string> Actions => _actions;
     }
 
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Exported { get; set; }
+        public bool Enabled { get; set; } = true;
+    }
+
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);

@@ -158,3 +158,15 @@ namespace Android.OS
         public bool QuitSafely() => true;
     }
 }
+
+namespace Android.Animation
+{
+    /// <summary>The app names the namespace only; no animator is called.</summary>
+    public class ValueAnimator : Java.Lang.Object { }
+}
+
+namespace Android.Webkit
+{
+    /// <summary>The app names the namespace only; no web view is called here.</summary>
+    public class WebView : Java.Lang.Object { }
+}

@@ -64,6 +64,19 @@ namespace Android.Views
         public int Height => LayoutParameters.Height > 0 ? LayoutParameters.Height : 0;
         public object Tag { get; set; }
         public bool Enabled { get; set; } = true;
+        public bool Clickable { get; set; } = true;
+        public float ScaleX { get; set; } = 1f;
+        public float ScaleY { get; set; } = 1f;
+        public bool IsAttachedToWindow => WindowManagerImpl.Windows.Any(w => w.View == Root);
+        View Root => Parent == null ? this : Parent.Root;
+
+        /// <summary>Where the view's top left corner is on the screen: its window's position plus its own.</summary>
+        public void GetLocationOnScreen(int[] location)
+        {
+            var window = WindowManagerImpl.Windows.FirstOrDefault(w => w.View == Root);
+            location[0] = (window.Params?.X ?? 0) + (int)(X + TranslationX);
+            location[1] = (window.Params?.Y ?? 0) + (int)(Y + TranslationY);
+        }
         public virtual bool IsShown => Visibility == ViewStates.Visible && (Parent == null || Parent.IsShown);
 
         public event EventHandler Click;
@@ -84,7 +97,7 @@ namespace Android.Views
         public void RequestLayout() { }
         public bool PerformClick()
         {
-            if (!Enabled) return false;
+            if (!Enabled || !Clickable) return false;
             Click?.Invoke(this, EventArgs.Empty);
             _clickListener?.OnClick(this);
             return Click != null || _clickListener != null;
@@ -124,8 +137,8 @@ namespace Android.Views
         public ViewPropertyAnimator Alpha(float value) { _view.Alpha = value; return this; }
         public ViewPropertyAnimator TranslationX(float value) { _view.TranslationX = value; return this; }
         public ViewPropertyAnimator TranslationY(float value) { _view.TranslationY = value; return this; }
-        public ViewPropertyAnimator ScaleX(float value) => this;
-        public ViewPropertyAnimator ScaleY(float value) => this;
+        public ViewPropertyAnimator ScaleX(float value) { _view.ScaleX = value; return this; }
+        public ViewPropertyAnimator ScaleY(float value) { _view.ScaleY = value; return this; }
         public ViewPropertyAnimator Rotation(float value) => this;
         public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable runnable) { DeviceState.Post(runnable.Run); return this; }
         public void Start() { }
@@ -151,7 +164,7 @@ namespace Android.Views
         void SurfaceDestroyed(ISurfaceHolder holder);
     }
 
-    public interface ISurfaceHolder
+    public interface ISurfaceHolder : IDisposable
     {
         void AddCallback(ISurfaceHolderCallback callback);
         void RemoveCallback(ISurfaceHolderCallback callback);
@@ -293,6 +306,7 @@ namespace Android.Views
         public GravityFlags Gravity { get; set; }
         public int X { get; set; }
         public int Y { get; set; }
+        public string Title { get; set; }
     }
 
     public class LayoutInflater : Java.Lang.Object

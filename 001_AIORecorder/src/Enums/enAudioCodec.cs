@@ -29,6 +29,12 @@ namespace AIORecorder.Enums
         [Description("Vorbis")]
         Vorbis = 6,
 
+        [Description("AC3")]
+        Ac3 = 8,
+
+        [Description("AC4")]
+        Ac4 = 9,
+
         [Description("Default")]
         Default = 0
     }

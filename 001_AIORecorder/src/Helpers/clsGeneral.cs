@@ -18,7 +18,8 @@ namespace AIORecorder.Helpers
             Success,
             Info,
             Warning,
-            Question
+            Question,
+            Stop
         }
 
         public enum MessageButtons

@@ -31,7 +31,7 @@ namespace AIORecorder.Droid.Helpers
 
         private Media.MediaRecorder? _mrecorder;
 
-        public enRecordingState RecordState { get; set; } = enRecordingState.Stopped;
+        public enRecordingState RecordState { get; set; } = enRecordingState.Record_Stopped;
 
         /// <summary>
         /// Pause is only valid while Recording. In any other state it returns false and the
@@ -43,10 +43,10 @@ namespace AIORecorder.Droid.Helpers
 
             try
             {
-                if (_mrecorder != null && RecordState == enRecordingState.Recording)
+                if (_mrecorder != null && RecordState == enRecordingState.Audio_Record_Started)
                 {
                     _mrecorder.Pause();
-                    RecordState = enRecordingState.Paused;
+                    RecordState = enRecordingState.Record_Paused;
 
                     retVal = Task.FromResult(true);
                     W.MessagingCenter.Send($"{Global.AppResource.MsgRecordPaused} @ {DateTime.Now:HH:mm:ss}", Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_PAUSED, new object[] { this });
@@ -63,10 +63,10 @@ namespace AIORecorder.Droid.Helpers
 
             try
             {
-                if (_mrecorder != null && RecordState == enRecordingState.Paused)
+                if (_mrecorder != null && RecordState == enRecordingState.Record_Paused)
                 {
                     _mrecorder.Resume();
-                    RecordState = enRecordingState.Recording;
+                    RecordState = enRecordingState.Audio_Record_Started;
 
                     retVal = Task.FromResult(true);
                     W.MessagingCenter.Send($"{Global.AppResource.MsgRecordResumed} @ {DateTime.Now:HH:mm:ss}", Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_RESUMED, new object[] { this });
@@ -86,7 +86,7 @@ namespace AIORecorder.Droid.Helpers
             try
             {
                 //Start to recording.
-                if (RecordState == enRecordingState.Recording)
+                if (RecordState == enRecordingState.Audio_Record_Started)
                     return retVal;
 
                 if (_mrecorder == null)
@@ -123,7 +123,7 @@ namespace AIORecorder.Droid.Helpers
                 _mrecorder.Prepare();
                 _mrecorder.Start();
 
-                RecordState = enRecordingState.Recording;
+                RecordState = enRecordingState.Audio_Record_Started;
 
                 retVal = Task.FromResult(true);
                 W.MessagingCenter.Send($"{Global.AppResource.MsgAudioRecordStarted} @ {DateTime.Now:HH:mm:ss}", Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_STARTED, new object[] { this });
@@ -167,7 +167,7 @@ namespace AIORecorder.Droid.Helpers
                 {
                     // Stop throws if nothing was recorded yet. Each teardown step is isolated so a
                     // failure in one still lets the recorder be released.
-                    if (RecordState != enRecordingState.Stopped)
+                    if (RecordState != enRecordingState.Record_Stopped)
                     {
                         try
                         {
@@ -185,7 +185,7 @@ namespace AIORecorder.Droid.Helpers
                     try { _mrecorder.Dispose(); } catch (Exception) { } 
                     
                     _mrecorder = null;
-                    RecordState = enRecordingState.Stopped;
+                    RecordState = enRecordingState.Record_Stopped;
                     
                     retVal = Task.FromResult(true);
                     W.MessagingCenter.Send($"{Global.AppResource.MsgAudioRecordStopped} @ {DateTime.Now:HH:mm:ss}.", 

@@ -31,7 +31,7 @@ namespace AIORecorder.Droid.Helpers
         private bool _isRecording = false;
         private bool _isPaused = false;
 
-        public enRecordingState RecordState { get; set; } = enRecordingState.Stopped;
+        public enRecordingState RecordState { get; set; } = enRecordingState.Record_Stopped;
 
         public void Start_Audio_Record_Audio(string strFilePath, enAudioSourceAudio audioSource = enAudioSourceAudio.Default,
         enFileFormat fileFormat = enFileFormat.Default, Media.ChannelIn channelIn = Media.ChannelIn.Stereo,
@@ -43,7 +43,7 @@ namespace AIORecorder.Droid.Helpers
             try
             {
                 //Start to recording.
-                if (RecordState == enRecordingState.Recording)
+                if (RecordState == enRecordingState.Audio_Record_Started)
                     return;
 
                 // A bufferSize of 0 means size it from the platform minimum plus 2048 bytes of
@@ -54,10 +54,10 @@ namespace AIORecorder.Droid.Helpers
 
                 // Playback capture needs API 29 or higher and a granted projection result. Without
                 // both, even OreoMic falls through to the plain AudioSource constructor below.
-                if (audioSource == enAudioSourceAudio.OreoMic && (int)OS.Build.VERSION.SdkInt >= 29 && permissionIntent != null && permissionResult != 0)
+                if (audioSource == enAudioSourceAudio.InternalAudio && (int)OS.Build.VERSION.SdkInt >= 29 && permissionIntent != null && permissionResult != 0)
                 {
                     Media.Projection.MediaProjectionManager? mediaProjectionManager = (Media.Projection.MediaProjectionManager?)clsGeneralDroid.Get_Current_Activity()
-                                                        ?.GetSystemService(App.Activity.MediaProjectionService);
+                                                        ?.GetSystemService(Android.App.Activity.MediaProjectionService);
 
                     _mediaProjection = mediaProjectionManager?.GetMediaProjection(permissionResult, permissionIntent);
                     // Only Unknown, Media and Game usages are captured, so streams with any other
@@ -88,7 +88,7 @@ namespace AIORecorder.Droid.Helpers
 
                 // State is set before StartRecording, so a second Start call made during setup
                 // returns at once instead of building another recorder.
-                RecordState = enRecordingState.Recording;
+                RecordState = enRecordingState.Audio_Record_Started;
                 W.MessagingCenter.Send(string.Format("{0} @ {1:HH:mm:ss}", Global.AppResource.MsgAudioRecordStarted, DateTime.Now),
                                        Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_STARTED, new object[] { this });
 
@@ -145,7 +145,7 @@ namespace AIORecorder.Droid.Helpers
                 if (audioBuffer != null) audioBuffer = null;
                 // Stopped is always restored here. A caller that polls RecordState sees Stopped
                 // once the loop exits, even if Stop was never called.
-                RecordState = enRecordingState.Stopped;
+                RecordState = enRecordingState.Record_Stopped;
             }
         }
 
@@ -248,7 +248,7 @@ namespace AIORecorder.Droid.Helpers
             try
             {
                 _isPaused = true;
-                RecordState = enRecordingState.Paused;
+                RecordState = enRecordingState.Record_Paused;
 
                 retVal = Task.FromResult(true);
                 W.MessagingCenter.Send($"{Global.AppResource.MsgRecordPaused} @ {DateTime.Now:HH:mm:ss}.",
@@ -269,7 +269,7 @@ namespace AIORecorder.Droid.Helpers
             try
             {
                 _isPaused = false;
-                RecordState = enRecordingState.Recording;
+                RecordState = enRecordingState.Audio_Record_Started;
 
                 W.MessagingCenter.Send($"{Global.AppResource.MsgRecordResumed} @ {DateTime.Now:HH:mm:ss}.",
                                         Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_RESUMED, new object[] { this });
@@ -294,11 +294,11 @@ namespace AIORecorder.Droid.Helpers
                 {
                     // Stop is skipped when the state is already Stopped. Release still runs either
                     // way.
-                    if (RecordState != enRecordingState.Stopped) { _audioRecorder.Stop(); }
+                    if (RecordState != enRecordingState.Record_Stopped) { _audioRecorder.Stop(); }
                     _audioRecorder.Release();
                     _audioRecorder.Dispose();
                     _audioRecorder = null!;
-                    RecordState = enRecordingState.Stopped;
+                    RecordState = enRecordingState.Record_Stopped;
 
                     retVal = Task.FromResult(true);
                     W.MessagingCenter.Send($"{Global.AppResource.MsgAudioRecordStopped} @ {DateTime.Now:HH:mm:ss}.",
@@ -433,7 +433,7 @@ namespace AIORecorder.Droid.Helpers
         {
             switch (audioCodec)
             {
-                case enAudioCodec.AacAdts:
+                case enAudioCodec.Aac:
                     return "audio/mp4a-latm";
                 case enAudioCodec.He_Aac:
                     return "audio/mp4a-latm";

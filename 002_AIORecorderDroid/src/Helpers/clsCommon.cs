@@ -27,6 +27,7 @@ using AIORecorder.ResX;
 using AIORecorder.Droid.Services;
 using AIORecorder.Helpers;
 
+[assembly: Dependency(typeof(AIORecorder.Droid.Helpers.clsCommon))]
 namespace AIORecorder.Droid.Helpers
 {
     public class clsCommon : Interfaces.clsICommon
@@ -488,9 +489,9 @@ namespace AIORecorder.Droid.Helpers
         {
             bool blnReturn = false;
             string[] strActualPermissions = new string[] { Android.Manifest.Permission.ReadContacts, Android.Manifest.Permission.RecordAudio };
-            if (this.Check_Common_Permissions(RecordingType.Call))
+            if (this.Check_Common_Permissions(RecordingType.CallRecorder))
             {
-                blnReturn = Check_And_Request_Permissions(RecordingType.Call, strActualPermissions);
+                blnReturn = Check_And_Request_Permissions(RecordingType.CallRecorder, strActualPermissions);
                 if (blnReturn && !global::Android.Provider.Settings.CanDrawOverlays(MainApplication.CurrentActivity))
                 {
                     Intent myIntent = new Intent(global::Android.Provider.Settings.ActionManageOverlayPermission, Android.Net.Uri.Parse("package:" + AppInfo.PackageName));
@@ -502,26 +503,26 @@ namespace AIORecorder.Droid.Helpers
         }
         public bool Check_Audio_Recording_Permissions()
         {
-            bool blnReturn = this.Check_Common_Permissions(RecordingType.Audio);
+            bool blnReturn = this.Check_Common_Permissions(RecordingType.AudioRecorder);
             if (blnReturn)
             {
                 string[] strPermissions = new string[] { Android.Manifest.Permission.RecordAudio };
                 // The microphone request is tagged with the Video request code, not the Audio one,
                 // so the result arrives under that code.
-                blnReturn = Check_And_Request_Permissions(RecordingType.Video, strPermissions);
+                blnReturn = Check_And_Request_Permissions(RecordingType.VideoRecorder, strPermissions);
             }
             return blnReturn;
         }
         public bool Check_Video_Recording_Permissions()
         {
-            bool blnReturn = this.Check_Common_Permissions(RecordingType.Video);
+            bool blnReturn = this.Check_Common_Permissions(RecordingType.VideoRecorder);
             if (blnReturn)
             {
                 string[] strPermissions = new string[] {
                 Android.Manifest.Permission.Camera,
                 Android.Manifest.Permission.RecordAudio
                 };
-                blnReturn = Check_And_Request_Permissions(RecordingType.Video, strPermissions);
+                blnReturn = Check_And_Request_Permissions(RecordingType.VideoRecorder, strPermissions);
             }
             return blnReturn;
         }
@@ -532,7 +533,7 @@ namespace AIORecorder.Droid.Helpers
         /// </summary>
         public bool Check_Screen_Recording_Permissions()
         {
-            bool blnReturn = Check_Common_Permissions(RecordingType.Screen);
+            bool blnReturn = Check_Common_Permissions(RecordingType.ScreenRecorder);
 
             if (blnReturn)
             {
@@ -540,7 +541,7 @@ namespace AIORecorder.Droid.Helpers
                 Android.Manifest.Permission.Camera,
                 Android.Manifest.Permission.RecordAudio
                 };
-                blnReturn = Check_And_Request_Permissions(RecordingType.Video, strPermissions);
+                blnReturn = Check_And_Request_Permissions(RecordingType.VideoRecorder, strPermissions);
             }
             if (blnReturn && !global::Android.Provider.Settings.CanDrawOverlays(MainApplication.CurrentActivity))
             {
@@ -630,7 +631,7 @@ namespace AIORecorder.Droid.Helpers
 
                 // The call-recorder branch applies only when no audio, video or screen recording
                 // is current. It offers a single action that shows the call recorder tool.
-                if (blnCallServiceStarted && currentlyRecording != RecordingType.Audio && currentlyRecording != RecordingType.Video && currentlyRecording != RecordingType.Screen)
+                if (blnCallServiceStarted && currentlyRecording != RecordingType.AudioRecorder && currentlyRecording != RecordingType.VideoRecorder && currentlyRecording != RecordingType.ScreenRecorder)
                 {
                     var stopIntent = new Intent()
                             .SetAction("SHOW_CR_TOOL");
@@ -656,8 +657,8 @@ namespace AIORecorder.Droid.Helpers
                     Android.App.Application.Context.RegisterReceiver(_customReceiver, filter);
                     _blnReceiverRegistered = true;
                 }
-                else if (blnAVSServiceStarted && recordingState != AIORecorder.Enums.enRecordingState.NotInitialized
-                    && (currentlyRecording == RecordingType.Audio || currentlyRecording == RecordingType.Video || currentlyRecording == RecordingType.Screen))
+                else if (blnAVSServiceStarted && recordingState != AIORecorder.Enums.enRecordingState.Record_Stopped
+                    && (currentlyRecording == RecordingType.AudioRecorder || currentlyRecording == RecordingType.VideoRecorder || currentlyRecording == RecordingType.ScreenRecorder))
                 {
                     var stopIntent = new Intent()
                     .SetAction("STOP_RECORD");
@@ -672,7 +673,7 @@ namespace AIORecorder.Droid.Helpers
                     // Only one of the two toggle actions is registered at a time. For example,
                     // while paused the filter holds STOP_RECORD and RESUME_RECORD, but not
                     // PAUSE_RECORD.
-                    if (recordingState == AIORecorder.Enums.enRecordingState.Paused)
+                    if (recordingState == AIORecorder.Enums.enRecordingState.Record_Paused)
                     {
                         intResourceId = Resource.Drawable.ntf_aior_resume96;
                         strActionId = "RESUME_RECORD";
@@ -697,7 +698,7 @@ namespace AIORecorder.Droid.Helpers
 
                     // The camera action is offered only during screen recording, and its action
                     // string is added to the same filter.
-                    if (currentlyRecording == RecordingType.Screen)
+                    if (currentlyRecording == RecordingType.ScreenRecorder)
                     {
                         var cameraIntent = new Intent()
                             .SetAction("SHOW_CAMERA");
@@ -862,7 +863,7 @@ namespace AIORecorder.Droid.Helpers
                 alertDialog.SetMessage(msg);
                 switch (msgType)
                 {
-                    case clsGeneral.MessageType.Information:
+                    case clsGeneral.MessageType.Info:
                         alertDialog.SetIcon(Resource.Drawable.info);
                         break;
                     case clsGeneral.MessageType.Warning:

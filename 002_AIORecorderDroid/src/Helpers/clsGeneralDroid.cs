@@ -15,7 +15,7 @@ namespace AIORecorder.Droid.Helpers
     /// </summary>
     class clsGeneralDroid
     {
-        public static App.Activity Get_Current_Activity()
+        public static Android.App.Activity Get_Current_Activity()
         {
             return MainApplication.CurrentActivity;
         }

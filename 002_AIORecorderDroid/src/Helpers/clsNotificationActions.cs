@@ -10,7 +10,7 @@ namespace AIORecorder.Droid.Helpers
     /// Routes notification button actions to the app over MessagingCenter. The receiver is not
     /// exported, so only this app can send it these actions.
     /// </summary>
-    [App.IntentFilter(new[] { "SHOW_CR_TOOL", "PAUSE_RECORD", "RESUME_RECORD", "STOP_RECORD", "SHOW_CAMERA" })]
+    [Android.App.IntentFilter(new[] { "SHOW_CR_TOOL", "PAUSE_RECORD", "RESUME_RECORD", "STOP_RECORD", "SHOW_CAMERA" })]
     [Content.BroadcastReceiver(Exported = false)]
     public class clsNotificationActions : Content.BroadcastReceiver
     {

@@ -49,7 +49,7 @@ namespace AIORecorder.Droid.Helpers
                 if (_mrecorder != null)
                 {
                     _mrecorder.Pause();
-                    RecordState = enRecordingState.PAUSED;
+                    RecordState = enRecordingState.Record_Paused;
                     tRetVal = Task.FromResult(true);
 
                     MessagingCenter.Send<string, object[]>
@@ -75,10 +75,10 @@ namespace AIORecorder.Droid.Helpers
             {
                 // Resume is only legal from PAUSED; otherwise the method returns false and sends
                 // no message.
-                if (_mrecorder != null && RecordState == enRecordingState.PAUSED)
+                if (_mrecorder != null && RecordState == enRecordingState.Record_Paused)
                 {
                     _mrecorder.Resume();
-                    RecordState = enRecordingState.RECORDING;
+                    RecordState = enRecordingState.Audio_Record_Started;
                     tRetVal = Task.FromResult(true);
 
                     MessagingCenter.Send<string, object[]>
@@ -106,13 +106,13 @@ namespace AIORecorder.Droid.Helpers
         (
             string strFilePath,
             bool blnRecordAudio = true,
-            enVideoSource videoSource = enVideoSource.SURFACE,
-            enAudioSource audioSource = enAudioSource.MIC,
-            enFileFormat fileFormat = enFileFormat.DEFAULT,
-            enAudioChannels audioChannels = enAudioChannels.STEREO,
+            enVideoSource videoSource = enVideoSource.Surface,
+            enAudioSource audioSource = enAudioSource.Mic,
+            enFileFormat fileFormat = enFileFormat.Default,
+            enAudioChannels audioChannels = enAudioChannels.Stereo,
             int audioBitRate = 16000,
             int audioSampleRate = 44100,
-            enAudioCodec audioCodec = enAudioCodec.AAC,
+            enAudioCodec audioCodec = enAudioCodec.Aac,
             int videoBitRate = 384000,
             int videoFrameRate = 30,
             enVideoCodec videoCodec = enVideoCodec.H264,
@@ -121,7 +121,7 @@ namespace AIORecorder.Droid.Helpers
             double displayDensity = 160,
             int maxDuration = (60 * 60) * 1000, //60 Minutes
             long maxFileSize = 1024 * 1024 * 1024, //1 GB
-            enOrientationHint orientationHint = enOrientationHint._0,
+            enOrientationHint orientationHint = enOrientationHint.Orientation_0,
             Android.Content.Intent permissionIntent = null,
             int permissionResult = 0
         )
@@ -146,25 +146,25 @@ namespace AIORecorder.Droid.Helpers
                     // MediaRecorder requires sources, then output format, then encoders, output
                     // file and sizes, then Prepare; setting them out of this order throws
                     // IllegalStateException.
-                    _mrecorder.SetAudioSource(audioSource);
+                    _mrecorder.SetAudioSource((AudioSource)audioSource);
                 }
 
-                _mrecorder.SetVideoSource(videoSource);
+                _mrecorder.SetVideoSource((VideoSource)videoSource);
 
                 //Set Formats
-                _mrecorder.SetOutputFormat(fileFormat);
+                _mrecorder.SetOutputFormat((OutputFormat)fileFormat);
 
                 //Set Encoders
                 if (blnRecordAudio)
                 {
-                    _mrecorder.SetAudioEncoder(audioCodec);
+                    _mrecorder.SetAudioEncoder((AudioEncoder)audioCodec);
                     _mrecorder.SetAudioChannels((int)audioChannels);
                     _mrecorder.SetAudioEncodingBitRate(audioBitRate);
                     _mrecorder.SetAudioSamplingRate(audioSampleRate);
                 }
                 // Audio encoder settings are applied only when an audio source was set above,
                 // because an encoder without a source fails at Prepare.
-                _mrecorder.SetVideoEncoder(videoCodec);
+                _mrecorder.SetVideoEncoder((VideoEncoder)videoCodec);
 
                 //Set File Path
                 _mrecorder.SetOutputFile(strFilePath);
@@ -193,7 +193,7 @@ namespace AIORecorder.Droid.Helpers
 
                 // Start comes after the display exists so the first frames already have a source.
                 _mrecorder.Start();
-                RecordState = enRecordingState.RECORDING;
+                RecordState = enRecordingState.Audio_Record_Started;
                 tRetVal = Task.FromResult(true);
 
                 MessagingCenter.Send<string, object[]>
@@ -280,7 +280,7 @@ namespace AIORecorder.Droid.Helpers
                     // Stop throws if the recorder never started, so it is skipped in INIT; any
                     // other failure, such as stopping with no frames written, is swallowed so
                     // cleanup continues. Listeners are only cleared when Stop succeeds.
-                    if (RecordState != enRecordingState.INIT)
+                    if (RecordState != enRecordingState.Record_Stopped)
                     {
                         try { _mrecorder.Stop(); 
                             _mrecorder.SetOnInfoListener(null);
@@ -299,7 +299,7 @@ namespace AIORecorder.Droid.Helpers
                     try { _mrecorder.Dispose(); } catch (Exception) { }
 
                     _mrecorder = null;
-                    RecordState = enRecordingState.INIT;
+                    RecordState = enRecordingState.Record_Stopped;
                     tRetVal = Task.FromResult(true);
 
                     MessagingCenter.Send

@@ -39,10 +39,10 @@ namespace AIORecorder.Droid.Helpers
             {
                 // Pause is only honoured while RECORDING; otherwise it returns false and sends
                 // nothing.
-                if (_mrecorder != null && RecordState == enRecordingState.RECORDING)
+                if (_mrecorder != null && RecordState == enRecordingState.Audio_Record_Started)
                 {
                     _mrecorder.Pause();
-                    RecordState = enRecordingState.PAUSED;
+                    RecordState = enRecordingState.Record_Paused;
                     tRetVal = Task.FromResult(true);
 
                     MessagingCenter.Send<string, object[]>
@@ -64,10 +64,10 @@ namespace AIORecorder.Droid.Helpers
 
             try
             {
-                if (_mrecorder != null && RecordState == enRecordingState.PAUSED)
+                if (_mrecorder != null && RecordState == enRecordingState.Record_Paused)
                 {
                     _mrecorder.Resume();
-                    RecordState = enRecordingState.RECORDING;
+                    RecordState = enRecordingState.Audio_Record_Started;
                     tRetVal = Task.FromResult(true);
 
                     MessagingCenter.Send<string, object[]>
@@ -96,13 +96,13 @@ namespace AIORecorder.Droid.Helpers
             string strFilePath,
             int intCameraId,
             bool blnRecordAudio = true,
-            enVideoSource videoSource = enVideoSource.CAMERA,
-            enAudioSource audioSource = enAudioSource.MIC,
-            enFileFormat fileFormat = enFileFormat.MP4,
-            enAudioChannels audioChannels = enAudioChannels.STEREO,
+            enVideoSource videoSource = enVideoSource.Camera,
+            enAudioSource audioSource = enAudioSource.Mic,
+            enFileFormat fileFormat = enFileFormat.Mpeg4,
+            enAudioChannels audioChannels = enAudioChannels.Stereo,
             int audioBitRate = 16000,
             int audioSampleRate = 44100,
-            enAudioCodec audioCodec = enAudioCodec.AAC,
+            enAudioCodec audioCodec = enAudioCodec.Aac,
             int videoBitRate = 384000,
             int videoFrameRate = 30,
             enVideoCodec videoCodec = enVideoCodec.H264,
@@ -110,7 +110,7 @@ namespace AIORecorder.Droid.Helpers
             double camHeight = 800,
             int maxDuration = (60 * 60) * 1000, //60 Minutes
             long maxFileSize = 1024 * 1024 * 1024, //1 GB
-            enOrientationHint orientationHint = enOrientationHint._0,
+            enOrientationHint orientationHint = enOrientationHint.Orientation_0,
             ISurfaceHolder shPreview = null,
             Android.Content.Intent permissionIntent = null,
             int permissionResult = 0
@@ -145,23 +145,23 @@ namespace AIORecorder.Droid.Helpers
                 //Set Sources
                 if (blnRecordAudio)
                 {
-                    _mrecorder.SetAudioSource(audioSource);
+                    _mrecorder.SetAudioSource((AudioSource)audioSource);
                 }
 
-                _mrecorder.SetVideoSource(videoSource);
+                _mrecorder.SetVideoSource((VideoSource)videoSource);
                 
                 //Set Formats
-                _mrecorder.SetOutputFormat(fileFormat);
+                _mrecorder.SetOutputFormat((OutputFormat)fileFormat);
 
                 //Set Encoders
                 if (blnRecordAudio)
                 {
-                    _mrecorder.SetAudioEncoder(audioCodec);
+                    _mrecorder.SetAudioEncoder((AudioEncoder)audioCodec);
                     _mrecorder.SetAudioChannels((int)audioChannels);
                     _mrecorder.SetAudioEncodingBitRate(audioBitRate);
                     _mrecorder.SetAudioSamplingRate(audioSampleRate);
                 }
-                _mrecorder.SetVideoEncoder(videoCodec);
+                _mrecorder.SetVideoEncoder((VideoEncoder)videoCodec);
 
                 //Set File Path
                 _mrecorder.SetOutputFile(strFilePath);
@@ -185,11 +185,11 @@ namespace AIORecorder.Droid.Helpers
                 // in portrait whatever hint was passed.
                 if (detector.Is_Front_Facing_Camera(intCameraId))
                 {
-                    _mrecorder.SetOrientationHint((int)enOrientationHint._270);
+                    _mrecorder.SetOrientationHint((int)enOrientationHint.Orientation_270);
                 }
                 else
                 {
-                    _mrecorder.SetOrientationHint((int)enOrientationHint._90);
+                    _mrecorder.SetOrientationHint((int)enOrientationHint.Orientation_90);
                 }
 
                 _mrecorder.SetMaxDuration(maxDuration);
@@ -211,7 +211,7 @@ namespace AIORecorder.Droid.Helpers
                 _mrecorder.Prepare();
                 _mrecorder.Start();
 
-                RecordState = enRecordingState.RECORDING;
+                RecordState = enRecordingState.Audio_Record_Started;
                 tRetVal = Task.FromResult(true);
                 
                 MessagingCenter.Send<string, object[]>
@@ -297,7 +297,7 @@ namespace AIORecorder.Droid.Helpers
                     // disposed, since those calls rely on a camera that has failed.
                     if (!_blnCameraError)
                     {
-                        if (RecordState != enRecordingState.INIT)
+                        if (RecordState != enRecordingState.Record_Stopped)
                         {
                             // Stop is skipped in INIT because it throws on a recorder that never
                             // started.
@@ -326,7 +326,7 @@ namespace AIORecorder.Droid.Helpers
                         _cam = null;
                     }
 
-                    RecordState = enRecordingState.INIT;
+                    RecordState = enRecordingState.Record_Stopped;
                     tRetVal = Task.FromResult(true);
 
                     MessagingCenter.Send

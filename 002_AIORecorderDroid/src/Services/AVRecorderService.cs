@@ -1,5 +1,3 @@
-using AIORecorder.Droid.Activities;
-using AIORecorder.Droid.Controls;
 using AIORecorder.Droid.Helpers;
 using AIORecorder.Droid.Renderer.Camera2;
 using AIORecorder.Enums;
@@ -25,7 +23,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static Android.Provider.Settings;
-using static Android.Views.ActionBar;
 using static AIORecorder.ResX.AppResource;
 using View = Android.Views.View;
 using ImageButton = Android.Widget.ImageButton;
@@ -93,14 +90,14 @@ namespace AIORecorder.Droid.Services
             {
                 if (AVServiceInstance != null)
                 {
-                    if (AVServiceInstance._audioRecord != null && AVServiceInstance._audioRecord.RecordState != enRecordingState.Off)
-                        return RecordingType.Audio;
-                    if (AVServiceInstance._audioRecordAudio != null && AVServiceInstance._audioRecordAudio.RecordState != enRecordingState.Off)
-                        return RecordingType.Audio;
-                    if (AVServiceInstance?._videoRecord != null && AVServiceInstance._videoRecord.RecordState != enRecordingState.Off)
-                        return RecordingType.Video;
-                    if (AVServiceInstance._screenRecord != null && AVServiceInstance._screenRecord.RecordState != enRecordingState.Off)
-                        return RecordingType.Screen;
+                    if (AVServiceInstance._audioRecord != null && AVServiceInstance._audioRecord.RecordState != enRecordingState.Record_Stopped)
+                        return RecordingType.AudioRecorder;
+                    if (AVServiceInstance._audioRecordAudio != null && AVServiceInstance._audioRecordAudio.RecordState != enRecordingState.Record_Stopped)
+                        return RecordingType.AudioRecorder;
+                    if (AVServiceInstance?._videoRecord != null && AVServiceInstance._videoRecord.RecordState != enRecordingState.Record_Stopped)
+                        return RecordingType.VideoRecorder;
+                    if (AVServiceInstance._screenRecord != null && AVServiceInstance._screenRecord.RecordState != enRecordingState.Record_Stopped)
+                        return RecordingType.ScreenRecorder;
                 }
                 return RecordingType.None;
             }
@@ -123,7 +120,7 @@ namespace AIORecorder.Droid.Services
                     return AVServiceInstance._videoRecord.RecordState;
                 if (AVServiceInstance._screenRecord != null)
                     return AVServiceInstance._screenRecord.RecordState;
-                return enRecordingState.Off;
+                return enRecordingState.Record_Stopped;
             }
         }
 
@@ -251,7 +248,7 @@ namespace AIORecorder.Droid.Services
 
             try
             {
-                if (enRecorderType == RecordingType.Audio)
+                if (enRecorderType == RecordingType.AudioRecorder)
                 {
                     // The audio engine setting is read on every start, so a changed setting
                     // applies to the next audio recording.
@@ -260,19 +257,19 @@ namespace AIORecorder.Droid.Services
                     {
                         _audioRecord = new clsAudioRecord();
                     }
-                    else if (_audioEngine == AudioRecordingEngine.AudioRecord && _audioRecordAudio == null)
+                    else if (_audioEngine == AudioRecordingEngine.AudioRecorder && _audioRecordAudio == null)
                     {
                         _audioRecordAudio = new clsAudioRecordAudio();
                     }
                 }
-                else if (enRecorderType == RecordingType.Video)
+                else if (enRecorderType == RecordingType.VideoRecorder)
                 {
                     if (_videoRecord == null)
                     {
                         _videoRecord = new clsVideoRecord();
                     }
                 }
-                else if (enRecorderType == RecordingType.Screen)
+                else if (enRecorderType == RecordingType.ScreenRecorder)
                 {
                     if (_screenRecord == null)
                     {
@@ -281,11 +278,11 @@ namespace AIORecorder.Droid.Services
                 }
 
                 // Start recording
-                if (enRecorderType == RecordingType.Audio)
+                if (enRecorderType == RecordingType.AudioRecorder)
                 {
                     string strPath = clsFrequent.Get_Audio_File_Full_Path((enFileFormat)clsSettings.AUDIO_RECORD_FILE_FORMAT, strDefaultFileName);
 
-                    if (_audioRecord != null && _audioRecord.RecordState == enRecordingState.Off)
+                    if (_audioRecord != null && _audioRecord.RecordState == enRecordingState.Record_Stopped)
                     {
                         tsk = _audioRecord.Start_Media_Record_Audio(false, strPath,
                             (enAudioSource)clsSettings.AUDIO_RECORD_AUDIO_SOURCE,
@@ -299,7 +296,7 @@ namespace AIORecorder.Droid.Services
                             _screenRecorderPermissionIntent,
                             _screenRecorderPermissionResult);
                     }
-                    else if (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Off)
+                    else if (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Record_Stopped)
                     {
                         // The AudioRecord engine runs on a pool thread. Its outcome is not part of
                         // the returned task, and a failure there stops the UI and shows a toast.
@@ -307,7 +304,7 @@ namespace AIORecorder.Droid.Services
                         {
                             try
                             {
-                                _ = _audioRecordAudio.Start_Audio_Record_Audio(strPath,
+                                _audioRecordAudio.Start_Audio_Record_Audio(strPath,
                                     (enAudioSourceAudio)clsSettings.AUDIO_RECORD_AUDIO_SOURCE,
                                     (enFileFormat)clsSettings.AUDIO_RECORD_FILE_FORMAT,
                                     clsSettings.AUDIO_RECORD_AUDIO_CHANNEL == 1? Android.Media.ChannelIn.Mono : Android.Media.ChannelIn.Stereo,
@@ -345,9 +342,9 @@ namespace AIORecorder.Droid.Services
 
                     _ibRecord.SetImageResource(Resource.Drawable.micredng96);
                 }
-                else if (enRecorderType == RecordingType.Video)
+                else if (enRecorderType == RecordingType.VideoRecorder)
                 {
-                    if (_videoRecord != null && _videoRecord.RecordState == enRecordingState.Off)
+                    if (_videoRecord != null && _videoRecord.RecordState == enRecordingState.Record_Stopped)
                     {
                         clsCommon common = new clsCommon();
                         int intCameraId = common.Get_Camera_Id((LensFacing)clsSettings.VIDEO_RECORD_CAMERA);
@@ -392,9 +389,9 @@ namespace AIORecorder.Droid.Services
 
                     }
                 }
-                else if (enRecorderType == RecordingType.Screen)
+                else if (enRecorderType == RecordingType.ScreenRecorder)
                 {
-                    if (_screenRecord != null && _screenRecord.RecordState == enRecordingState.Off)
+                    if (_screenRecord != null && _screenRecord.RecordState == enRecordingState.Record_Stopped)
                     {
                         if (_screenRecorderPermissionIntent == null)
                         {
@@ -491,7 +488,7 @@ namespace AIORecorder.Droid.Services
             Task<bool> tsk = Task.FromResult(false);
             try
             {
-                if (currentRecordingType == RecordingType.Audio)
+                if (currentRecordingType == RecordingType.AudioRecorder)
                 {
                     if (_audioRecord != null)
                     {
@@ -501,11 +498,11 @@ namespace AIORecorder.Droid.Services
                         tsk = _audioRecordAudio.Pause_Audio_Record_Audio();
                     }
                 }
-                else if (currentRecordingType == RecordingType.Video)
+                else if (currentRecordingType == RecordingType.VideoRecorder)
                 {
                     tsk = _videoRecord?.Pause_Media_Record_Video();
                 }
-                else if (currentRecordingType == RecordingType.Screen)
+                else if (currentRecordingType == RecordingType.ScreenRecorder)
                 {
                     tsk = _screenRecord?.Pause_Media_Record_Screen();
                 }
@@ -534,7 +531,7 @@ namespace AIORecorder.Droid.Services
             Task<bool> tsk = Task.FromResult(false);
             try
             {
-                if (currentRecordingType == RecordingType.Audio)
+                if (currentRecordingType == RecordingType.AudioRecorder)
                 {
                     if (_audioRecord != null)
                     {
@@ -545,11 +542,11 @@ namespace AIORecorder.Droid.Services
                         tsk = _audioRecordAudio.Resume_Audio_Record_Audio();
                     }
                 }
-                else if (currentRecordingType == RecordingType.Video)
+                else if (currentRecordingType == RecordingType.VideoRecorder)
                 {
                     tsk = _videoRecord?.Resume_Media_Record_Video();
                 }
-                else if (currentRecordingType == RecordingType.Screen)
+                else if (currentRecordingType == RecordingType.ScreenRecorder)
                 {
                     tsk = _screenRecord?.Resume_Media_Record_Screen();
                 }
@@ -932,7 +929,7 @@ namespace AIORecorder.Droid.Services
 
                             clsSettings.VIDEO_RECORD_CAMERA = (int)newCamera;
 
-                            _ = Start_AVS_Recording_Async(RecordingType.Video);
+                            _ = Start_AVS_Recording_Async(RecordingType.VideoRecorder);
                         }
                         else
                         {
@@ -1141,7 +1138,7 @@ namespace AIORecorder.Droid.Services
                 };
 
                 var textureView = _camViewScreen.FindViewById<TextureView>(Resource.Id.texturePreview);
-                var cameraOption = previewCamera == PreviewCamera.Front ? AIORecorder.Controls.CameraOptions.Front : AIORecorder.Controls.CameraOptions.Rear;
+                var cameraOption = previewCamera == AIORecorder.Enums.PreviewCamera.Front ? AIORecorder.Controls.CameraOptions.Front : AIORecorder.Controls.CameraOptions.Rear;
                 _cameraDroid = new CameraDroid(this, _camViewScreen, textureView, cameraOption);
 
                 var dflag = WindowManagerFlags.NotFocusable | WindowManagerFlags.NotTouchModal;
@@ -1299,12 +1296,12 @@ namespace AIORecorder.Droid.Services
                 // the flag stays false, so closing the menu will not resume it.
                 if (_screenRecord != null)
                 {
-                    if (_screenRecord.RecordState == enRecordingState.Recording)
+                    if (_screenRecord.RecordState == enRecordingState.Audio_Record_Started)
                     {
                         _temporaryAutoPaused = true;
-                        _ = Pause_AVS_Recording_Async(RecordingType.Screen);
+                        _ = Pause_AVS_Recording_Async(RecordingType.ScreenRecorder);
                     }
-                    else if (_screenRecord.RecordState == enRecordingState.Paused)
+                    else if (_screenRecord.RecordState == enRecordingState.Record_Paused)
                     {
                         _temporaryAutoPaused = false;
                     }
@@ -1373,7 +1370,7 @@ namespace AIORecorder.Droid.Services
                             // Short delay before resuming, so the menu window has been removed
                             // before recording continues.
                             await Task.Run(async () => { await Task.Delay(20); });
-                            await Resume_AVS_Recording_Async(RecordingType.Screen);
+                            await Resume_AVS_Recording_Async(RecordingType.ScreenRecorder);
                             // Cleared once resumed, so a later close does not resume a second
                             // time.
                             _temporaryAutoPaused = false;
@@ -1397,17 +1394,17 @@ namespace AIORecorder.Droid.Services
                         // means no audio recording yet.
                         if (_audioRecord == null && _audioRecordAudio == null)
                         {
-                            _ = Start_AVS_Recording_Async(RecordingType.Audio);
+                            _ = Start_AVS_Recording_Async(RecordingType.AudioRecorder);
                         }
-                        else if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Started) ||
-                            (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Started))
+                        else if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Audio_Record_Started) ||
+                            (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Audio_Record_Started))
                         {
-                            _ = Pause_AVS_Recording_Async(RecordingType.Audio);
+                            _ = Pause_AVS_Recording_Async(RecordingType.AudioRecorder);
                         }
-                        else if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Paused) ||
-                            (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Paused))
+                        else if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Record_Paused) ||
+                            (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Record_Paused))
                         {
-                            _ = Resume_AVS_Recording_Async(RecordingType.Audio);
+                            _ = Resume_AVS_Recording_Async(RecordingType.AudioRecorder);
                         }
                     }
                     catch (System.Exception ex)
@@ -1426,18 +1423,18 @@ namespace AIORecorder.Droid.Services
 
                         if (_videoRecord == null)
                         {
-                            _ = Start_AVS_Recording_Async(RecordingType.Video);
+                            _ = Start_AVS_Recording_Async(RecordingType.VideoRecorder);
                         }
-                        else if (_videoRecord.RecordState == enRecordingState.Recording)
+                        else if (_videoRecord.RecordState == enRecordingState.Audio_Record_Started)
                         {
-                            _ = Pause_AVS_Recording_Async(RecordingType.Video);
+                            _ = Pause_AVS_Recording_Async(RecordingType.VideoRecorder);
                             // Clears the auto-pause flag so closing the menu does not undo a pause
                             // the user chose.
                             _temporaryAutoPaused = false;
                         }
-                        else if (_videoRecord.RecordState == enRecordingState.Paused)
+                        else if (_videoRecord.RecordState == enRecordingState.Record_Paused)
                         {
-                            _ = Resume_AVS_Recording_Async(RecordingType.Video);
+                            _ = Resume_AVS_Recording_Async(RecordingType.VideoRecorder);
                         }
                     }
                     catch (System.Exception ex)
@@ -1487,7 +1484,7 @@ namespace AIORecorder.Droid.Services
                                                 {
                                                     myTimer?.Stop();
                                                     Close_Counter_View();
-                                                    _ = Start_AVS_Recording_Async(RecordingType.Screen);
+                                                    _ = Start_AVS_Recording_Async(RecordingType.ScreenRecorder);
                                                 }
 
                                                 iCounter--;
@@ -1514,23 +1511,23 @@ namespace AIORecorder.Droid.Services
                             }
                             else
                             {
-                                _ = Start_AVS_Recording_Async(RecordingType.Screen);
+                                _ = Start_AVS_Recording_Async(RecordingType.ScreenRecorder);
                             }
                         }
-                        else if (_screenRecord.RecordState == enRecordingState.Recording)
+                        else if (_screenRecord.RecordState == enRecordingState.Audio_Record_Started)
                         {
-                            _ = Pause_AVS_Recording_Async(RecordingType.Screen);
+                            _ = Pause_AVS_Recording_Async(RecordingType.ScreenRecorder);
                         }
-                        else if (_screenRecord.RecordState == enRecordingState.Paused && !_temporaryAutoPaused)
+                        else if (_screenRecord.RecordState == enRecordingState.Record_Paused && !_temporaryAutoPaused)
                         {
                             // The menu is hidden before resuming.
                             if (_avsToolsView != null)
                                 _avsToolsView.Visibility = ViewStates.Invisible;
-                            _ = Resume_AVS_Recording_Async(RecordingType.Screen);
+                            _ = Resume_AVS_Recording_Async(RecordingType.ScreenRecorder);
                         }
                         else if (_temporaryAutoPaused)
                         {
-                            _ = Pause_AVS_Recording_Async(RecordingType.Screen);
+                            _ = Pause_AVS_Recording_Async(RecordingType.ScreenRecorder);
                             _temporaryAutoPaused = false;
                         }
 
@@ -1899,14 +1896,14 @@ namespace AIORecorder.Droid.Services
                 ibStop.Enabled = true;
                 ibAudio.ScaleX = ibAudio.ScaleY = ibStop.ScaleX = ibStop.ScaleY = 1.1f;
 
-                if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Started) ||
-                    (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Started))
+                if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Audio_Record_Started) ||
+                    (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Audio_Record_Started))
                 {
                     ibAudio.SetImageResource(Resource.Drawable.screenredngpausedoverlay96);
                     ibStop.SetImageResource(Resource.Drawable.stopoverlay96);
                 }
-                else if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Paused) ||
-                    (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Paused))
+                else if ((_audioRecord != null && _audioRecord.RecordState == enRecordingState.Record_Paused) ||
+                    (_audioRecordAudio != null && _audioRecordAudio.RecordState == enRecordingState.Record_Paused))
                 {
                     ibAudio.SetImageResource(Resource.Drawable.screenrecoverlay96);
                     ibStop.SetImageResource(Resource.Drawable.stopoverlay96);
@@ -1921,12 +1918,12 @@ namespace AIORecorder.Droid.Services
                 ibStop.Enabled = true;
                 ibVideo.ScaleX = ibVideo.ScaleY = ibStop.ScaleX = ibStop.ScaleY = 1.1f;
 
-                if (_videoRecord.RecordState == enRecordingState.Recording)
+                if (_videoRecord.RecordState == enRecordingState.Audio_Record_Started)
                 {
                     ibVideo.SetImageResource(Resource.Drawable.screenredngpausedoverlay96);
                     ibStop.SetImageResource(Resource.Drawable.stopoverlay96);
                 }
-                else if (_videoRecord.RecordState == enRecordingState.Paused)
+                else if (_videoRecord.RecordState == enRecordingState.Record_Paused)
                 {
                     ibVideo.SetImageResource(Resource.Drawable.screenrecoverlay96);
                     ibStop.SetImageResource(Resource.Drawable.stopoverlay96);
@@ -1942,12 +1939,12 @@ namespace AIORecorder.Droid.Services
                 ibAudio.ScaleX = ibAudio.ScaleY = ibVideo.ScaleX = ibVideo.ScaleY = 1f;
                 ibScreen.ScaleX = ibScreen.ScaleY = ibStop.ScaleX = ibStop.ScaleY = 1.1f;
 
-                if (_screenRecord.RecordState == enRecordingState.Recording)
+                if (_screenRecord.RecordState == enRecordingState.Audio_Record_Started)
                 {
                     ibScreen.SetImageResource(Resource.Drawable.screenredngpausedoverlay96);
                     ibStop.SetImageResource(Resource.Drawable.stopoverlay96);
                 }
-                else if (_screenRecord.RecordState == enRecordingState.Paused && !_temporaryAutoPaused)
+                else if (_screenRecord.RecordState == enRecordingState.Record_Paused && !_temporaryAutoPaused)
                 {
                     ibScreen.SetImageResource(Resource.Drawable.screenrecoverlay96);
                     ibStop.SetImageResource(Resource.Drawable.stopoverlay96);
