@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using Stubs.Launcher;
 
 namespace AIORecorder.Tests
 {
-    /// <summary>Each test class gets a device of its own: a new, empty DEVICE_DIR.</summary>
+    /// <summary>Each test gets a device of its own: a new, empty DEVICE_DIR.</summary>
     public static class TestDevice
     {
         public static string New()
@@ -13,6 +14,15 @@ namespace AIORecorder.Tests
             Environment.SetEnvironmentVariable("DEVICE_DIR", strDir);
             Stubs.Device.DeviceState.Reset();
             return strDir;
+        }
+
+        /// <summary>A new device, and the app started on it as the user starts it.</summary>
+        public static Phone Launch(string strStartPage = null)
+        {
+            New();
+            var phone = new Phone();
+            phone.Start(strStartPage);
+            return phone;
         }
     }
 }
