@@ -116,7 +116,7 @@ namespace Android.Media
         public interface IOnErrorListener { void OnError(MediaRecorder mr, MediaRecorderError what, int extra); }
 
         readonly List<string> _params = new List<string>();
-        string _strFile;
+        string _strFile, _strCameraId, _strPreview;
         IOnInfoListener _infoListener;
         IOnErrorListener _errorListener;
         bool _blnAudio, _blnVideo, _blnPrepared, _blnStarted, _blnPaused;
@@ -154,8 +154,8 @@ namespace Android.Media
         public void SetMaxDuration(int ms) { Set("maxDuration", ms); _intMaxDuration = ms; }
         public void SetMaxFileSize(long bytes) { Set("maxFileSize", bytes); _lngMaxFileSize = bytes; }
         public void SetOutputFile(string path) { Set("outputFile", Path.GetFileName(path)); _strFile = path; }
-        public void SetPreviewDisplay(Android.Views.Surface surface) => Set("previewDisplay", surface?.Owner ?? "none");
-        public void SetCamera(Android.Hardware.Camera camera) => Set("camera", camera.CameraId);
+        public void SetPreviewDisplay(Android.Views.Surface surface) { Set("previewDisplay", surface?.Owner ?? "none"); _strPreview = surface?.Owner; }
+        public void SetCamera(Android.Hardware.Camera camera) { Set("camera", camera.CameraId); _strCameraId = camera.CameraId; }
         public void SetOnInfoListener(IOnInfoListener listener) => _infoListener = listener;
         public void SetOnErrorListener(IOnErrorListener listener) => _errorListener = listener;
 
@@ -176,6 +176,8 @@ namespace Android.Media
             _file.Write(header, 0, header.Length);
             _file.Flush();
             _blnStarted = true;
+            // The camera handed over shows its preview in the given surface while recording.
+            if (_strCameraId != null) Cameras.Open[_strCameraId] = _strPreview ?? "";
             _dtLast = DateTime.Now;
             _timer = new Timer(_ => Tick(), null, 50, 50);
         }
@@ -336,6 +338,7 @@ namespace Android.Media
     /// </summary>
     public class MediaCodec : Java.Lang.Object
     {
+        const int FRAME_SIZE = 1024;
         readonly string _strMime;
         readonly Queue<(byte[] Data, MediaCodecBufferFlags Flags)> _output = new Queue<(byte[], MediaCodecBufferFlags)>();
         readonly Java.Nio.ByteBuffer _input = Java.Nio.ByteBuffer.Allocate(1 << 20);
@@ -371,9 +374,13 @@ namespace Android.Media
         {
             if (size > _intMaxInput) throw new Java.Lang.IllegalArgumentException("input larger than max-input-size");
             if (!_blnConfigSent) { _output.Enqueue((System.Text.Encoding.ASCII.GetBytes(_strMime), MediaCodecBufferFlags.CodecConfig)); _blnConfigSent = true; }
-            var data = new byte[size];
-            Array.Copy(_input.Array(), offset, data, 0, size);
-            _output.Enqueue((data, flags));
+            // Output comes in frames of at most FRAME_SIZE bytes, as an encoder's do.
+            for (int i = 0; i < size; i += FRAME_SIZE)
+            {
+                var data = new byte[Math.Min(FRAME_SIZE, size - i)];
+                Array.Copy(_input.Array(), offset + i, data, 0, data.Length);
+                _output.Enqueue((data, i + data.Length >= size ? flags : MediaCodecBufferFlags.None));
+            }
         }
 
         public int DequeueOutputBuffer(BufferInfo info, long timeoutUs)

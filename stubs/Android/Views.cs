@@ -264,7 +264,8 @@ namespace Android.Views
             if (!AndroidOS.OverlayAllowed) throw new WindowManagerBadTokenException("permission denied for window type " + (lp as WindowManagerLayoutParams)?.Type);
             if (Windows.Any(w => w.View == view)) throw new Java.Lang.IllegalStateException("View already added to window manager");
             Windows.Add((view, lp as WindowManagerLayoutParams));
-            ForEach(view, v => { (v as SurfaceView)?.Attach(); (v as TextureView)?.Attach(); });
+            // As on Android, surfaces come after the window is laid out: on the main thread's next turn.
+            DeviceState.Post(() => { if (Windows.Any(w => w.View == view)) ForEach(view, v => { (v as SurfaceView)?.Attach(); (v as TextureView)?.Attach(); }); });
         }
 
         public void UpdateViewLayout(View view, ViewGroupLayoutParams lp)

@@ -36,9 +36,10 @@ namespace Stubs.Launcher
             return Screen();
         }
 
+        /// <summary>What the app does in answer runs before the user's next action: a finger needs at least a tenth of a second.</summary>
         void Settle()
         {
-            DeviceState.Drain();
+            DeviceState.Drain(100);
             FormsHost.Refresh();
             DeviceState.Drain();
         }
@@ -159,13 +160,15 @@ namespace Stubs.Launcher
             int[] xy = new int[2];
             view.GetLocationOnScreen(xy);
             view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, xy[0], xy[1]));
+            System.Threading.Thread.Sleep(200);
             for (int i = 1; i <= 4; i++)
             {
                 System.Threading.Thread.Sleep(20);
                 view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Move, xy[0] + intDx * i / 4, xy[1] + intDy * i / 4));
             }
+            System.Threading.Thread.Sleep(20);
             view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, xy[0] + intDx, xy[1] + intDy));
-            Settle();
+            Wait(0.1);
         }
 
         bool FlyoutMenuTap(string strWhat)

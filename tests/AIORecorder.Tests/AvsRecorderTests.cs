@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using AIORecorder.Enums;
+using AIORecorder.Helpers;
+using Stubs.Launcher;
+using Xunit;
+
+namespace AIORecorder.Tests
+{
+    [Collection("device")]
+    public class AvsRecorderTests
+    {
+        /// <summary>A new device with the given settings; the user starts the floating recorder and answers every prompt.</summary>
+        static Phone Start_Recorder(Action settings = null)
+        {
+            TestDevice.New();
+            settings?.Invoke();
+            var phone = new Phone();
+            string strScreen = phone.Start();
+            strScreen = phone.Do("tap btnAVSRecord");
+            while (strScreen.Contains("permission prompt") || strScreen.Contains("system screen"))
+                strScreen = phone.Do("allow");
+            Assert.Contains("[btnAVSRecord: Stop Recorder]", strScreen);
+            return phone;
+        }
+
+        static string Record(Phone phone, string strButton, double dblSeconds)
+        {
+            phone.Do("tap ibRecord");
+            phone.Do("tap " + strButton);
+            phone.Wait(dblSeconds);
+            return phone.Do("notify STOP_RECORD");
+        }
+
+        static string[] Files(string strFolder) => Directory.GetFiles(clsFrequent.Get_Data_Folder(strFolder)).OrderBy(f => f).ToArray();
+
+        /// <summary>The header lines the device's recorder wrote, and the length of what it took in after them.</summary>
+        static (string[] Header, long DataLength) Read(string strFile)
+        {
+            byte[] bytes = File.ReadAllBytes(strFile);
+            string strText = Encoding.ASCII.GetString(bytes);
+            int i = strText.IndexOf("\n--\n");
+            return (strText.Substring(0, i).Split('\n'), bytes.Length - i - 4);
+        }
+
+        [Fact]
+        public void Audio_With_The_Media_Recorder_Keeps_The_Saved_Settings()
+        {
+            var phone = Start_Recorder(() => clsSettings.AUDIO_RECORD_RECORD_ENGINE = (int)AudioRecordingEngine.MediaRecorder);
+            Record(phone, "ibAudio", 1.0);
+
+            var (header, lngData) = Read(Files("audio").Single());
+            Assert.Contains("audioSampleRate=" + clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE, header);
+            Assert.Contains("audioChannels=" + clsSettings.AUDIO_RECORD_AUDIO_CHANNEL, header);
+            Assert.Contains("audioBitRate=" + clsSettings.AUDIO_RECORD_AUDIO_BITRATE, header);
+            double dblSeconds = lngData / (2.0 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL * clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE);
+            Assert.InRange(dblSeconds, 0.8, 1.6);
+        }
+
+        [Fact]
+        public void Paused_Time_Is_Left_Out_Of_The_Recording()
+        {
+            var phone = Start_Recorder();
+            phone.Do("tap ibRecord");
+            phone.Do("tap ibAudio");
+            phone.Wait(0.5);
+            Assert.Contains("[Resume RESUME_RECORD]", phone.Do("notify PAUSE_RECORD"));
+            phone.Wait(1.5);
+            Assert.Contains("[Pause PAUSE_RECORD]", phone.Do("notify RESUME_RECORD"));
+            phone.Wait(0.5);
+            phone.Do("notify STOP_RECORD");
+
+            var (_, lngData) = Read(Files("audio").Single());
+            double dblSeconds = lngData / (2.0 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL * clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE);
+            Assert.InRange(dblSeconds, 0.8, 1.8);
+        }
+
+        [Fact]
+        public void Audio_Record_Engine_Keeps_Only_Sound_Inside_The_Db_Window_In_Adts_Frames()
+        {
+            // The microphone hears 88200 bytes of a loud tone, then 176400 bytes of silence, then the tone again.
+            var phone = Start_Recorder(() =>
+            {
+                clsSettings.AUDIO_RECORD_RECORD_ENGINE = (int)AudioRecordingEngine.AudioRecorder;
+                var pcm = new MemoryStream();
+                for (int i = 0; i < 44100 * 4; i++)
+                {
+                    bool blnLoud = i < 44100 || i >= 3 * 44100;
+                    pcm.Write(BitConverter.GetBytes((short)(blnLoud ? 12000 * Math.Sin(i * 0.06) : 0)));
+                }
+                File.WriteAllBytes(Path.Combine(Stubs.Device.DeviceState.Dir, "mic.wav"), pcm.ToArray());
+            });
+            Record(phone, "ibAudio", 1.2);
+
+            byte[] aac = File.ReadAllBytes(Files("audio").Single(f => f.EndsWith(".aac")));
+            int intFrames = 0, intPos = 0;
+            long lngPayload = 0;
+            while (intPos < aac.Length)
+            {
+                Assert.Equal(0xFF, aac[intPos]);
+                Assert.Equal(0xF1, aac[intPos + 1]);
+                int intFrameLength = ((aac[intPos + 3] & 3) << 11) | (aac[intPos + 4] << 3) | (aac[intPos + 5] >> 5);
+                lngPayload += intFrameLength - 7;
+                intPos += intFrameLength;
+                intFrames++;
+            }
+            Assert.True(intFrames > 1);
+            Assert.Equal(aac.Length, intPos);
+            // The loud start is kept, the silence after it (all of the rest heard in 1.2 s) is not:
+            // what is kept is the tone, give or take the one read buffer that spans the edge.
+            int intReadBuffer = 44100 / 25 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL + 2048;
+            Assert.InRange(lngPayload, 88200 - intReadBuffer, 88200 + 2 * intReadBuffer);
+        }
+
+        [Fact]
+        public void Video_Records_From_The_Saved_Camera_And_Switches_Camera()
+        {
+            var phone = Start_Recorder();
+            phone.Do("tap ibRecord");
+            string strScreen = phone.Do("tap ibVideo");
+            Assert.Contains("vidCaptureSurface (camera 0)", strScreen);
+            // Files are named to the second: the second recording starts in another one.
+            phone.Wait(1.1);
+            Assert.Contains("vidCaptureSurface (camera 1)", phone.Do("tap ibSwitchCamera"));
+            phone.Wait(0.5);
+            phone.Do("notify STOP_RECORD");
+
+            var videos = Files("video");
+            Assert.Equal(2, videos.Length);
+            Assert.Contains("camera=0", Read(videos[0]).Header);
+            Assert.Contains("camera=1", Read(videos[1]).Header);
+            Assert.Contains("videoFrameRate=" + clsSettings.VIDEO_RECORD_VIDEO_FRAMERATE, Read(videos[1]).Header);
+            Assert.Equal((int)Android.Hardware.Camera2.LensFacing.Front, clsSettings.VIDEO_RECORD_CAMERA);
+        }
+
+        [Fact]
+        public void Screen_Records_After_The_Countdown_Through_The_Consent()
+        {
+            var phone = Start_Recorder(() => clsSettings.SCREEN_RECORD_START_SECONDS = 1);
+            phone.Do("tap ibRecord");
+            Assert.Contains("txtCounterSecs", phone.Do("tap ibScreen"));
+            phone.Wait(2.5);
+            Assert.Contains("[Camera SHOW_CAMERA]", phone.Screen());
+            // Opening the tools pauses the screen recording; they close by themselves and it resumes.
+            Assert.Contains("[Resume RESUME_RECORD]", phone.Do("tap ibRecord"));
+            phone.Wait(5.5);
+            Assert.Contains("[Pause PAUSE_RECORD]", phone.Screen());
+            phone.Do("notify STOP_RECORD");
+
+            var header = Read(Files("screen").Single()).Header;
+            Assert.Contains("videoSource=Surface", header);
+            Assert.Contains("videoFrameRate=" + clsSettings.SCREEN_RECORD_VIDEO_FRAMERATE, header);
+        }
+
+        [Fact]
+        public void A_Reached_Duration_Limit_Stops_The_Recording()
+        {
+            var phone = Start_Recorder(() => clsSettings.AUDIO_RECORD_MAX_DURATION = 500);
+            phone.Do("tap ibRecord");
+            phone.Do("tap ibAudio");
+            phone.Wait(1.5);
+            string strScreen = phone.Screen();
+            Assert.True(strScreen.Contains("[ibRecord (mic96"), strScreen);
+            Assert.Contains("maxDuration=500", Read(Files("audio").Single()).Header);
+        }
+
+        [Fact]
+        public void Dragging_The_Button_Saves_Its_Place_And_Stop_Removes_The_Overlays()
+        {
+            var phone = Start_Recorder();
+            int intX = clsSettings.AVS_RECORD_X, intY = clsSettings.AVS_RECORD_Y;
+            phone.Drag("ibRecord", 120, -80);
+            Assert.Equal(intX + 120, clsSettings.AVS_RECORD_X);
+            Assert.Equal(intY - 80, clsSettings.AVS_RECORD_Y);
+
+            string strScreen = phone.Do("tap btnAVSRecord");
+            Assert.Contains("[btnAVSRecord: Start Recorder]", strScreen);
+            Assert.DoesNotContain("overlay", strScreen);
+            Assert.DoesNotContain("notification", strScreen);
+        }
+    }
+}
