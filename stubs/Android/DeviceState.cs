@@ -42,6 +42,9 @@ namespace Stubs.Device
             Cameras.Open.Clear();
             Android.Views.WindowManagerImpl.Windows.Clear();
             Android.Telephony.TelephonyManager.Listeners.Clear();
+            // The app's process starts anew: nothing stays subscribed to its messages.
+            foreach (var f in typeof(Xamarin.Forms.MessagingCenter).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                (f.GetValue(Xamarin.Forms.MessagingCenter.Instance) as System.Collections.IDictionary)?.Clear();
         }
 
         public static string Sub(params string[] parts)

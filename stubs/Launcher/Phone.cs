@@ -249,9 +249,9 @@ namespace Stubs.Launcher
                     AndroidOS.OverlayAllowed = blnAllow;
                     break;
                 case Android.Provider.Settings.ActionAccessibilitySettings:
-                    AndroidOS.AnswerScreen(screen, result);
+                    // The switch acts while the settings screen is open; the app hears of it when the user comes back.
                     AndroidOS.SetAccessibilityEnabled(blnAllow);
-                    return;
+                    break;
                 case Android.Media.Projection.MediaProjectionManager.ActionCapture:
                     if (blnAllow) data = new Intent("android.media.projection.CONSENT");
                     break;
