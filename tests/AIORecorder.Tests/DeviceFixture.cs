@@ -16,6 +16,15 @@ namespace AIORecorder.Tests
             return strDir;
         }
 
+        /// <summary>The app's process ends and the user starts it again on the same device.</summary>
+        public static Phone Restart(string strStartPage = null)
+        {
+            Stubs.Device.DeviceState.Reset();
+            var phone = new Phone();
+            phone.Start(strStartPage);
+            return phone;
+        }
+
         /// <summary>A new device, and the app started on it as the user starts it.</summary>
         public static Phone Launch(string strStartPage = null)
         {

@@ -305,11 +305,11 @@ namespace AIORecorder.Helpers
 
             if (callQuality != null)
             {
-                clsSettings.CALL_RECORD_AUDIO_CHANNEL = (int)audioQuality.audioChannels;
-                clsSettings.CALL_RECORD_AUDIO_BITRATE = (int)audioQuality.audioBitRate;
-                clsSettings.CALL_RECORD_AUDIO_SAMPLERATE = (int)audioQuality.audioSampleRate;
-                clsSettings.CALL_RECORD_FILE_FORMAT = (int)audioQuality.fileFormat;
-                clsSettings.CALL_RECORD_AUDIO_CODEC = (int)audioQuality.audioCodec;
+                clsSettings.CALL_RECORD_AUDIO_CHANNEL = (int)callQuality.audioChannels;
+                clsSettings.CALL_RECORD_AUDIO_BITRATE = (int)callQuality.audioBitRate;
+                clsSettings.CALL_RECORD_AUDIO_SAMPLERATE = (int)callQuality.audioSampleRate;
+                clsSettings.CALL_RECORD_FILE_FORMAT = (int)callQuality.fileFormat;
+                clsSettings.CALL_RECORD_AUDIO_CODEC = (int)callQuality.audioCodec;
             }
 
             if (audioQuality != null)
