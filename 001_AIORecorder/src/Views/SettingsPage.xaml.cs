@@ -206,10 +206,9 @@ namespace AIORecorder.Views
 					Helpers.clsSettings.AUDIO_RECORD_RECORD_ENGINE = (int)pikrAudioRecordAudioEngine.SelectedItem;
 					Helpers.clsSettings.AUDIO_RECORD_AUDIO_SOURCE = (int)pikrAudioRecordAudioSource.SelectedItem;
 					Helpers.clsSettings.AUDIO_RECORD_MAX_DURATION = (int)pikrAudioRecordMaxDuration.SelectedItem;
-					// The file-size picker items are boxed longs. Unboxing straight to int would
-					// throw InvalidCastException, so the value is unboxed to long first and then
-					// narrowed to int.
-					Helpers.clsSettings.AUDIO_RECORD_MAX_FILE_SIZE = (int)(long)pikrAudioRecordMaxFileSize.SelectedItem;
+					// The file-size picker items are long-based, and the setting is a long, so the
+					// largest sizes (10 GB) keep their value.
+					Helpers.clsSettings.AUDIO_RECORD_MAX_FILE_SIZE = (long)pikrAudioRecordMaxFileSize.SelectedItem;
 
 					Helpers.clsSettings.AUDIO_RECORD_QUALITY = (int)pikrAudioRecordQuality.SelectedItem;
 
@@ -260,7 +259,7 @@ namespace AIORecorder.Views
 					Helpers.clsSettings.VIDEO_RECORD_RECORD_AUDIO = swVideoRecordAudio.IsToggled;
 					Helpers.clsSettings.VIDEO_RECORD_AUDIO_SOURCE = (int)pikrVideoAudioSource.SelectedItem;
 					Helpers.clsSettings.VIDEO_RECORD_MAX_DURATION = (int)pikrVideoRecordMaxDuration.SelectedItem;
-					Helpers.clsSettings.VIDEO_RECORD_MAX_FILE_SIZE = (int)(long)pikrVideoRecordMaxFileSize.SelectedItem;
+					Helpers.clsSettings.VIDEO_RECORD_MAX_FILE_SIZE = (long)pikrVideoRecordMaxFileSize.SelectedItem;
 					Helpers.clsSettings.VIDEO_RECORD_QUALITY = (int)pikrVideoRecordQuality.SelectedItem;
 
 					if (Helpers.clsSettings.VIDEO_RECORD_QUALITY == -1)
@@ -312,7 +311,7 @@ namespace AIORecorder.Views
 					Helpers.clsSettings.SCREEN_RECORD_RECORD_AUDIO = swScreenRecordRecordAudio.IsToggled;
 					Helpers.clsSettings.SCREEN_RECORD_AUDIO_SOURCE = (int)pikrScreenAudioSource.SelectedItem;
 					Helpers.clsSettings.SCREEN_RECORD_MAX_DURATION = (int)pikrScreenRecordMaxDuration.SelectedItem;
-					Helpers.clsSettings.SCREEN_RECORD_MAX_FILE_SIZE = (int)(long)pikrScreenRecordMaxFileSize.SelectedItem;
+					Helpers.clsSettings.SCREEN_RECORD_MAX_FILE_SIZE = (long)pikrScreenRecordMaxFileSize.SelectedItem;
 					Helpers.clsSettings.SCREEN_RECORD_ORIENTATION_HINT = (int)pikrScreenOrientation.SelectedItem;
 
 					Helpers.clsSettings.SCREEN_RECORD_QUALITY = (int)pikrScreenRecordQuality.SelectedItem;
