@@ -458,7 +458,7 @@ namespace Stubs.Launcher
                 case Slider sl: return strPrefix + sl.Value.ToString(CultureInfo.InvariantCulture) + " (" + sl.Minimum + ".." + sl.Maximum + ")";
                 case Picker pk: return strPrefix + "<" + (pk.SelectedIndex >= 0 && pk.SelectedIndex < PickerItems(pk).Count ? PickerItems(pk)[pk.SelectedIndex] : "") + ">";
                 case Xamarin.CommunityToolkit.UI.Views.RangeSlider rs: return strPrefix + rs.LowerValue + "," + rs.UpperValue + " (" + rs.MinimumValue + ".." + rs.MaximumValue + ")";
-                case Image im when im.Source != null: return strPrefix + "image " + (im.Source as FileImageSource)?.File;
+                case Image im when im.Source != null: return strPrefix + "image " + (im.Source as FileImageSource)?.File + (im.Opacity < 1 ? " (opacity " + im.Opacity.ToString("0.00", CultureInfo.InvariantCulture) + ")" : "");
                 case WebView wv: return strPrefix + "web " + (wv.Source as UrlWebViewSource)?.Url + WebText(wv);
                 case ListView _: return strPrefix + "list";
                 default: return null;
