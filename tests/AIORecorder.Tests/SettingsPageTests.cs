@@ -48,8 +48,8 @@ namespace AIORecorder.Tests
             DeviceState.Reset();
             phone = new Phone();
             phone.Start();
-            string strScreen = phone.Do("tap Settings");
-            Assert.Contains("tabs: Call | Audio | Video | Screen | *General*", strScreen);
+            string strScreen = phone.Do("tap tbiSettings");
+            Assert.Contains("*" + ResX.AppResource.ResourceManager.GetString("General", new System.Globalization.CultureInfo("de")) + "*", strScreen);
             Assert.Contains("slAVSTransparency: 90 (0..255)", strScreen);
             Assert.Contains("pikrChooseLocale: <German>", strScreen);
             strScreen = phone.Do("tap Audio");
