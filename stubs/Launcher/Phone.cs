@@ -40,6 +40,8 @@ namespace Stubs.Launcher
         void Settle()
         {
             DeviceState.Drain(100);
+            // Work the app handed to background threads and that has not begun yet comes first too.
+            for (int i = 0; i < 200 && System.Threading.ThreadPool.PendingWorkItemCount > 0; i++) DeviceState.Drain(10);
             FormsHost.Refresh();
             DeviceState.Drain();
         }

@@ -138,11 +138,19 @@ namespace AIORecorder.Tests
         [Fact]
         public void Screen_Records_After_The_Countdown_Through_The_Consent()
         {
-            var phone = Start_Recorder(() => clsSettings.SCREEN_RECORD_START_SECONDS = 1);
+            var phone = Start_Recorder(() =>
+            {
+                clsSettings.SCREEN_RECORD_START_SECONDS = 1;
+                clsSettings.SCREEN_RECORD_PREVIEW_CAMERA = (int)PreviewCamera.Front;
+            });
             phone.Do("tap ibRecord");
             Assert.Contains("txtCounterSecs", phone.Do("tap ibScreen"));
             phone.Wait(2.5);
-            Assert.Contains("[Camera SHOW_CAMERA]", phone.Screen());
+            string strScreen = phone.Screen();
+            Assert.Contains("[Camera SHOW_CAMERA]", strScreen);
+            // The camera bubble shows the front camera, and its switch turns to the rear one.
+            Assert.Contains("texturePreview (camera 1)", strScreen);
+            Assert.Contains("texturePreview (camera 0)", phone.Do("tap ibSwitch"));
             // Opening the tools pauses the screen recording; they close by themselves and it resumes.
             Assert.Contains("[Resume RESUME_RECORD]", phone.Do("tap ibRecord"));
             phone.Wait(5.5);
