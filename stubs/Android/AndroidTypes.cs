@@ -36,22 +36,13 @@ namespace Android.OS
             /// <summary>The stand-in device runs Android 10 (API 29).</summary>
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Q;
         }
-        public static string Manufacturer => "Stand-in";
-        public static string Model => "Stand-in phone";
     }
 
     public class Bundle : Java.Lang.Object
     {
-        readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        public void PutString(string key, string value) => _values[key] = value;
-        public string GetString(string key) => _values.TryGetValue(key, out var v) ? v as string : null;
-        public void PutInt(string key, int value) => _values[key] = value;
-        public int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        internal Dictionary<string, object> Values => _values;
     }
 
     public interface IBinder { }
-    public class Binder : Java.Lang.Object, IBinder { }
 
     public static class Environment
     {
@@ -74,7 +65,6 @@ namespace Android.Net
         public static Uri WithAppendedPath(Uri baseUri, string pathSegment) => new Uri(baseUri._s.TrimEnd('/') + "/" + pathSegment);
         public static string Encode(string s) => System.Uri.EscapeDataString(s ?? "");
         public static string Decode(string s) => System.Uri.UnescapeDataString(s ?? "");
-        public string Scheme { get { int i = _s.IndexOf(':'); return i > 0 ? _s.Substring(0, i) : null; } }
         public string Path => _s.StartsWith("file://") ? _s.Substring(7) : (System.Uri.TryCreate(_s, UriKind.Absolute, out var u) ? u.AbsolutePath : _s);
         public string LastPathSegment => Decode(_s.Substring(_s.LastIndexOf('/') + 1));
         public override string ToString() => _s;
@@ -103,25 +93,12 @@ namespace Android.Util
         public int HeightPixels { get; set; } = 2340;
         public float Density { get; set; } = 2.75f;
         public int DensityDpi { get; set; } = 440;
-        public float ScaledDensity { get; set; } = 2.75f;
         public float Xdpi { get; set; } = 400f;
         public float Ydpi { get; set; } = 400f;
     }
 
-    public static class Log
-    {
-        public static int Debug(string tag, string msg) { Console.Error.WriteLine(tag + ": " + msg); return 0; }
-        public static int Info(string tag, string msg) => Debug(tag, msg);
-        public static int Error(string tag, string msg) => Debug(tag, msg);
-    }
 
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
 
-    public static class TypedValue
-    {
-        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) =>
-            unit == ComplexUnitType.Px ? value : value * metrics.Density;
-    }
 }
 
 namespace Android.Telephony

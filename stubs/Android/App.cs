@@ -48,7 +48,6 @@ namespace Android.App
     {
         public string Label { get; set; }
         public string Icon { get; set; }
-        public bool AllowBackup { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -56,7 +55,6 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -115,7 +113,6 @@ namespace Android.App
         internal bool IsResumed;
         internal bool Creating;
         public Application Application => Application.Current;
-        public virtual Android.Views.IWindowManager WindowManager => (Android.Views.IWindowManager)GetSystemService(WindowService);
         public virtual Android.Views.LayoutInflater LayoutInflater => new Android.Views.LayoutInflater(this);
 
         protected virtual void OnCreate(Bundle savedInstanceState) => Application.Current?.Dispatch(c => c.OnActivityCreated(this, savedInstanceState));
@@ -139,7 +136,6 @@ namespace Android.App
 
         public virtual void Finish() => AndroidOS.FinishActivity(this);
         public void StartActivityForResult(Intent intent, int requestCode) => AndroidOS.StartActivity(this, intent, requestCode);
-        public void RunOnUiThread(Action action) => DeviceState.Post(action);
         public void SetContentView(int layoutResID) { }
         public void SetContentView(Android.Views.View view) { }
     }
@@ -150,7 +146,6 @@ namespace Android.App
         public virtual void OnCreate() { }
         public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
         public abstract IBinder OnBind(Intent intent);
-        public virtual bool OnUnbind(Intent intent) => false;
         public virtual void OnDestroy() { }
         public Application Application => Application.Current;
 
@@ -160,12 +155,6 @@ namespace Android.App
             AndroidOS.Notify(id, notification);
         }
         public void StartForeground(int id, Notification notification, Android.Content.PM.ForegroundService foregroundServiceType) => StartForeground(id, notification);
-        public void StopForeground(bool removeNotification)
-        {
-            if (removeNotification && ForegroundId >= 0) AndroidOS.CancelNotification(ForegroundId);
-            ForegroundId = -1;
-        }
-        public void StopSelf() => AndroidOS.StopService(this);
     }
 
     public class Notification : Java.Lang.Object
@@ -251,8 +240,6 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
     [AttributeUsage(AttributeTargets.All)] public sealed class GeneratedEnumAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.All)] public sealed class RegisterAttribute : Attribute { public RegisterAttribute(string name) { } }
-    [AttributeUsage(AttributeTargets.All)] public sealed class PreserveAttribute : Attribute { public bool AllMembers { get; set; } }
 
     public static class Extensions
     {

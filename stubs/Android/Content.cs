@@ -42,7 +42,6 @@ namespace Android.Content
 
         public virtual void StartActivity(Intent intent) => AndroidOS.StartActivity(this, intent, -1);
         public virtual ComponentName StartService(Intent service) => AndroidOS.StartService(service);
-        public virtual ComponentName StartForegroundService(Intent service) => AndroidOS.StartService(service);
         public virtual bool StopService(Intent name) => AndroidOS.StopService(name);
         public virtual Java.Lang.Object GetSystemService(string name) => AndroidOS.GetSystemService(this, name);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { AndroidOS.RegisterReceiver(receiver, filter); return null; }
@@ -90,7 +89,6 @@ namespace Android.Content
         public ActivityFlags Flags { get; set; }
         /// <summary>The app class this intent names, if any.</summary>
         public Type Component { get; set; }
-        public IReadOnlyDictionary<string, object> Extras => _extras;
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
@@ -98,14 +96,11 @@ namespace Android.Content
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent AddCategory(string category) { return this; }
         public Intent PutExtra(string name, string value) { _extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { _extras[name] = value; return this; }
         public Intent PutExtra(string name, bool value) { _extras[name] = value; return this; }
         public Intent PutExtra(string name, Java.Lang.Object value) { _extras[name] = value; return this; }
         public string GetStringExtra(string name) => _extras.TryGetValue(name, out var v) ? v?.ToString() : null;
-        public int GetIntExtra(string name, int defaultValue) => _extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;
-        public bool GetBooleanExtra(string name, bool defaultValue) => _extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
 
         public static Intent CreateChooser(Intent target, string title)
         {

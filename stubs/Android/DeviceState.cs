@@ -84,18 +84,6 @@ namespace Stubs.Device
             }
         }
 
-        /// <summary>Lets time pass while the main thread keeps running its queue.</summary>
-        public static void Wait(double dblSeconds)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(dblSeconds);
-            while (DateTime.Now < dtEnd)
-            {
-                Drain(1);
-                Thread.Sleep(10);
-            }
-            Drain();
-        }
-
         /// <summary>Continuations of the app's awaits come back to the main queue, as on Android.</summary>
         public class MainSyncContext : SynchronizationContext
         {

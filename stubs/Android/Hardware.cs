@@ -114,7 +114,6 @@ namespace Android.Hardware.Camera2
             public abstract void OnOpened(CameraDevice camera);
             public abstract void OnDisconnected(CameraDevice camera);
             public abstract void OnError(CameraDevice camera, CameraError error);
-            public virtual void OnClosed(CameraDevice camera) { }
         }
 
         internal CameraDevice(string id) { Id = id; }
@@ -170,7 +169,6 @@ namespace Android.Hardware.Camera2
             return 1;
         }
 
-        public void StopRepeating() { if (Cameras.Open.ContainsKey(_device.Id)) Cameras.Open[_device.Id] = ""; }
         public void Close() { }
     }
 }

@@ -5,7 +5,6 @@ namespace Java.Lang
 {
     public class Object : IDisposable
     {
-        public IntPtr Handle => IntPtr.Zero;
         public virtual void Dispose() { }
         public static implicit operator Object(string s) => new String(s);
         public static implicit operator Object(bool b) => new Boolean(b);
@@ -33,13 +32,6 @@ namespace Java.Lang
         public static explicit operator int(Integer i) => i._i;
         public override string ToString() => _i.ToString();
     }
-    public interface IRunnable { void Run(); }
-    public class Runnable : Object, IRunnable
-    {
-        readonly Action _action;
-        public Runnable(Action action) { _action = action; }
-        public void Run() => _action();
-    }
     public class Thread : Object
     {
         public static void Sleep(long ms) => System.Threading.Thread.Sleep((int)ms);
@@ -59,7 +51,6 @@ namespace Java.Lang
     public static class JavaSystem
     {
         public static long CurrentTimeMillis() => DateTimeOffset.Now.ToUnixTimeMilliseconds();
-        public static long NanoTime() => System.Diagnostics.Stopwatch.GetTimestamp() * (1000000000L / System.Diagnostics.Stopwatch.Frequency);
     }
 }
 
@@ -73,7 +64,6 @@ namespace Java.IO
         public string Path => AbsolutePath;
         public string Name => System.IO.Path.GetFileName(AbsolutePath);
         public bool Exists() => System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath);
-        public bool Mkdirs() { System.IO.Directory.CreateDirectory(AbsolutePath); return true; }
         public bool SetReadable(bool readable) => Exists();
         public long Length() => System.IO.File.Exists(AbsolutePath) ? new System.IO.FileInfo(AbsolutePath).Length : 0;
         public bool Delete() { if (System.IO.File.Exists(AbsolutePath)) { System.IO.File.Delete(AbsolutePath); return true; } return false; }

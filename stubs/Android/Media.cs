@@ -101,11 +101,9 @@ namespace Android.Media
         public void SetStreamVolume(Stream stream, int index, VolumeNotificationFlags flags) => _volumes[stream] = Math.Max(0, Math.Min(_max[stream], index));
         public void SetStreamVolume(Stream stream, int index, int flags) => SetStreamVolume(stream, index, (VolumeNotificationFlags)flags);
         public bool MicrophoneMute { get; set; }
-        public bool SpeakerphoneOn { get; set; }
         public Mode Mode { get; set; }
         public bool BluetoothScoOn { get; set; }
         public void StartBluetoothSco() { }
-        public void StopBluetoothSco() { }
         public AudioDeviceInfo[] GetDevices(GetDevicesTargets flags) =>
             new[] { new AudioDeviceInfo { Type = AudioDeviceType.BuiltinSpeaker }, new AudioDeviceInfo { Type = AudioDeviceType.BuiltinMic } };
     }
@@ -129,8 +127,6 @@ namespace Android.Media
         readonly object _lock = new object();
 
         public Android.Views.Surface Surface { get; } = new Android.Views.Surface { Owner = "MediaRecorder" };
-        public bool IsPaused => _blnPaused;
-        public double RecordedSeconds => _dblRecordedMs / 1000.0;
 
         void Set(string strName, object value)
         {
@@ -401,7 +397,6 @@ namespace Android.Media
         {
             public int Offset { get; set; }
             public int Size { get; set; }
-            public long PresentationTimeUs { get; set; }
             public MediaCodecBufferFlags Flags { get; set; }
         }
     }

@@ -1,6 +1,5 @@
-// Stand-in for Android.Content.Res, Android.Graphics and Android.OS threading: the app's
-// resources (ids from its R class, layouts from Resources/), the display's metrics, and the
-// main looper, whose handler posts to the device's main-thread queue.
+// Stand-in for Android.Content.Res, Android.Graphics and Android.OS.Handler: the app's
+// resources (ids from its R class, layouts from Resources/) and the display's metrics.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -95,9 +94,6 @@ namespace Android.Graphics
         public static Color Transparent => new Color(0);
         public static Color Black => new Color(unchecked((int)0xFF000000));
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));
-        public static Color Red => new Color(unchecked((int)0xFFFF0000));
-        public static Color Argb8(int a, int r, int g, int b) => new Color((a << 24) | (r << 16) | (g << 8) | b);
-        public static Color ParseColor(string s) => new Color(unchecked((int)Convert.ToUInt32(s.TrimStart('#').PadLeft(8, 'F'), 16)));
     }
 
     public enum ImageFormatType { Unknown = 0, Rgb565 = 4, Nv16 = 16, Nv21 = 17, Yuy2 = 20, Jpeg = 256, Yuv420888 = 35, PrivateFormat = 34 }
@@ -105,58 +101,20 @@ namespace Android.Graphics
     public class SurfaceTexture : Java.Lang.Object
     {
         public SurfaceTexture(int texName) { }
-        public void SetDefaultBufferSize(int width, int height) { Width = width; Height = height; }
-        public int Width { get; private set; }
-        public int Height { get; private set; }
         public void Release() { }
     }
 
-    public class Point : Java.Lang.Object
-    {
-        public Point() { }
-        public Point(int x, int y) { X = x; Y = y; }
-        public int X { get; set; }
-        public int Y { get; set; }
-    }
 }
 
 namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object { }
-    public class ColorDrawable : Drawable { public ColorDrawable(Android.Graphics.Color color) { } }
 }
 
 namespace Android.OS
 {
-    public class Looper : Java.Lang.Object
-    {
-        public static Looper MainLooper { get; } = new Looper();
-        public static Looper MyLooper() => MainLooper;
-    }
-
-    /// <summary>Posts to the device's main thread, now or after a delay.</summary>
-    public class Handler : Java.Lang.Object
-    {
-        public Handler() { }
-        public Handler(Looper looper) { }
-        public bool Post(Action action) { DeviceState.Post(action); return true; }
-        public bool Post(Java.Lang.IRunnable r) => Post(r.Run);
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => DeviceState.Post(action));
-            return true;
-        }
-        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => PostDelayed(r.Run, delayMillis);
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) { }
-    }
-
-    public class HandlerThread : Java.Lang.Object
-    {
-        public HandlerThread(string name) { }
-        public void Start() { }
-        public Looper Looper => Looper.MainLooper;
-        public bool QuitSafely() => true;
-    }
+    /// <summary>A thread's message queue; the app passes none where the platform takes one.</summary>
+    public class Handler : Java.Lang.Object { }
 }
 
 namespace Android.Animation

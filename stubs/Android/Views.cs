@@ -25,11 +25,8 @@ namespace Android.Views
     {
         public MotionEvent(MotionEventActions action, float rawX, float rawY) { Action = action; RawX = rawX; RawY = rawY; }
         public MotionEventActions Action { get; }
-        public MotionEventActions ActionMasked => Action;
         public float RawX { get; }
         public float RawY { get; }
-        public float GetX() => RawX;
-        public float GetY() => RawY;
     }
 
     public class ViewGroupLayoutParams : Java.Lang.Object
@@ -44,7 +41,6 @@ namespace Android.Views
     public class View : Java.Lang.Object
     {
         public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
-        public interface IOnClickListener { void OnClick(View v); }
 
         readonly Context _context;
         public View(Context context) { _context = context; }
@@ -62,7 +58,6 @@ namespace Android.Views
         public ViewGroup Parent { get; internal set; }
         public int Width => LayoutParameters.Width > 0 ? LayoutParameters.Width : 0;
         public int Height => LayoutParameters.Height > 0 ? LayoutParameters.Height : 0;
-        public object Tag { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Clickable { get; set; } = true;
         public float ScaleX { get; set; } = 1f;
@@ -82,25 +77,16 @@ namespace Android.Views
         public event EventHandler Click;
         public event EventHandler<TouchEventArgs> Touch;
         IOnTouchListener _touchListener;
-        IOnClickListener _clickListener;
 
         public void SetOnTouchListener(IOnTouchListener listener) => _touchListener = listener;
-        public void SetOnClickListener(IOnClickListener listener) => _clickListener = listener;
         public void SetX(float x) => X = x;
         public void SetY(float y) => Y = y;
-        public void SetBackgroundColor(Android.Graphics.Color color) { }
-        public void SetBackgroundResource(int resid) { }
-        public bool Post(Action action) { DeviceState.Post(action); return true; }
-        public bool PostDelayed(Action action, long delayMillis) { new Android.OS.Handler().PostDelayed(action, delayMillis); return true; }
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
-        public void Invalidate() { }
-        public void RequestLayout() { }
         public bool PerformClick()
         {
             if (!Enabled || !Clickable) return false;
             Click?.Invoke(this, EventArgs.Empty);
-            _clickListener?.OnClick(this);
-            return Click != null || _clickListener != null;
+            return Click != null;
         }
 
         /// <summary>A finger on the view: the touch listener sees it first and may consume it, as on Android.</summary>
@@ -133,14 +119,12 @@ namespace Android.Views
         readonly View _view;
         public ViewPropertyAnimator(View view) { _view = view; }
         public ViewPropertyAnimator SetDuration(long duration) => this;
-        public ViewPropertyAnimator SetStartDelay(long delay) => this;
         public ViewPropertyAnimator Alpha(float value) { _view.Alpha = value; return this; }
         public ViewPropertyAnimator TranslationX(float value) { _view.TranslationX = value; return this; }
         public ViewPropertyAnimator TranslationY(float value) { _view.TranslationY = value; return this; }
         public ViewPropertyAnimator ScaleX(float value) { _view.ScaleX = value; return this; }
         public ViewPropertyAnimator ScaleY(float value) { _view.ScaleY = value; return this; }
         public ViewPropertyAnimator Rotation(float value) => this;
-        public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable runnable) { DeviceState.Post(runnable.Run); return this; }
         public void Start() { }
     }
 
@@ -148,12 +132,9 @@ namespace Android.Views
     {
         readonly List<View> _children = new List<View>();
         public ViewGroup(Context context) : base(context) { }
-        public int ChildCount => _children.Count;
-        public View GetChildAt(int index) => _children[index];
         public IReadOnlyList<View> Children => _children;
         public void AddView(View child) { child.Parent = this; _children.Add(child); }
         public void RemoveView(View child) { _children.Remove(child); child.Parent = null; }
-        public void RemoveAllViews() { foreach (var c in _children) c.Parent = null; _children.Clear(); }
         internal override View FindViewTraversal(int id) => Id == id ? this : _children.Select(c => c.FindViewTraversal(id)).FirstOrDefault(v => v != null);
     }
 
@@ -247,7 +228,6 @@ namespace Android.Views
             var dm = AndroidOS.Resources.DisplayMetrics;
             outMetrics.WidthPixels = dm.WidthPixels; outMetrics.HeightPixels = dm.HeightPixels; outMetrics.Density = dm.Density; outMetrics.DensityDpi = dm.DensityDpi;
         }
-        public void GetRealMetrics(Android.Util.DisplayMetrics outMetrics) => GetMetrics(outMetrics);
         public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
     }
     public enum SurfaceOrientation { Rotation0 = 0, Rotation90 = 1, Rotation180 = 2, Rotation270 = 3 }
@@ -384,7 +364,6 @@ namespace Android.Widget
         public int ImageResource { get; private set; }
         public int ImageAlpha { get; set; } = 255;
         public void SetImageResource(int resId) => ImageResource = resId;
-        public void SetImageAlpha(int alpha) => ImageAlpha = alpha;
     }
 
     public class ImageButton : ImageView { public ImageButton(Context context) : base(context) { } }
@@ -393,9 +372,6 @@ namespace Android.Widget
     {
         public TextView(Context context) : base(context) { }
         public string Text { get; set; } = "";
-        public void SetText(string text, TextView.BufferType type) => Text = text;
-        public void SetTextColor(Android.Graphics.Color color) { }
-        public enum BufferType { Normal, Spannable, Editable }
     }
 
     public class Button : TextView { public Button(Context context) : base(context) { } }

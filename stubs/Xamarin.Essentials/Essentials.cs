@@ -35,7 +35,6 @@ namespace Xamarin.Essentials
         public static string Name => Android.App.Application.AppLabel;
         public static string PackageName => Android.App.Application.Context.PackageName;
         public static Version Version => new Version(Android.App.Application.AppVersion);
-        public static string VersionString => Android.App.Application.AppVersion;
     }
 
     public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
@@ -106,7 +105,6 @@ namespace Xamarin.Essentials
     public static class FileSystem
     {
         public static string CacheDirectory => Android.App.Application.Context.CacheDir.AbsolutePath;
-        public static string AppDataDirectory => Android.App.Application.Context.FilesDir.AbsolutePath;
     }
 
     public class FileBase
