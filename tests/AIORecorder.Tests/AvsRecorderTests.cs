@@ -18,11 +18,8 @@ namespace AIORecorder.Tests
             TestDevice.New();
             settings?.Invoke();
             var phone = new Phone();
-            string strScreen = phone.Start();
-            strScreen = phone.Do("tap btnAVSRecord");
-            while (strScreen.Contains("permission prompt") || strScreen.Contains("system screen"))
-                strScreen = phone.Do("allow");
-            Assert.Contains("[btnAVSRecord: Stop Recorder]", strScreen);
+            phone.Start();
+            Assert.Contains("[btnAVSRecord: Stop Recorder]", TestDevice.Start_Recorder(phone));
             return phone;
         }
 

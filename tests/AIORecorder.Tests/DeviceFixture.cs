@@ -25,6 +25,16 @@ namespace AIORecorder.Tests
             return phone;
         }
 
+        /// <summary>The user starts the floating recorder from Home and allows all it asks for.</summary>
+        public static string Start_Recorder(Phone phone)
+        {
+            string strScreen = phone.Do("tap btnAVSRecord");
+            while (strScreen.Contains("permission prompt") || strScreen.Contains("system screen"))
+                strScreen = phone.Do("allow");
+            Xunit.Assert.Contains("[ibRecord", strScreen);
+            return strScreen;
+        }
+
         /// <summary>A new device, and the app started on it as the user starts it.</summary>
         public static Phone Launch(string strStartPage = null)
         {

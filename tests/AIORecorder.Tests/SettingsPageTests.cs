@@ -16,15 +16,6 @@ namespace AIORecorder.Tests
         // The floating record button opens the tools; they take a moment to spread out.
         static void Open_Tools(Phone phone) { phone.Do("tap ibRecord"); phone.Do("wait 1"); }
 
-        // The user starts the recorder from Home, allows all it asks, then closes screens left open.
-        static void Start_Recorder(Phone phone)
-        {
-            string strScreen = phone.Do("tap btnAVSRecord");
-            for (int i = 0; i < 8 && !strScreen.Contains("[ibRecord"); i++) strScreen = phone.Do("allow");
-            Assert.Contains("[ibRecord", strScreen);
-            for (int i = 0; i < 4 && strScreen.Contains("system screen:"); i++) strScreen = phone.Do("back");
-        }
-
         [Fact]
         public void Edits_On_Two_Tabs_Survive_Save_And_A_Restart_And_The_Recorder_Uses_Them()
         {
@@ -58,7 +49,7 @@ namespace AIORecorder.Tests
             phone.Do("back");
 
             // An audio recording made afterwards is made with them.
-            Start_Recorder(phone);
+            TestDevice.Start_Recorder(phone);
             Open_Tools(phone);
             phone.Do("tap ibAudio");
             phone.Do("wait 1");
@@ -142,7 +133,7 @@ namespace AIORecorder.Tests
         public void The_Saved_Transparency_Reaches_The_Floating_Button_At_Once()
         {
             var phone = TestDevice.Launch();
-            Start_Recorder(phone);
+            TestDevice.Start_Recorder(phone);
             Open_Tools(phone);
             phone.Do("tap ibAudio");
             phone.Do("wait 1");
