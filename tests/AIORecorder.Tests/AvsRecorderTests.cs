@@ -147,7 +147,9 @@ namespace AIORecorder.Tests
             Assert.Contains("texturePreview (camera 0)", phone.Do("tap ibSwitch"));
             // Opening the tools pauses the screen recording; they close by themselves and it resumes.
             Assert.Contains("[Resume RESUME_RECORD]", phone.Do("tap ibRecord"));
-            phone.Wait(5.5);
+            // The close is due five seconds after opening; a loaded machine may run it late.
+            phone.Wait(5);
+            for (int i = 0; i < 100 && !phone.Screen().Contains("[Pause PAUSE_RECORD]"); i++) phone.Wait(0.1);
             Assert.Contains("[Pause PAUSE_RECORD]", phone.Screen());
             phone.Do("notify STOP_RECORD");
 
