@@ -149,8 +149,7 @@ namespace AIORecorder.Tests
             Assert.Contains("[Resume RESUME_RECORD]", phone.Do("tap ibRecord"));
             // The close is due five seconds after opening; a loaded machine may run it late.
             phone.Wait(5);
-            for (int i = 0; i < 100 && !phone.Screen().Contains("[Pause PAUSE_RECORD]"); i++) phone.Wait(0.1);
-            Assert.Contains("[Pause PAUSE_RECORD]", phone.Screen());
+            Assert.Contains("[Pause PAUSE_RECORD]", TestDevice.Until(phone, "[Pause PAUSE_RECORD]"));
             phone.Do("notify STOP_RECORD");
 
             var header = Read(Files("screen").Single()).Header;

@@ -35,6 +35,14 @@ namespace AIORecorder.Tests
             return strScreen;
         }
 
+        /// <summary>What the app does in the background: the user waits until the screen shows strText.</summary>
+        public static string Until(Phone phone, string strText)
+        {
+            string strScreen = phone.Do("screen");
+            for (int i = 0; i < 50 && !strScreen.Contains(strText); i++) strScreen = phone.Do("wait 0.1");
+            return strScreen;
+        }
+
         /// <summary>A new device, and the app started on it as the user starts it.</summary>
         public static Phone Launch(string strStartPage = null)
         {

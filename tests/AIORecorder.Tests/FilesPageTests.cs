@@ -23,14 +23,6 @@ namespace AIORecorder.Tests
             Thread.Sleep(30);
         }
 
-        /// <summary>The list fills in the background: the user waits until the screen shows strText.</summary>
-        static string Until(Phone phone, string strText)
-        {
-            string strScreen = phone.Do("screen");
-            for (int i = 0; i < 50 && !strScreen.Contains(strText); i++) strScreen = phone.Do("wait 0.1");
-            return strScreen;
-        }
-
         /// <summary>A new device with a.wav (older) and b.wav (newer) in audio/ and v.mp4 in video/, then the app opened on Files.</summary>
         Phone Open()
         {
@@ -47,7 +39,7 @@ namespace AIORecorder.Tests
         {
             var phone = Open();
             phone.Do("tap Audio");
-            Until(phone, "lblTilteAudio: 2 file(s)");
+            TestDevice.Until(phone, "lblTilteAudio: 2 file(s)");
             return phone;
         }
 
@@ -55,14 +47,14 @@ namespace AIORecorder.Tests
         public void The_Tabs_List_Their_Folders_Newest_First()
         {
             var phone = Open();
-            Assert.Contains("lblTitleCalls: No files found.", Until(phone, "lblTitleCalls: No files found."));
+            Assert.Contains("lblTitleCalls: No files found.", TestDevice.Until(phone, "lblTitleCalls: No files found."));
 
             phone.Do("tap Audio");
-            string strScreen = Until(phone, "lblTilteAudio: 2");
+            string strScreen = TestDevice.Until(phone, "lblTilteAudio: 2");
             Assert.Contains("lblTilteAudio: 2 file(s) (8 bytes)", strScreen);
             Assert.Matches(@"- b\.wav \| [-0-9: ]+ \| 5 bytes\s+- a\.wav \| [-0-9: ]+ \| 3 bytes", strScreen);
             phone.Do("tap Video");
-            strScreen = Until(phone, "lblTilteVideo: 1");
+            strScreen = TestDevice.Until(phone, "lblTilteVideo: 1");
             Assert.Contains("lblTilteVideo: 1 file(s) (5 bytes)", strScreen);
             Assert.Contains("- v.mp4 |", strScreen);
 
@@ -70,7 +62,7 @@ namespace AIORecorder.Tests
             phone.Do("back");
             phone = new Phone();
             phone.Start("Files");
-            Assert.Contains("tabs: Calls | Audio | *Video* | Screen", Until(phone, "lblTilteVideo: 1"));
+            Assert.Contains("tabs: Calls | Audio | *Video* | Screen", TestDevice.Until(phone, "lblTilteVideo: 1"));
         }
 
         [Fact]
@@ -80,7 +72,7 @@ namespace AIORecorder.Tests
             Place("audio", "c.wav", "c");
             var lv = ((Page)FormsHost.ShownPage).FindByName<ListView>("lvAudioFiles");
             ((IListViewController)lv).SendRefreshing();
-            Assert.Contains("- c.wav |", Until(phone, "lblTilteAudio: 3 file(s)"));
+            Assert.Contains("- c.wav |", TestDevice.Until(phone, "lblTilteAudio: 3 file(s)"));
         }
 
         [Fact]
