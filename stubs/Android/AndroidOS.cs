@@ -201,7 +201,7 @@ namespace Stubs.Device
         public static void SetAccessibilityEnabled(bool blnEnabled)
         {
             AccessibilityEnabled = blnEnabled;
-            Type type = AppAssembly?.GetTypes().FirstOrDefault(t => typeof(Android.AccessibilityServices.AccessibilityService).IsAssignableFrom(t) && !t.IsAbstract);
+            Type type = AccessibilityServiceType;
             if (type == null) return;
             var running = Services.FirstOrDefault(s => s.GetType() == type);
             if (blnEnabled && running == null)
@@ -217,11 +217,15 @@ namespace Stubs.Device
             }
         }
 
+        /// <summary>The app's accessibility service class, if it has one.</summary>
+        static Type AccessibilityServiceType =>
+            AppAssembly?.GetTypes().FirstOrDefault(t => typeof(Android.AccessibilityServices.AccessibilityService).IsAssignableFrom(t) && !t.IsAbstract);
+
         public static string AccessibilityServiceId
         {
             get
             {
-                Type type = AppAssembly?.GetTypes().FirstOrDefault(t => typeof(Android.AccessibilityServices.AccessibilityService).IsAssignableFrom(t) && !t.IsAbstract);
+                Type type = AccessibilityServiceType;
                 string strName = type?.GetCustomAttribute<ServiceAttribute>()?.Name ?? type?.FullName;
                 return PackageName + "/" + strName;
             }

@@ -456,7 +456,7 @@ namespace Stubs.Launcher
             string strPrefix = strName == null ? "" : strName + ": ";
             switch (e)
             {
-                case Button b: return "[" + (strName == null ? "" : strName + ": ") + b.Text + "]";
+                case Button b: return "[" + strPrefix + b.Text + "]";
                 case Label l when !string.IsNullOrEmpty(l.Text) || l.FormattedText != null: return strPrefix + (l.Text ?? l.FormattedText.ToString());
                 case Entry en: return strPrefix + "input [" + en.Text + "]";
                 case Switch sw: return strPrefix + (sw.IsToggled ? "on" : "off");

@@ -15,7 +15,6 @@ namespace AIORecorder.Droid.Renderer.Camera2
     public class CameraDroid : Java.Lang.Object, TextureView.ISurfaceTextureListener
     {
         private readonly Context _context;
-        private readonly View _view;
         private readonly TextureView _textureView;
         private CameraOptions _cameraOption;
         private Camera2Api.CameraDevice _cameraDevice;
@@ -24,7 +23,6 @@ namespace AIORecorder.Droid.Renderer.Camera2
         public CameraDroid(Context context, View view, TextureView textureView, CameraOptions cameraOption)
         {
             _context = context;
-            _view = view;
             _textureView = textureView;
             _cameraOption = cameraOption;
             _textureView.SurfaceTextureListener = this;
