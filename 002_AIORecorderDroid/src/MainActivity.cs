@@ -79,8 +79,9 @@ namespace AIORecorder.Droid
                         isSucceed = false;
                         if (ActivityCompat.ShouldShowRequestPermissionRationale(this, permissions[i]))
                         {
+                            blnShouldShowReq = true;
                             Device.BeginInvokeOnMainThread(async () => {
-                                blnShouldShowReq = await clsGeneral.Message_Box_Await(AppInfo.Name, 
+                                await clsGeneral.Message_Box_Await(AppInfo.Name, 
                                     AppResource.MsgPermissionReason,
                                     clsGeneral.MessageType.Warning, 
                                     clsGeneral.MessageButtons.OK,

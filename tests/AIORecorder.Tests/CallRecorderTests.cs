@@ -97,13 +97,16 @@ namespace AIORecorder.Tests
         public void A_Denied_Permission_Explains_Then_Offers_The_App_Settings()
         {
             var phone = TestDevice.Launch();
-            phone.Do("tap btnCallRecord");
-            Assert.Contains("dialog:", phone.Do("deny"));
-            phone.Do("tap OK");
-            phone.Do("tap btnCallRecord");
+            Assert.Contains("permission prompt", phone.Do("tap btnCallRecord"));
             string strScreen = phone.Do("deny");
-            Assert.Contains("[Yes] [No]", strScreen);
-            Assert.Contains("android.settings.APPLICATION_DETAILS_SETTINGS", phone.Do("tap Yes"));
+            Assert.Contains("These permissions are required", strScreen);
+            Assert.DoesNotContain("open the app settings", strScreen);
+            Assert.DoesNotContain("dialog:", phone.Do("tap OK"));
+            Assert.Contains("permission prompt", phone.Do("tap btnCallRecord"));
+            strScreen = phone.Do("deny");
+            Assert.DoesNotContain("These permissions are required", strScreen);
+            Assert.Contains("open the app settings", strScreen);
+            Assert.Contains("system screen: android.settings.APPLICATION_DETAILS_SETTINGS", phone.Do("tap Yes"));
         }
     }
 }
