@@ -158,6 +158,38 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
+        public void A_Denied_Screen_Capture_Then_An_Allowed_One_Records_The_Screen_Once()
+        {
+            TestDevice.New();
+            // A new process holds no screen-capture consent yet; this test process may, from another test.
+            AIORecorder.Droid.Services.AVRecorderService._screenRecorderPermissionIntent = null;
+            clsSettings.SCREEN_RECORD_START_SECONDS = 1;
+            var phone = new Phone();
+            phone.Start();
+            // The user starts the floating recorder and refuses the screen-capture consents Home asks for.
+            phone.Do("tap btnAVSRecord");
+            foreach (string strAnswer in new[] { "allow", "allow", "deny", "allow", "deny", "deny", "deny" })
+                Assert.StartsWith("== MainPage", phone.Do(strAnswer));
+            Assert.DoesNotContain("system screen", phone.Screen());
+
+            Assert.Contains("[ibScreen", phone.Do("tap ibRecord"));
+            Assert.Contains("txtCounterSecs", phone.Do("tap ibScreen"));
+            Assert.Contains("projection.action.CAPTURE", TestDevice.Until(phone, "projection.action.CAPTURE"));
+            Assert.Contains("toast: Screen recording stopped", phone.Do("deny"));
+            Assert.Contains("[ibScreen", phone.Do("tap ibRecord"));
+            Assert.Contains("txtCounterSecs", phone.Do("tap ibScreen"));
+            Assert.Contains("projection.action.CAPTURE", TestDevice.Until(phone, "projection.action.CAPTURE"));
+            Assert.Contains("Screen recording started", phone.Do("allow"));
+            phone.Wait(1.0);
+            Assert.Contains("toast: Screen recording stopped", phone.Do("notify STOP_RECORD"));
+
+            var (header, lngData) = Read(Files("screen").Single());
+            Assert.Contains("videoSource=Surface", header);
+            double dblSeconds = lngData / (2.0 * clsSettings.SCREEN_RECORD_AUDIO_CHANNEL * clsSettings.SCREEN_RECORD_AUDIO_SAMPLERATE);
+            Assert.InRange(dblSeconds, 0.8, 2.0);
+        }
+
+        [Fact]
         public void A_Reached_Duration_Limit_Stops_The_Recording()
         {
             var phone = Start_Recorder(() => clsSettings.AUDIO_RECORD_MAX_DURATION = 500);

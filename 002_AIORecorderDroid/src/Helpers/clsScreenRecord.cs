@@ -256,11 +256,6 @@ namespace AIORecorder.Droid.Helpers
 
             try
             {
-                // Drops any subscription this instance holds for the projection result, so a later
-                // start does not receive a stale result.
-                MessagingCenter.Unsubscribe<string, object[]>
-                    (this, clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION);
-
                 // Display and projection are released before the recorder so the surface they draw
                 // into is still alive while they detach.
                 if (_virtualDisplay != null)

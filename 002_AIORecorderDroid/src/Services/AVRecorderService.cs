@@ -401,6 +401,7 @@ namespace AIORecorder.Droid.Services
                             clsGeneralDroid.Get_Current_Activity().StartActivityForResult(mediaProjectionManager.CreateScreenCaptureIntent(), clsCommon.REQUEST_MEDIA_PROJECTION);
                             MessagingCenter.Subscribe<string, object[]>(this, AIORecorder.Models.clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION, (msg, objs) =>
                             {
+                                MessagingCenter.Unsubscribe<string, object[]>(this, AIORecorder.Models.clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION);
                                 if (msg == "Success")
                                 {
                                     try
