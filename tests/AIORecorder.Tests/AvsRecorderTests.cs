@@ -86,6 +86,8 @@ namespace AIORecorder.Tests
                     pcm.Write(BitConverter.GetBytes((short)(i < 44100 ? 12000 * Math.Sin(i * 0.06) : 0)));
                 File.WriteAllBytes(Path.Combine(Stubs.Device.DeviceState.Dir, "mic.wav"), pcm.ToArray());
             });
+            // The user's custom sample rate, saved after the first run's defaults.
+            clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE = 32000;
             Record(phone, "ibAudio", 1.2);
 
             byte[] aac = File.ReadAllBytes(Files("audio").Single(f => f.EndsWith(".aac")));
@@ -95,6 +97,8 @@ namespace AIORecorder.Tests
             {
                 Assert.Equal(0xFF, aac[intPos]);
                 Assert.Equal(0xF1, aac[intPos + 1]);
+                // 32 kHz is index 5 of the ADTS sampling-frequency table.
+                Assert.Equal(5, (aac[intPos + 2] >> 2) & 0xF);
                 int intFrameLength = ((aac[intPos + 3] & 3) << 11) | (aac[intPos + 4] << 3) | (aac[intPos + 5] >> 5);
                 lngPayload += intFrameLength - 7;
                 intPos += intFrameLength;

@@ -11,8 +11,8 @@ namespace AIORecorder.Droid.Helpers
     class clsMediaCodec
     {
         /// <summary>
-        /// The ADTS sampling-frequency index is fixed to this value, whatever sample rate the
-        /// encoder is actually configured with.
+        /// The ADTS sampling-frequency index of the sample rate the encoder is configured with;
+        /// Prepare_File_And_Codec sets it from the ADTS table.
         /// </summary>
         int SAMPLE_RATE_INDEX = 0x04; //44100
         /// <summary>
@@ -31,6 +31,7 @@ namespace AIORecorder.Droid.Helpers
         public void Prepare_File_And_Codec(string fileFullPath, int bufferSize, int channels, int bitRate, int sampleRate, string mimeType)
         {
             _channels = channels;
+            SAMPLE_RATE_INDEX = Array.IndexOf(new[] { 96000, 88200, 64000, 48000, 44100, 32000, 24000, 22050, 16000, 12000, 11025, 8000 }, sampleRate);
 
             if (!_isRecordingToFilePrepared)
             {
