@@ -334,6 +334,7 @@ namespace Android.Views
             if (strVisibility == "invisible") view.Visibility = ViewStates.Invisible;
             if (strVisibility == "gone") view.Visibility = ViewStates.Gone;
             if (view is Android.Widget.TextView tv) tv.Text = (string)e.Attribute(ns + "text") ?? "";
+            if (view is Android.Widget.ImageView iv && (string)e.Attribute(ns + "src") is string strSrc) iv.SetImageResource(AndroidOS.Resources.GetResourceId(strSrc.Substring(strSrc.IndexOf('/') + 1), "Drawable"));
             if (view is ViewGroup group)
                 foreach (var child in e.Elements()) group.AddView(Build(child));
             return view;
