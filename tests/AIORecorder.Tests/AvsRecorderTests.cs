@@ -86,6 +86,8 @@ namespace AIORecorder.Tests
                     pcm.Write(BitConverter.GetBytes((short)(i < 44100 ? 12000 * Math.Sin(i * 0.06) : 0)));
                 File.WriteAllBytes(Path.Combine(Stubs.Device.DeviceState.Dir, "mic.wav"), pcm.ToArray());
             });
+            // The user's custom sample rate, saved after the first run's defaults.
+            clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE = 32000;
             Record(phone, "ibAudio", 1.2);
 
             byte[] aac = File.ReadAllBytes(Files("audio").Single(f => f.EndsWith(".aac")));
@@ -95,6 +97,8 @@ namespace AIORecorder.Tests
             {
                 Assert.Equal(0xFF, aac[intPos]);
                 Assert.Equal(0xF1, aac[intPos + 1]);
+                // 32 kHz is index 5 of the ADTS sampling-frequency table.
+                Assert.Equal(5, (aac[intPos + 2] >> 2) & 0xF);
                 int intFrameLength = ((aac[intPos + 3] & 3) << 11) | (aac[intPos + 4] << 3) | (aac[intPos + 5] >> 5);
                 lngPayload += intFrameLength - 7;
                 intPos += intFrameLength;
@@ -155,6 +159,38 @@ namespace AIORecorder.Tests
             var header = Read(Files("screen").Single()).Header;
             Assert.Contains("videoSource=Surface", header);
             Assert.Contains("videoFrameRate=" + clsSettings.SCREEN_RECORD_VIDEO_FRAMERATE, header);
+        }
+
+        [Fact]
+        public void A_Denied_Screen_Capture_Then_An_Allowed_One_Records_The_Screen_Once()
+        {
+            TestDevice.New();
+            // A new process holds no screen-capture consent yet; this test process may, from another test.
+            AIORecorder.Droid.Services.AVRecorderService._screenRecorderPermissionIntent = null;
+            clsSettings.SCREEN_RECORD_START_SECONDS = 1;
+            var phone = new Phone();
+            phone.Start();
+            // The user starts the floating recorder and refuses the screen-capture consents Home asks for.
+            phone.Do("tap btnAVSRecord");
+            foreach (string strAnswer in new[] { "allow", "allow", "deny", "allow", "deny", "deny", "deny" })
+                Assert.StartsWith("== MainPage", phone.Do(strAnswer));
+            Assert.DoesNotContain("system screen", phone.Screen());
+
+            Assert.Contains("[ibScreen", phone.Do("tap ibRecord"));
+            Assert.Contains("txtCounterSecs", phone.Do("tap ibScreen"));
+            Assert.Contains("projection.action.CAPTURE", TestDevice.Until(phone, "projection.action.CAPTURE"));
+            Assert.Contains("toast: Screen recording stopped", phone.Do("deny"));
+            Assert.Contains("[ibScreen", phone.Do("tap ibRecord"));
+            Assert.Contains("txtCounterSecs", phone.Do("tap ibScreen"));
+            Assert.Contains("projection.action.CAPTURE", TestDevice.Until(phone, "projection.action.CAPTURE"));
+            Assert.Contains("Screen recording started", phone.Do("allow"));
+            phone.Wait(1.0);
+            Assert.Contains("toast: Screen recording stopped", phone.Do("notify STOP_RECORD"));
+
+            var (header, lngData) = Read(Files("screen").Single());
+            Assert.Contains("videoSource=Surface", header);
+            double dblSeconds = lngData / (2.0 * clsSettings.SCREEN_RECORD_AUDIO_CHANNEL * clsSettings.SCREEN_RECORD_AUDIO_SAMPLERATE);
+            Assert.InRange(dblSeconds, 0.8, 2.0);
         }
 
         [Fact]
