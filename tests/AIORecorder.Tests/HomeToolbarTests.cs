@@ -31,7 +31,7 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
-        public void Email_Support_Attaches_Both_Log_Files()
+        public void Email_Support_Goes_To_Support_With_Both_Log_Files()
         {
             var phone = TestDevice.Launch();
             File.WriteAllText(clsFrequent.Get_Log_File_Path(false), "new");
@@ -39,7 +39,7 @@ namespace AIORecorder.Tests
             phone.Do("tap About");
             string strScreen = phone.Do("tap btnEmailSupport");
             string strCache = DeviceState.Sub("data", "cache");
-            Assert.Contains("shown: android.intent.action.SEND_MULTIPLE type=message/rfc822 EMAIL= SUBJECT=" + AppResource.MsgAppSupport + " TEXT=" + AppResource.MsgDefaultSupportText
+            Assert.Contains("shown: android.intent.action.SEND_MULTIPLE type=message/rfc822 EMAIL=support@example.com SUBJECT=" + AppResource.MsgAppSupport + " TEXT=" + AppResource.MsgDefaultSupportText
                 + " STREAM=" + Path.Combine(strCache, "aior.log") + ";" + Path.Combine(strCache, "aior.old.log"), strScreen);
         }
 

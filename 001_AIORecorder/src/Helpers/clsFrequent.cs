@@ -553,6 +553,7 @@ namespace AIORecorder.Helpers
             {
                 var message = new EmailMessage
                 {
+                    To = { clsResources.Current.AppSupportEmail },
                     Subject = Resource.MsgAppSupport,
                     Body = Resource.MsgDefaultSupportText
                 };
