@@ -138,6 +138,34 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
+        public void Move_To_Leaves_A_Closed_Pages_Selection_And_Counts_What_Is_Left()
+        {
+            _strDevice = TestDevice.New();
+            Place("audio", "a.wav", "old");
+            Place("audio", "b.wav", "newer");
+            Place("audio", "c.wav", "c");
+            var phone = new Phone();
+            phone.Start();
+            Assert.Contains("permission prompt", phone.Do("tap Files"));
+            Assert.DoesNotContain("permission prompt", phone.Do("allow"));
+            string Select_On_A_New_Files_Page(string strRow)
+            {
+                Assert.StartsWith("== Files ==", phone.Do("tap Files"));
+                Assert.Contains("*Audio*", phone.Do("tap Audio"));
+                Assert.Contains("lblTilteAudio: 3 file(s)", TestDevice.Until(phone, "lblTilteAudio: 3 file(s)"));
+                return phone.Do("tap " + strRow);
+            }
+            Assert.Matches(@"- a\.wav \|.*\(selected\)", Select_On_A_New_Files_Page("a.wav"));
+            Assert.StartsWith("== MainPage ==", phone.Do("back"));
+            Assert.Matches(@"- b\.wav \|.*\(selected\)", Select_On_A_New_Files_Page("b.wav"));
+            Assert.Contains("system screen: android.intent.action.OPEN_DOCUMENT_TREE", phone.Do("tap Move To"));
+
+            Assert.Contains("lblTilteAudio: 2 file(s) \n", phone.Do("allow Movies/kept"));
+            Assert.Equal(new[] { "b.wav" }, Directory.GetFiles(Path.Combine(_strDevice, "storage/emulated/0/Movies/kept")).Select(Path.GetFileName));
+            Assert.Equal(new[] { "a.wav", "c.wav" }, Directory.GetFiles(Media("audio")).Select(Path.GetFileName).OrderBy(f => f));
+        }
+
+        [Fact]
         public void Every_Action_Asks_For_A_Selection_First()
         {
             var phone = Open_Audio();

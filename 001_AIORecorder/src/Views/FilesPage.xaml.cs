@@ -182,12 +182,6 @@ namespace AIORecorder.Views
 
                 //show warning for file delete
                 Show_File_Deletion_Warning();
-
-                //unsubscribe and subscribe to messages
-                Unsubscribe_Messages();
-                // Unsubscribing first keeps exactly one handler registered, even though
-                // OnAppearing runs every time the page comes back into view.
-                Subscribe_Messages();
             }
             catch (Exception ex)
             {
@@ -260,6 +254,9 @@ namespace AIORecorder.Views
             {
                 try
                 {
+                    //one answer per folder pick
+                    Unsubscribe_Messages();
+
                     //check for valid values
                     if (objs.Length != 4 || msg != "Success")
                     {
@@ -324,6 +321,10 @@ namespace AIORecorder.Views
                     //check if any files are moved
                     if (intCountMoved > 0)
                     {
+                        //set new title
+                        lblTitleCurrent.Text = String.Format(AppResource.MsgNFiles, objListItems.Count,
+                            String.Empty);
+
                         //show message
                         clsFrequent.Toast_Message(String.Format(AppResource.MsgFilesMoved, intCountMoved),
                             true, true, true);
@@ -704,6 +705,10 @@ namespace AIORecorder.Views
                             //check if any files are moved
                             if (intCountMoved > 0)
                             {
+                                //set new title
+                                lblTitleCurrent.Text = String.Format(AppResource.MsgNFiles, objListItems.Count,
+                                    String.Empty);
+
                                 //show message
                                 clsFrequent.Toast_Message(String.Format(AppResource.MsgFilesMoved, intCountMoved),
                                     true, true, true);
@@ -713,6 +718,9 @@ namespace AIORecorder.Views
                     //move to, select folder items
                     else if (tb.Text == AppResource.MoveTo)
                     {
+                        //this page answers the folder picker it opens
+                        Subscribe_Messages();
+
                         //choose folder
                         DependencyService.Get<clsICommon>().Choose_Folder();
                     }
