@@ -31,15 +31,18 @@ namespace AIORecorder.Tests
         [Fact]
         public void A_Saved_Language_Shows_After_A_Restart()
         {
-            var phone = TestDevice.Launch("Settings");
-            phone.Do("tap General");
-            phone.Do("pick pikrChooseLocale German");
-            phone.Do("tap Save");
-            Assert.Equal("de", clsSettings.APP_LOCALE);
+            foreach (var (strLanguage, strLocale) in new[] { ("German", "de"), ("Chinese", "zh-CN") })
+            {
+                var phone = TestDevice.Launch("Settings");
+                phone.Do("tap General");
+                phone.Do("pick pikrChooseLocale " + strLanguage);
+                phone.Do("tap Save");
+                Assert.Equal(strLocale, clsSettings.APP_LOCALE);
 
-            string strScreen = TestDevice.Restart().Screen();
-            Assert.DoesNotContain("Start Recorder", strScreen);
-            Assert.Contains("[btnAVSRecord: " + ResX.AppResource.ResourceManager.GetString("StartAVS", new System.Globalization.CultureInfo("de")) + "]", strScreen);
+                string strScreen = TestDevice.Restart().Screen();
+                Assert.DoesNotContain("Start Recorder", strScreen);
+                Assert.Contains("[btnAVSRecord: " + ResX.AppResource.ResourceManager.GetString("StartAVS", new System.Globalization.CultureInfo(strLocale)) + "]", strScreen);
+            }
         }
     }
 }

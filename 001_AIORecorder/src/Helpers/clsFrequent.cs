@@ -132,7 +132,18 @@ namespace AIORecorder.Helpers
         {
             // Compares against every culture the runtime knows, ignoring case, so "EN-us" matches
             // "en-US".
-            return CultureInfo.GetCultures(CultureTypes.AllCultures).Any(culture => string.Equals(culture.Name, cultureName, StringComparison.CurrentCultureIgnoreCase));
+            if (CultureInfo.GetCultures(CultureTypes.AllCultures).Any(culture => string.Equals(culture.Name, cultureName, StringComparison.CurrentCultureIgnoreCase)))
+                return true;
+
+            // A runtime may list a predefined culture under another name (zh-CN as zh-Hans-CN).
+            try
+            {
+                return CultureInfo.GetCultureInfo(cultureName, true) != null;
+            }
+            catch (CultureNotFoundException)
+            {
+                return false;
+            }
         }
 
         public static bool Is_Call_Service_Started()
