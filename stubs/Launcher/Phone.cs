@@ -78,6 +78,7 @@ namespace Stubs.Launcher
                 case "pick": Pick(strArg); break;
                 case "set": Set(strArg); break;
                 case "type": Type(strArg); break;
+                case "pull": Pull(); break;
                 case "back": Back(); break;
                 case "allow": Answer(true, strArg); break;
                 case "deny": Answer(false, strArg); break;
@@ -86,7 +87,7 @@ namespace Stubs.Launcher
                 case "answer": Android.Telephony.TelephonyManager.ChangeState(Android.Telephony.CallState.Offhook, null); break;
                 case "hangup": Android.Telephony.TelephonyManager.ChangeState(Android.Telephony.CallState.Idle, null); break;
                 case "wait": Wait(double.Parse(strArg, CultureInfo.InvariantCulture)); break;
-                default: throw new ArgumentException("unknown command: " + strCommand + " (screen, tap, pick, set, type, back, allow, deny, notify, call, answer, hangup, wait, quit)");
+                default: throw new ArgumentException("unknown command: " + strCommand + " (screen, tap, pick, set, type, pull, back, allow, deny, notify, call, answer, hangup, wait, quit)");
             }
         }
 
@@ -225,6 +226,14 @@ namespace Stubs.Launcher
         {
             var entry = Visible(Content(FormsHost.ShownPage)).OfType<Entry>().FirstOrDefault() ?? throw new InvalidOperationException("no input box on the screen");
             entry.Text = strText;
+        }
+
+        /// <summary>The user pulls the list on the screen down: its refresh starts, as the gesture's does.</summary>
+        void Pull()
+        {
+            var page = FormsHost.ShownPage ?? throw new InvalidOperationException("the app is not on the screen");
+            var lv = Visible(Content(page)).OfType<ListView>().FirstOrDefault(l => l.IsPullToRefreshEnabled) ?? throw new InvalidOperationException("no list on the screen refreshes when pulled");
+            ((IListViewController)lv).SendRefreshing();
         }
 
         void Back()

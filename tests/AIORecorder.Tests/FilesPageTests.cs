@@ -3,8 +3,6 @@ using System.Linq;
 using System.Threading;
 using AIORecorder.Helpers;
 using Stubs.Launcher;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace AIORecorder.Tests
@@ -70,8 +68,7 @@ namespace AIORecorder.Tests
         {
             var phone = Open_Audio();
             Place("audio", "c.wav", "c");
-            var lv = ((Page)FormsHost.ShownPage).FindByName<ListView>("lvAudioFiles");
-            ((IListViewController)lv).SendRefreshing();
+            Assert.DoesNotContain("! ", phone.Do("pull"));
             Assert.Contains("- c.wav |", TestDevice.Until(phone, "lblTilteAudio: 3 file(s)"));
         }
 
