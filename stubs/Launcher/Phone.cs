@@ -79,6 +79,7 @@ namespace Stubs.Launcher
                 case "set": Set(strArg); break;
                 case "type": Type(strArg); break;
                 case "pull": Pull(); break;
+                case "drag": Drag(strArg); break;
                 case "back": Back(); break;
                 case "allow": Answer(true, strArg); break;
                 case "deny": Answer(false, strArg); break;
@@ -87,7 +88,7 @@ namespace Stubs.Launcher
                 case "answer": Android.Telephony.TelephonyManager.ChangeState(Android.Telephony.CallState.Offhook, null); break;
                 case "hangup": Android.Telephony.TelephonyManager.ChangeState(Android.Telephony.CallState.Idle, null); break;
                 case "wait": Wait(double.Parse(strArg, CultureInfo.InvariantCulture)); break;
-                default: throw new ArgumentException("unknown command: " + strCommand + " (screen, tap, pick, set, type, pull, back, allow, deny, notify, call, answer, hangup, wait, quit)");
+                default: throw new ArgumentException("unknown command: " + strCommand + " (screen, tap, pick, set, type, pull, drag, back, allow, deny, notify, call, answer, hangup, wait, quit)");
             }
         }
 
@@ -156,10 +157,13 @@ namespace Stubs.Launcher
                 view.PerformClick();
         }
 
-        /// <summary>A finger dragging an overlay view by (dx, dy) pixels.</summary>
-        public void Drag(string strViewId, int intDx, int intDy)
+        /// <summary>A finger dragging an overlay view ("ID DX DY") by DX, DY pixels: down, moves in steps as a finger gives them, up.</summary>
+        void Drag(string strArg)
         {
-            var view = OverlayView(strViewId) ?? throw new ArgumentException("no overlay view " + strViewId);
+            string[] parts = strArg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 3) throw new ArgumentException("drag X DX DY: an overlay view id and the pixels to drag it by");
+            int intDx = int.Parse(parts[1], CultureInfo.InvariantCulture), intDy = int.Parse(parts[2], CultureInfo.InvariantCulture);
+            var view = OverlayView(parts[0]) ?? throw new ArgumentException("no overlay view " + parts[0]);
             int[] xy = new int[2];
             view.GetLocationOnScreen(xy);
             view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, xy[0], xy[1]));
@@ -171,7 +175,6 @@ namespace Stubs.Launcher
             }
             System.Threading.Thread.Sleep(20);
             view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, xy[0] + intDx, xy[1] + intDy));
-            Wait(0.1);
         }
 
         bool FlyoutMenuTap(string strWhat)
@@ -433,7 +436,7 @@ namespace Stubs.Launcher
             {
                 var views = new List<string>();
                 Android.Views.WindowManagerImpl.ForEach(w.View, v => { if (v.IdName != null && v.IsShown) views.Add(DescribeView(v)); });
-                sb.AppendLine("overlay at " + w.Params?.X + "," + w.Params?.Y + ": " + string.Join("  ", views));
+                sb.AppendLine("overlay at " + w.Params?.X + "," + w.Params?.Y + (w.Params?.Width > 0 ? " size " + w.Params.Width + "x" + w.Params.Height : "") + ": " + string.Join("  ", views));
             }
             foreach (var kv in AndroidOS.Notifications)
                 sb.AppendLine("notification " + kv.Key + ": " + kv.Value.Title + ": " + kv.Value.Text + "  " + string.Join(" ", kv.Value.Actions.Select(a => "[" + a.Title + " " + a.Intent.Intent.Action + "]")));

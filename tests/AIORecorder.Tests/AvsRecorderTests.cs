@@ -170,11 +170,24 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
+        public void Dragging_The_Camera_Preview_Moves_It_And_Dragging_Its_Move_Button_Enlarges_It()
+        {
+            var phone = Start_Recorder();
+            phone.Do("tap ibRecord");
+            Assert.Contains("[frameLayout2]", phone.Do("tap ibVideo"));
+            int intX = clsSettings.VIDEO_RECORD_PREVIEW_POS_X + 40, intY = clsSettings.VIDEO_RECORD_PREVIEW_POS_Y + 60;
+            int intWidth = clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX, intHeight = clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX;
+            Assert.Contains("overlay at " + intX + "," + intY + " size " + intWidth + "x" + intHeight + ": [frameLayout2]", phone.Do("drag frameLayout2 40 60"));
+            Assert.Contains("overlay at " + intX + "," + intY + " size " + (intWidth + 30) + "x" + (intHeight + 50) + ": [frameLayout2]", phone.Do("drag ibMove 30 50"));
+            phone.Do("notify STOP_RECORD");
+        }
+
+        [Fact]
         public void Dragging_The_Button_Saves_Its_Place_And_Stop_Removes_The_Overlays()
         {
             var phone = Start_Recorder();
             int intX = clsSettings.AVS_RECORD_X, intY = clsSettings.AVS_RECORD_Y;
-            phone.Drag("ibRecord", 120, -80);
+            Assert.Contains("overlay at " + (intX + 120) + "," + (intY - 80), phone.Do("drag ibRecord 120 -80"));
             Assert.Equal(intX + 120, clsSettings.AVS_RECORD_X);
             Assert.Equal(intY - 80, clsSettings.AVS_RECORD_Y);
 
