@@ -1,8 +1,9 @@
 // Stand-in for the device's media hardware: the microphone (16-bit PCM read from
-// DEVICE_DIR/mic.wav, silence when absent or used up), MediaRecorder, AudioRecord, MediaCodec,
-// MediaProjection with its virtual display, and the audio manager's volumes. A recorder writes
-// the file the app names: a short text header of every parameter the app set, then the PCM
-// (or encoded) bytes actually taken in between start and stop, pauses left out.
+// DEVICE_DIR/mic.wav, silence when absent or used up), MediaRecorder, AudioRecord (sound left
+// unread past its buffer is lost), MediaCodec, MediaProjection with its virtual display, and the
+// audio manager's volumes. A recorder writes the file the app names: a short text header of
+// every parameter the app set, then the PCM (or encoded) bytes actually taken in between start
+// and stop, pauses left out.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -263,17 +264,22 @@ namespace Android.Media
         }
     }
 
-    /// <summary>Reads the microphone in real time: a read of N bytes takes as long as N bytes last.</summary>
+    /// <summary>
+    /// Reads the microphone in real time: a read of N bytes takes as long as N bytes last. Sound
+    /// the app leaves unread past its buffer (bufferSizeInBytes) is lost, as the device's buffer overruns.
+    /// </summary>
     public class AudioRecord : Java.Lang.Object
     {
-        readonly int _intBytesPerSecond;
+        readonly int _intBytesPerSecond, _intFrameBytes, _intBufferSize;
         DateTime _dtNext;
         public RecordState RecordingState { get; private set; } = RecordState.Stopped;
         public State State { get; private set; } = State.Initialized;
 
         public AudioRecord(AudioSource source, int sampleRateInHz, ChannelIn channelConfig, Encoding audioFormat, int bufferSizeInBytes)
         {
-            _intBytesPerSecond = sampleRateInHz * (channelConfig == ChannelIn.Stereo ? 2 : 1) * 2;
+            _intFrameBytes = (channelConfig == ChannelIn.Stereo ? 2 : 1) * 2;
+            _intBytesPerSecond = sampleRateInHz * _intFrameBytes;
+            _intBufferSize = bufferSizeInBytes;
         }
 
         public static int GetMinBufferSize(int sampleRateInHz, ChannelIn channelConfig, Encoding audioFormat) =>
@@ -290,10 +296,13 @@ namespace Android.Media
         public int Read(byte[] audioData, int offsetInBytes, int sizeInBytes)
         {
             if (RecordingState != RecordState.Recording) return -3;
-            _dtNext = _dtNext.AddSeconds((double)sizeInBytes / _intBytesPerSecond);
+            // The buffer keeps the oldest unread sound; what came after it filled is gone.
+            long lngLost = ((long)((DateTime.Now - _dtNext).TotalSeconds * _intBytesPerSecond) - _intBufferSize) / _intFrameBytes * _intFrameBytes;
+            _dtNext = _dtNext.AddSeconds((double)(sizeInBytes + Math.Max(0, lngLost)) / _intBytesPerSecond);
             TimeSpan wait = _dtNext - DateTime.Now;
             if (wait > TimeSpan.Zero) Thread.Sleep(wait);
             byte[] pcm = Microphone.Take(sizeInBytes);
+            if (lngLost > 0) Microphone.Take((int)lngLost);
             Array.Copy(pcm, 0, audioData, offsetInBytes, sizeInBytes);
             return sizeInBytes;
         }

@@ -77,16 +77,23 @@ namespace AIORecorder.Tests
         [Fact]
         public void Audio_Record_Engine_Keeps_Only_Sound_Inside_The_Db_Window_In_Adts_Frames()
         {
-            // The microphone hears 88200 bytes of a loud tone, then a long silence.
+            // The microphone hears 352800 bytes of a loud tone (2 s in stereo), then a long silence.
             var phone = Start_Recorder(() =>
             {
                 clsSettings.AUDIO_RECORD_RECORD_ENGINE = (int)AudioRecordingEngine.AudioRecorder;
                 var pcm = new MemoryStream();
                 for (int i = 0; i < 44100 * 20; i++)
-                    pcm.Write(BitConverter.GetBytes((short)(i < 44100 ? 12000 * Math.Sin(i * 0.06) : 0)));
+                    pcm.Write(BitConverter.GetBytes((short)(i < 44100 * 4 ? 12000 * Math.Sin(i * 0.06) : 0)));
                 File.WriteAllBytes(Path.Combine(Stubs.Device.DeviceState.Dir, "mic.wav"), pcm.ToArray());
             });
-            Record(phone, "ibAudio", 1.2);
+            // The tone plays on while the recording is paused for a second.
+            phone.Do("tap ibRecord");
+            phone.Do("tap ibAudio");
+            Assert.Contains("[Resume RESUME_RECORD]", phone.Do("notify PAUSE_RECORD"));
+            phone.Wait(1.0);
+            Assert.Contains("[Pause PAUSE_RECORD]", phone.Do("notify RESUME_RECORD"));
+            phone.Wait(1.0);
+            phone.Do("notify STOP_RECORD");
 
             byte[] aac = File.ReadAllBytes(Files("audio").Single(f => f.EndsWith(".aac")));
             int intFrames = 0, intPos = 0;
@@ -102,10 +109,11 @@ namespace AIORecorder.Tests
             }
             Assert.True(intFrames > 1);
             Assert.Equal(aac.Length, intPos);
-            // The loud start is kept, the silence after it is not: what is kept is the tone, give
-            // or take the one read buffer that spans the edge.
+            // What is kept is the tone less the paused second, give or take the device's buffer and
+            // the read buffers at the pause and the edge; the silence after the tone is not kept.
             int intReadBuffer = 44100 / 25 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL + 2048;
-            Assert.InRange(lngPayload, 88200 - intReadBuffer, 88200 + 2 * intReadBuffer);
+            int intSecond = 44100 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL;
+            Assert.InRange(lngPayload, intSecond / 4, 352800 - intSecond + 3 * intReadBuffer);
         }
 
         [Fact]
