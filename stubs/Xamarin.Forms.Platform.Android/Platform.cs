@@ -2,7 +2,7 @@
 // Application. As the real platform does, Forms.Init sets Device.PlatformServices (the main
 // thread is the device's queue) and a system resources provider; the activities forward their
 // lifecycle to the Application (start, sleep, resume) and to the shown page (Appearing and
-// Disappearing).
+// Disappearing, none while the activity is paused or finished).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -97,13 +97,13 @@ namespace Xamarin.Forms.Platform.Android
     {
         public static Application Application { get; private set; }
         static Page _shown;
-        static bool _blnStarted;
+        static bool _blnStarted, _blnResumed;
 
         internal static void Load(Application application)
         {
             Application = application;
             _shown = null;
-            _blnStarted = false;
+            _blnStarted = _blnResumed = false;
         }
 
         static void Call(object target, string strMethod)
@@ -122,12 +122,14 @@ namespace Xamarin.Forms.Platform.Android
         internal static void Resumed()
         {
             if (Application == null) return;
+            _blnResumed = true;
             Refresh();
         }
 
         internal static void Paused()
         {
             if (Application == null) return;
+            _blnResumed = false;
             if (_shown != null) { Call(_shown, "SendDisappearing"); _shown = null; }
         }
 
@@ -166,10 +168,10 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        /// <summary>Sends Disappearing and Appearing when the shown page has changed, as the renderers do.</summary>
+        /// <summary>Sends Disappearing and Appearing when the shown page has changed, as the renderers do; a paused or finished activity's pages get none.</summary>
         public static void Refresh()
         {
-            if (Application == null) return;
+            if (Application == null || !_blnResumed) return;
             Page now = ShownPage;
             if (now == _shown) return;
             var old = _shown;
