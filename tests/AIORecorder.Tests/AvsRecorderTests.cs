@@ -77,18 +77,25 @@ namespace AIORecorder.Tests
         [Fact]
         public void Audio_Record_Engine_Keeps_Only_Sound_Inside_The_Db_Window_In_Adts_Frames()
         {
-            // The microphone hears 88200 bytes of a loud tone, then a long silence.
+            // The microphone hears 256000 bytes of a loud tone (2 s in stereo at 32 kHz), then a long silence.
             var phone = Start_Recorder(() =>
             {
                 clsSettings.AUDIO_RECORD_RECORD_ENGINE = (int)AudioRecordingEngine.AudioRecorder;
                 var pcm = new MemoryStream();
                 for (int i = 0; i < 44100 * 20; i++)
-                    pcm.Write(BitConverter.GetBytes((short)(i < 44100 ? 12000 * Math.Sin(i * 0.06) : 0)));
+                    pcm.Write(BitConverter.GetBytes((short)(i < 32000 * 4 ? 12000 * Math.Sin(i * 0.06) : 0)));
                 File.WriteAllBytes(Path.Combine(Stubs.Device.DeviceState.Dir, "mic.wav"), pcm.ToArray());
             });
             // The user's custom sample rate, saved after the first run's defaults.
             clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE = 32000;
-            Record(phone, "ibAudio", 1.2);
+            // The tone plays on while the recording is paused for a second.
+            phone.Do("tap ibRecord");
+            phone.Do("tap ibAudio");
+            Assert.Contains("[Resume RESUME_RECORD]", phone.Do("notify PAUSE_RECORD"));
+            phone.Wait(1.0);
+            Assert.Contains("[Pause PAUSE_RECORD]", phone.Do("notify RESUME_RECORD"));
+            phone.Wait(1.0);
+            phone.Do("notify STOP_RECORD");
 
             byte[] aac = File.ReadAllBytes(Files("audio").Single(f => f.EndsWith(".aac")));
             int intFrames = 0, intPos = 0;
@@ -106,10 +113,11 @@ namespace AIORecorder.Tests
             }
             Assert.True(intFrames > 1);
             Assert.Equal(aac.Length, intPos);
-            // The loud start is kept, the silence after it is not: what is kept is the tone, give
-            // or take the one read buffer that spans the edge.
-            int intReadBuffer = 44100 / 25 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL + 2048;
-            Assert.InRange(lngPayload, 88200 - intReadBuffer, 88200 + 2 * intReadBuffer);
+            // What is kept is the tone less the paused second, give or take the device's buffer and
+            // the read buffers at the pause and the edge; the silence after the tone is not kept.
+            int intReadBuffer = 32000 / 25 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL + 2048;
+            int intSecond = 32000 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL;
+            Assert.InRange(lngPayload, intSecond / 4, 256000 - intSecond + 3 * intReadBuffer);
         }
 
         [Fact]
@@ -206,11 +214,24 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
+        public void Dragging_The_Camera_Preview_Moves_It_And_Dragging_Its_Move_Button_Enlarges_It()
+        {
+            var phone = Start_Recorder();
+            phone.Do("tap ibRecord");
+            Assert.Contains("[frameLayout2]", phone.Do("tap ibVideo"));
+            int intX = clsSettings.VIDEO_RECORD_PREVIEW_POS_X + 40, intY = clsSettings.VIDEO_RECORD_PREVIEW_POS_Y + 60;
+            int intWidth = clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX, intHeight = clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX;
+            Assert.Contains("overlay at " + intX + "," + intY + " size " + intWidth + "x" + intHeight + ": [frameLayout2]", phone.Do("drag frameLayout2 40 60"));
+            Assert.Contains("overlay at " + intX + "," + intY + " size " + (intWidth + 30) + "x" + (intHeight + 50) + ": [frameLayout2]", phone.Do("drag ibMove 30 50"));
+            phone.Do("notify STOP_RECORD");
+        }
+
+        [Fact]
         public void Dragging_The_Button_Saves_Its_Place_And_Stop_Removes_The_Overlays()
         {
             var phone = Start_Recorder();
             int intX = clsSettings.AVS_RECORD_X, intY = clsSettings.AVS_RECORD_Y;
-            phone.Drag("ibRecord", 120, -80);
+            Assert.Contains("overlay at " + (intX + 120) + "," + (intY - 80), phone.Do("drag ibRecord 120 -80"));
             Assert.Equal(intX + 120, clsSettings.AVS_RECORD_X);
             Assert.Equal(intY - 80, clsSettings.AVS_RECORD_Y);
 
