@@ -256,6 +256,9 @@ namespace AIORecorder.Droid.Helpers
 
             try
             {
+                MessagingCenter.Unsubscribe<string, object[]>
+                    (this, clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION);
+
                 // Display and projection are released before the recorder so the surface they draw
                 // into is still alive while they detach.
                 if (_virtualDisplay != null)
