@@ -39,6 +39,7 @@ namespace AIORecorder.Helpers
                 // Runs the callback once on the caller's thread before the timer is created.
                 Timer_Event(ElapsedTime);
             }
+            _timer?.Dispose();
             _timer = new Timer(Timer_Event, ElapsedTime, _millisecondsDueTime, _millisecondsPeriod);
         }
 
@@ -49,8 +50,7 @@ namespace AIORecorder.Helpers
 
         public void Pause()
         {
-            // Pause still fires once after the due time, because only the period is disabled.
-            _timer?.Change(_millisecondsDueTime, System.Threading.Timeout.Infinite);
+            _timer?.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
         }
 
         public void Resume()
@@ -61,9 +61,7 @@ namespace AIORecorder.Helpers
 
         public void Stop()
         {
-            _timer?.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-            // Change does not dispose the timer, so the old one is only released by garbage
-            // collection.
+            _timer?.Dispose();
             _timer = null;
             _millisecondsDueTime = _millisecondsPeriod = System.Threading.Timeout.Infinite;
         }
