@@ -317,14 +317,12 @@ namespace AIORecorder.Helpers
 
         public static string Get_Video_File_Full_Path(enFileFormat fileFormat, string strDefault = "")
         {
-            // strDefault is not passed on, so video file names never get a prefix.
-            return Path.Combine(Get_Data_Folder(VIDEO_DEFAULT_FOLDER), Get_Video_File_Name(fileFormat));
+            return Path.Combine(Get_Data_Folder(VIDEO_DEFAULT_FOLDER), Get_Video_File_Name(fileFormat, strDefault));
         }
 
         public static string Get_Screen_File_Full_Path(enFileFormat fileFormat, string strDefault = "")
         {
-            // strDefault is not passed on, so screen file names never get a prefix.
-            return Path.Combine(Get_Data_Folder(SCREEN_DEFAULT_FOLDER), Get_Screen_File_Name(fileFormat));
+            return Path.Combine(Get_Data_Folder(SCREEN_DEFAULT_FOLDER), Get_Screen_File_Name(fileFormat, strDefault));
         }
 
         private static string Get_Screen_File_Name(enFileFormat fileFormat, string strDefault = "")
