@@ -56,12 +56,13 @@ namespace AIORecorder.Helpers
                         break;
                 }
 
-                string strTime = DateTime.Now.ToString("dd-MMM-yy HH:mm:ss");
+                string strTime = blnLogTime ? DateTime.Now.ToString("dd-MMM-yy HH:mm:ss") : string.Empty;
                 // Entry format: "[E: 03-Mar-24 14:05:09]" on one line, then the text, then a blank
                 // line. The month name follows the current culture.
                 strData = $"[{strHeader}: {strTime}]\r\n{strData}\r\n\r\n";
 
                 File.AppendAllText(strLogFilePath, strData, System.Text.Encoding.UTF8);
+                blnSuccess = true;
             }
             catch (Exception ex)
             {
@@ -69,7 +70,6 @@ namespace AIORecorder.Helpers
                 clsFrequent.Toast_Message(ex.Message, true, false, false, null);
             }
 
-            // Always returns false, even after a successful write.
             return blnSuccess;
         }
 
@@ -82,6 +82,7 @@ namespace AIORecorder.Helpers
             try
             {
                 fileStream = System.IO.File.Open(strLogFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read);
+                fileStream.Seek(0, SeekOrigin.End);
                 binaryWriter = new BinaryWriter(fileStream);
 
                 string strHeader = string.Empty;
@@ -98,7 +99,7 @@ namespace AIORecorder.Helpers
                         break;
                 }
 
-                string strTime = DateTime.Now.ToString("dd-MMM-yy HH:mm:ss");
+                string strTime = blnLogTime ? DateTime.Now.ToString("dd-MMM-yy HH:mm:ss") : string.Empty;
 
                 strData = "[" + strHeader + ": " + strTime + "]" + "\r\n" + strData + "\r\n";
                 binaryWriter.Write(strData.ToCharArray(), 0, strData.Length);
@@ -108,9 +109,10 @@ namespace AIORecorder.Helpers
                     fileStream.SetLength(binaryWriter.BaseStream.Length - clsSettings.MAX_LOG_FILE_SIZE);
                 }
 
-                fileStream.FlushAsync();
+                fileStream.Flush();
                 binaryWriter.Close();
                 fileStream.Close();
+                blnSuccess = true;
             }
             catch (Exception ex)
             {
