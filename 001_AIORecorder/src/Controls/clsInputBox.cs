@@ -13,6 +13,7 @@ namespace AIORecorder.Controls
         public static Task<string> Input_Box(INavigation navigation, string strTitle, string strMessage, string strDefaultInput = "", int intMaxLen = 30)
         {
             var tcs = new TaskCompletionSource<string>();
+            bool blnClosing = false;
 
             var lblTitle = new Label { Text = strTitle, HorizontalOptions = LayoutOptions.Center, FontAttributes = FontAttributes.Bold, TextColor = Color.White };
             var lblMessage = new Label { Text = strMessage, TextColor = Color.White };
@@ -28,6 +29,8 @@ namespace AIORecorder.Controls
             };
             btnOk.Clicked += async (s, e) =>
             {
+                if (blnClosing) return;
+                blnClosing = true;
                 //close the page
                 var result = txtInput.Text;
                 // The page is popped before the task completes, so code awaiting the task runs
@@ -47,6 +50,8 @@ namespace AIORecorder.Controls
             };
             btnCancel.Clicked += async (s, e) =>
             {
+                if (blnClosing) return;
+                blnClosing = true;
                 //close the page
                 await navigation.PopModalAsync();
                 tcs.TrySetResult(null);

@@ -871,6 +871,7 @@ namespace AIORecorder.Views
                 // Before the first fill, ItemsSource is not this collection, so the cast returns
                 // null.
                 var objListItems = lvCurrent.ItemsSource as ObservableCollection<FileListViewItem>;
+                if (objListItems == null) return;
                 //select all
                 foreach (var x in objListItems)
                 {
