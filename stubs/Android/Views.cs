@@ -59,7 +59,8 @@ namespace Android.Views
         public int Width => LayoutParameters.Width > 0 ? LayoutParameters.Width : 0;
         public int Height => LayoutParameters.Height > 0 ? LayoutParameters.Height : 0;
         public bool Enabled { get; set; } = true;
-        public bool Clickable { get; set; } = true;
+        /// <summary>As on Android, a plain view or layout is not clickable; a button is, and so is a view given a click listener.</summary>
+        public bool Clickable { get; set; }
         public float ScaleX { get; set; } = 1f;
         public float ScaleY { get; set; } = 1f;
         public bool IsAttachedToWindow => WindowManagerImpl.Windows.Any(w => w.View == Root);
@@ -74,7 +75,8 @@ namespace Android.Views
         }
         public virtual bool IsShown => Visibility == ViewStates.Visible && (Parent == null || Parent.IsShown);
 
-        public event EventHandler Click;
+        EventHandler _click;
+        public event EventHandler Click { add { _click += value; Clickable = true; } remove => _click -= value; }
         public event EventHandler<TouchEventArgs> Touch;
         IOnTouchListener _touchListener;
 
@@ -85,8 +87,8 @@ namespace Android.Views
         public bool PerformClick()
         {
             if (!Enabled || !Clickable) return false;
-            Click?.Invoke(this, EventArgs.Empty);
-            return Click != null;
+            _click?.Invoke(this, EventArgs.Empty);
+            return _click != null;
         }
 
         /// <summary>A finger on the view: the touch listener sees it first and may consume it, as on Android.</summary>
@@ -367,7 +369,7 @@ namespace Android.Widget
         public void SetImageResource(int resId) => ImageResource = resId;
     }
 
-    public class ImageButton : ImageView { public ImageButton(Context context) : base(context) { } }
+    public class ImageButton : ImageView { public ImageButton(Context context) : base(context) { Clickable = true; } }
 
     public class TextView : View
     {
@@ -375,5 +377,5 @@ namespace Android.Widget
         public string Text { get; set; } = "";
     }
 
-    public class Button : TextView { public Button(Context context) : base(context) { } }
+    public class Button : TextView { public Button(Context context) : base(context) { Clickable = true; } }
 }

@@ -147,12 +147,13 @@ namespace Stubs.Launcher
             throw new ArgumentException("nothing to tap called " + strWhat);
         }
 
-        /// <summary>A finger on an overlay view: down and up reach its touch listener, and an up it leaves unhandled is a click.</summary>
+        /// <summary>A finger on an overlay view: down and up reach its touch listener, and an up it leaves unhandled is a click.
+        /// As on Android, the rest of a gesture goes to a view only if it takes the down: its listener consumes it, or it is clickable.</summary>
         static void Touch(AView view)
         {
             int[] xy = new int[2];
             view.GetLocationOnScreen(xy);
-            view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, xy[0], xy[1]));
+            if (!view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, xy[0], xy[1])) && !view.Clickable) return;
             if (!view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, xy[0], xy[1])))
                 view.PerformClick();
         }
@@ -166,7 +167,7 @@ namespace Stubs.Launcher
             var view = OverlayView(parts[0]) ?? throw new ArgumentException("no overlay view " + parts[0]);
             int[] xy = new int[2];
             view.GetLocationOnScreen(xy);
-            view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, xy[0], xy[1]));
+            if (!view.DispatchTouch(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, xy[0], xy[1])) && !view.Clickable) return;
             System.Threading.Thread.Sleep(200);
             for (int i = 1; i <= 4; i++)
             {

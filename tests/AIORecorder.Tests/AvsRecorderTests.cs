@@ -223,6 +223,8 @@ namespace AIORecorder.Tests
             int intWidth = clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX, intHeight = clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX;
             Assert.Contains("overlay at " + intX + "," + intY + " size " + intWidth + "x" + intHeight + ": [frameLayout2]", phone.Do("drag frameLayout2 40 60"));
             Assert.Contains("overlay at " + intX + "," + intY + " size " + (intWidth + 30) + "x" + (intHeight + 50) + ": [frameLayout2]", phone.Do("drag ibMove 30 50"));
+            // A tap on the preview hides its buttons.
+            Assert.DoesNotContain("[ibMove]", phone.Do("tap frameLayout2"));
             phone.Do("notify STOP_RECORD");
         }
 

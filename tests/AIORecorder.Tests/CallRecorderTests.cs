@@ -72,6 +72,37 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
+        public void The_Audio_Record_Engine_Shows_Its_Recording_And_Ends_It_When_The_Service_Is_Switched_Off()
+        {
+            var phone = Enable(() =>
+            {
+                clsSettings.CALL_RECORD_RECORD_ENGINE = (int)AudioRecordingEngine.AudioRecorder;
+                clsSettings.CALL_RECORD_CONTACT_TYPE = (int)enRecordContactTypes.Manually_Record_On_Call;
+            });
+            phone.Do("call 5550199");
+            Assert.Contains("[btnRecord (ic_pause_white)]  [btnStop (ic_stop_white)]", phone.Do("tap btnRecord"));
+            phone.Wait(0.3);
+            // The user switches the call recorder off during the call: the recording ends with it.
+            phone.Do("tap btnCallRecord");
+            phone.Do("tap Yes");
+            phone.Do("deny");
+            long lngLength = new FileInfo(Calls().Single()).Length;
+            phone.Wait(0.5);
+            Assert.Equal(lngLength, new FileInfo(Calls().Single()).Length);
+        }
+
+        [Fact]
+        public void The_Notification_Shows_The_Overlay_Its_Handle_Drags_It_And_The_Notification_Closes_It()
+        {
+            var phone = Enable();
+            int intX = clsSettings.CALL_RECORD_CONTROL_X, intY = clsSettings.CALL_RECORD_CONTROL_Y;
+            Assert.Contains("overlay at " + intX + "," + intY, phone.Do("notify SHOW_CR_TOOL"));
+            Assert.Contains("overlay at " + (intX + 50) + "," + (intY + 40), phone.Do("drag draghandle 50 40"));
+            Assert.Equal(intX + 50, clsSettings.CALL_RECORD_CONTROL_X);
+            Assert.DoesNotContain("[hv_interface]", phone.Do("notify SHOW_CR_TOOL"));
+        }
+
+        [Fact]
         public void The_Call_Volume_Is_Raised_While_Recording_And_Put_Back_After()
         {
             var phone = Enable(() => clsSettings.MAXIMIZE_CALL_VOLUME = true);

@@ -732,7 +732,7 @@ namespace AIORecorder.Droid.Services
             {
                 clsCommon common = new clsCommon();
                 common.Show_Notification(clsSettings.AVS_NOTIFICATIONS_CHANNEL, 64, VideoRecorder, msg, Resource.Drawable.videocamredng96,
-                    false, AIORecorder.Models.clsServiceMsgs.Current.ON_AUDIO_RECORDING_PAUSED, AIORAccessibilityService.IsServiceStarted, IsServiceStarted, CurrentlyRecording,
+                    false, AIORecorder.Models.clsServiceMsgs.Current.ON_VIDEO_RECORDING_PAUSED, AIORAccessibilityService.IsServiceStarted, IsServiceStarted, CurrentlyRecording,
                     RecordingState, MainApplication.CurrentActivity);
                 clsFrequent.Toast_Message(msg, clsSettings.SHOW_INFO_MSGS, false, true);
             });
@@ -741,7 +741,7 @@ namespace AIORecorder.Droid.Services
             {
                 clsCommon common = new clsCommon();
                 common.Show_Notification(clsSettings.AVS_NOTIFICATIONS_CHANNEL, 64, VideoRecorder, msg, Resource.Drawable.videocamredng96,
-                    false, AIORecorder.Models.clsServiceMsgs.Current.ON_AUDIO_RECORDING_RESUMED, AIORAccessibilityService.IsServiceStarted, IsServiceStarted, CurrentlyRecording,
+                    false, AIORecorder.Models.clsServiceMsgs.Current.ON_VIDEO_RECORDING_RESUMED, AIORAccessibilityService.IsServiceStarted, IsServiceStarted, CurrentlyRecording,
                     RecordingState, MainApplication.CurrentActivity);
                 clsFrequent.Toast_Message(msg, clsSettings.SHOW_INFO_MSGS, false, true);
             });
@@ -845,6 +845,7 @@ namespace AIORecorder.Droid.Services
             MessagingCenter.Unsubscribe<string, object[]>(this, AIORecorder.Models.clsServiceMsgs.Current.PAUSE_AVS_RECORDING);
             MessagingCenter.Unsubscribe<string, object[]>(this, AIORecorder.Models.clsServiceMsgs.Current.RESUME_AVS_RECORDING);
             MessagingCenter.Unsubscribe<string, object[]>(this, AIORecorder.Models.clsServiceMsgs.Current.SHOW_SCREEN_RECORD_PREVIEW_CAMERA);
+            MessagingCenter.Unsubscribe<string, object[]>(this, AIORecorder.Models.clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION);
         }
 
         #endregion Subscribe anu Unsubscribe
@@ -1697,7 +1698,7 @@ namespace AIORecorder.Droid.Services
                         iPts = 6;
                         rt = RotationType.AntiClockwise;
                     }
-                    else if ((startX - r) < 0)
+                    else if (((startX - r) < 0) && ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height))
                     {
                         // Left
                         if ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height)
@@ -1710,7 +1711,7 @@ namespace AIORecorder.Droid.Services
                             rt = RotationType.Clockwise;
                         }
                     }
-                    else if ((startX + r) > DeviceDisplay.MainDisplayInfo.Width)
+                    else if (((startX + r) > DeviceDisplay.MainDisplayInfo.Width) && ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height))
                     {
                         // Right
                         if ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height)
@@ -1893,7 +1894,7 @@ namespace AIORecorder.Droid.Services
                 ibVideo.Enabled = ibScreen.Enabled = false;
                 ibVideo.SetImageResource(Resource.Drawable.videocameralightoverlay96);
                 ibScreen.SetImageResource(Resource.Drawable.screenwhiteoverlay96);
-                ibVideo.Alpha = ibScreen.Alpha = 50;
+                ibVideo.Alpha = ibScreen.Alpha = 0.5f;
                 ibStop.Enabled = true;
                 ibAudio.ScaleX = ibAudio.ScaleY = ibStop.ScaleX = ibStop.ScaleY = 1.1f;
 
@@ -1915,7 +1916,7 @@ namespace AIORecorder.Droid.Services
                 ibAudio.Enabled = ibScreen.Enabled = false;
                 ibAudio.SetImageResource(Resource.Drawable.audiorecordingwhiteoverlay96);
                 ibScreen.SetImageResource(Resource.Drawable.screenwhiteoverlay96);
-                ibAudio.Alpha = ibScreen.Alpha = 50;
+                ibAudio.Alpha = ibScreen.Alpha = 0.5f;
                 ibStop.Enabled = true;
                 ibVideo.ScaleX = ibVideo.ScaleY = ibStop.ScaleX = ibStop.ScaleY = 1.1f;
 
@@ -1935,7 +1936,7 @@ namespace AIORecorder.Droid.Services
                 ibAudio.Enabled = ibVideo.Enabled = false;
                 ibAudio.SetImageResource(Resource.Drawable.audiorecordingwhiteoverlay96);
                 ibVideo.SetImageResource(Resource.Drawable.videocameralightoverlay96);
-                ibAudio.Alpha = ibVideo.Alpha = 50;
+                ibAudio.Alpha = ibVideo.Alpha = 0.5f;
                 ibStop.Enabled = true;
                 ibAudio.ScaleX = ibAudio.ScaleY = ibVideo.ScaleX = ibVideo.ScaleY = 1f;
                 ibScreen.ScaleX = ibScreen.ScaleY = ibStop.ScaleX = ibStop.ScaleY = 1.1f;
@@ -2044,13 +2045,12 @@ namespace AIORecorder.Droid.Services
 
         /// <summary>
         /// Touch handler shared by the record button, its layout and both camera overlays. The work
-        /// runs on a pool thread, and every change to a view or window layout is posted back to the
-        /// main thread. retVal is read on the calling thread as soon as the task has been queued.
+        /// runs on the UI thread while the event is valid, and every change to a view or window
+        /// layout is posted to the main thread. retVal is returned once the work is done.
         /// </summary>
         public bool OnTouch(View v, MotionEvent e)
         {
             var retVal = false;
-            Task.Run(() =>
             {
                 try
                 {
@@ -2065,6 +2065,9 @@ namespace AIORecorder.Droid.Services
                             // Counts Down events since the last Up. A tap is recognised only when
                             // exactly one Down came before the Up.
                             _clickCount++;
+                            // A view that does not take touches itself (a camera overlay's frame)
+                            // gets the rest of the gesture only if its down is consumed.
+                            retVal = !v.Clickable;
                             break;
                         case MotionEventActions.Up:
                                 long upTime = JavaSystem.CurrentTimeMillis();
@@ -2142,6 +2145,10 @@ namespace AIORecorder.Droid.Services
                                                 try
                                                 {
                                                     wmlp = Get_New_Height_And_Width(wmlp, movedX, movedY);
+                                                    // The new size is saved so the overlay reopens
+                                                    // at the same size.
+                                                    clsSettings.SCREEN_RECORD_CAMERA_WIDTH_PX = wmlp.Width;
+                                                    clsSettings.SCREEN_RECORD_CAMERA_HEIGHT_PX = wmlp.Height;
 
                                                     if (pv.IsAttachedToWindow)
                                                     {
@@ -2153,10 +2160,6 @@ namespace AIORecorder.Droid.Services
                                                     clsFrequent.Toast_Message(ex.Message, false, true, true);
                                                 }
                                             });
-                                            // The new size is saved so the overlay reopens at the
-                                            // same size.
-                                            clsSettings.SCREEN_RECORD_CAMERA_WIDTH_PX = wmlp.Width;
-                                            clsSettings.SCREEN_RECORD_CAMERA_HEIGHT_PX = wmlp.Height;
                                             break;
                                         }
                                     }
@@ -2171,6 +2174,8 @@ namespace AIORecorder.Droid.Services
                                                 try
                                                 {
                                                     wmlp = Get_New_Height_And_Width(wmlp, movedX, movedY);
+                                                    clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX = wmlp.Width;
+                                                    clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX = wmlp.Height;
 
                                                     if (pv.IsAttachedToWindow)
                                                     {
@@ -2182,8 +2187,6 @@ namespace AIORecorder.Droid.Services
                                                     clsFrequent.Toast_Message(ex.Message, false, true, true);
                                                 }
                                             });
-                                            clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX = wmlp.Width;
-                                            clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX = wmlp.Height;
                                             break;
                                         }
                                     }
@@ -2234,7 +2237,7 @@ namespace AIORecorder.Droid.Services
                 {
                     clsFrequent.Toast_Message(ex.Message, false, true, false, ex.StackTrace);
                 }
-            });
+            }
 
             return retVal;
         }
