@@ -267,10 +267,12 @@ namespace Android.Media
     /// <summary>
     /// Reads the microphone in real time: a read of N bytes takes as long as N bytes last. Sound
     /// the app leaves unread past its buffer (bufferSizeInBytes) is lost, as the device's buffer overruns.
+    /// Stop (or Release) from another thread ends a blocked read with what it has read by then.
     /// </summary>
     public class AudioRecord : Java.Lang.Object
     {
         readonly int _intBytesPerSecond, _intFrameBytes, _intBufferSize;
+        readonly ManualResetEventSlim _stopped = new ManualResetEventSlim(true);
         DateTime _dtNext;
         public RecordState RecordingState { get; private set; } = RecordState.Stopped;
         public State State { get; private set; } = State.Initialized;
@@ -290,6 +292,7 @@ namespace Android.Media
             if (AndroidOS.CheckPermission(Android.Manifest.Permission.RecordAudio) != Android.Content.PM.Permission.Granted)
                 throw new Java.Lang.IllegalStateException("startRecording() called on an uninitialized AudioRecord.");
             RecordingState = RecordState.Recording;
+            _stopped.Reset();
             _dtNext = DateTime.Now;
         }
 
@@ -300,15 +303,16 @@ namespace Android.Media
             long lngLost = ((long)((DateTime.Now - _dtNext).TotalSeconds * _intBytesPerSecond) - _intBufferSize) / _intFrameBytes * _intFrameBytes;
             _dtNext = _dtNext.AddSeconds((double)(sizeInBytes + Math.Max(0, lngLost)) / _intBytesPerSecond);
             TimeSpan wait = _dtNext - DateTime.Now;
-            if (wait > TimeSpan.Zero) Thread.Sleep(wait);
+            if (wait > TimeSpan.Zero && _stopped.Wait(wait))
+                sizeInBytes = (int)Math.Max(0, sizeInBytes - (_dtNext - DateTime.Now).TotalSeconds * _intBytesPerSecond) / _intFrameBytes * _intFrameBytes;
             byte[] pcm = Microphone.Take(sizeInBytes);
             if (lngLost > 0) Microphone.Take((int)lngLost);
             Array.Copy(pcm, 0, audioData, offsetInBytes, sizeInBytes);
             return sizeInBytes;
         }
 
-        public void Stop() => RecordingState = RecordState.Stopped;
-        public void Release() { RecordingState = RecordState.Stopped; State = State.Uninitialized; }
+        public void Stop() { RecordingState = RecordState.Stopped; _stopped.Set(); }
+        public void Release() { Stop(); State = State.Uninitialized; }
 
         public class Builder
         {
@@ -338,17 +342,20 @@ namespace Android.Media
     }
 
     /// <summary>
-    /// The device's encoder: what is queued as input comes back as one output frame, as is (the
-    /// stand-in does not compress); the first output is the codec-config buffer.
+    /// The device's encoder: what is queued as input comes back in output frames, as is (the
+    /// stand-in does not compress); the first output is the codec-config buffer. As an AAC
+    /// encoder's, a frame holds 1024 samples a channel: the input left over waits in the codec
+    /// for more, and only end of stream brings it out, in the buffer flagged EndOfStream.
     /// </summary>
     public class MediaCodec : Java.Lang.Object
     {
-        const int FRAME_SIZE = 1024;
+        const int FRAME_SAMPLES = 1024;
         readonly string _strMime;
         readonly Queue<(byte[] Data, MediaCodecBufferFlags Flags)> _output = new Queue<(byte[], MediaCodecBufferFlags)>();
         readonly Java.Nio.ByteBuffer _input = Java.Nio.ByteBuffer.Allocate(1 << 20);
+        readonly List<byte> _pending = new List<byte>();
         Java.Nio.ByteBuffer _currentOutput;
-        int _intMaxInput = 1 << 20;
+        int _intMaxInput = 1 << 20, _intChannels = 1;
         bool _blnConfigured, _blnStarted, _blnConfigSent;
 
         MediaCodec(string mime) { _strMime = mime; }
@@ -363,6 +370,7 @@ namespace Android.Media
         {
             if (format.GetString(MediaFormat.KeyMime) != _strMime) throw new Java.Lang.IllegalArgumentException("mime mismatch");
             try { _intMaxInput = format.GetInteger(MediaFormat.KeyMaxInputSize); } catch (KeyNotFoundException) { }
+            try { _intChannels = format.GetInteger(MediaFormat.KeyChannelCount); } catch (KeyNotFoundException) { }
             _blnConfigured = true;
         }
 
@@ -379,12 +387,17 @@ namespace Android.Media
         {
             if (size > _intMaxInput) throw new Java.Lang.IllegalArgumentException("input larger than max-input-size");
             if (!_blnConfigSent) { _output.Enqueue((System.Text.Encoding.ASCII.GetBytes(_strMime), MediaCodecBufferFlags.CodecConfig)); _blnConfigSent = true; }
-            // Output comes in frames of at most FRAME_SIZE bytes, as an encoder's do.
-            for (int i = 0; i < size; i += FRAME_SIZE)
+            _pending.AddRange(_input.Array().Skip(offset).Take(size));
+            int intFrame = FRAME_SAMPLES * 2 * _intChannels;
+            while (_pending.Count >= intFrame)
             {
-                var data = new byte[Math.Min(FRAME_SIZE, size - i)];
-                Array.Copy(_input.Array(), offset + i, data, 0, data.Length);
-                _output.Enqueue((data, i + data.Length >= size ? flags : MediaCodecBufferFlags.None));
+                _output.Enqueue((_pending.Take(intFrame).ToArray(), MediaCodecBufferFlags.None));
+                _pending.RemoveRange(0, intFrame);
+            }
+            if ((flags & MediaCodecBufferFlags.EndOfStream) != 0)
+            {
+                _output.Enqueue((_pending.ToArray(), MediaCodecBufferFlags.EndOfStream));
+                _pending.Clear();
             }
         }
 

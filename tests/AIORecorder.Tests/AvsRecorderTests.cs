@@ -121,6 +121,32 @@ namespace AIORecorder.Tests
         }
 
         [Fact]
+        public void Audio_Record_Engine_Keeps_Every_Read_Buffer_To_The_Stop()
+        {
+            var phone = Start_Recorder(() =>
+            {
+                clsSettings.AUDIO_RECORD_RECORD_ENGINE = (int)AudioRecordingEngine.AudioRecorder;
+                // The microphone hears a tone throughout.
+                File.WriteAllBytes(Path.Combine(Stubs.Device.DeviceState.Dir, "mic.wav"),
+                    Enumerable.Range(0, 44100 * 2 * 10).SelectMany(i => BitConverter.GetBytes((short)(12000 * Math.Sin(i * 0.06)))).ToArray());
+            });
+            Record(phone, "ibAudio", 1.0);
+
+            byte[] aac = File.ReadAllBytes(Files("audio").Single());
+            long lngPayload = 0;
+            for (int i = 0, intFrameLength; i < aac.Length; i += intFrameLength)
+            {
+                intFrameLength = ((aac[i + 3] & 3) << 11) | (aac[i + 4] << 3) | (aac[i + 5] >> 5);
+                lngPayload += intFrameLength - 7;
+            }
+            // The stop lets the read under way finish, and the encoder gives up the part of a
+            // frame it still holds: what is kept is whole read buffers.
+            int intReadBuffer = clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE / 25 * 2 * clsSettings.AUDIO_RECORD_AUDIO_CHANNEL + 2048;
+            Assert.True(lngPayload > 0);
+            Assert.Equal(0, lngPayload % intReadBuffer);
+        }
+
+        [Fact]
         public void Video_Records_From_The_Saved_Camera_And_Switches_Camera()
         {
             var phone = Start_Recorder();

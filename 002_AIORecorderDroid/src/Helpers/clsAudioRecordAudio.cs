@@ -30,6 +30,7 @@ namespace AIORecorder.Droid.Helpers
 
         private bool _isRecording = false;
         private bool _isPaused = false;
+        private readonly System.Threading.ManualResetEventSlim _readLoopEnded = new System.Threading.ManualResetEventSlim(true);
 
         public enRecordingState RecordState { get; set; } = enRecordingState.Record_Stopped;
 
@@ -108,6 +109,7 @@ namespace AIORecorder.Droid.Helpers
                     _audioRecorder.StartRecording();
 
                     _isRecording = true;
+                    _readLoopEnded.Reset();
                     // This loop has no duration or size check. Only Stop or a failed read ends it,
                     // so maxDuration and maxFileSize have no effect in encoded mode.
                     while (_isRecording)
@@ -138,6 +140,11 @@ namespace AIORecorder.Droid.Helpers
 
                     mediaCodec.Finish_Recording();
                 }
+
+                // The read loop has ended (Stop, a limit or a failed read): the recorder is stopped
+                // and released here, on the thread that reads from it.
+                _audioRecorder.Stop();
+                _audioRecorder.Release();
             }
             catch (Exception ex) { throw new Exception(ex.Message, ex); }
             finally
@@ -146,6 +153,7 @@ namespace AIORecorder.Droid.Helpers
                 // Stopped is always restored here. A caller that polls RecordState sees Stopped
                 // once the loop exits, even if Stop was never called.
                 RecordState = enRecordingState.Record_Stopped;
+                _readLoopEnded.Set();
             }
         }
 
@@ -172,15 +180,15 @@ namespace AIORecorder.Droid.Helpers
                 long longByteRate = 16 * sampleRateInHz * numberOfChannels / 8;
                 strFilePath = Stream.Path.ChangeExtension(strFilePath, "wav");
 
-                // OpenOrCreate does not truncate. If an older, longer file has the same name, its
-                // trailing bytes remain after the new data.
-                audioFile = Stream.File.Open(strFilePath, Stream.FileMode.OpenOrCreate);
+                // Create truncates an older file of the same name.
+                audioFile = Stream.File.Open(strFilePath, Stream.FileMode.Create);
                 writer = new Stream.BinaryWriter(audioFile);
                 Write_Wave_File_Header(writer, longTotalAudioLen, longTotalDataLen, sampleRateInHz, numberOfChannels, longByteRate);
 
                 _audioRecorder.StartRecording();
 
                 _isRecording = true;
+                _readLoopEnded.Reset();
                 while (_isRecording)
                 {
                     try
@@ -190,24 +198,22 @@ namespace AIORecorder.Droid.Helpers
                             int read = _audioRecorder.Read(audioBuffer, 0, audioBuffer.Length);
                             double decibels = Get_Decibel(audioBuffer, read);
 
-                            if (decibels >= dcbThresholdStart && decibels <= dcbThresholdStop)
+                            if (read > 0 && decibels >= dcbThresholdStart && decibels <= dcbThresholdStop)
                             {
-                                longTotalDataLen += read;
-                                longTotalAudioLen += read;
-
                                 //Reach the maximum size of media.
-                                if (longTotalDataLen > maxFileSize) break;
+                                if (longTotalDataLen + read > maxFileSize) break;
 
                                 //Maximum recording is reached. 
                                 if ((DateTime.Now - dtmStartTime).TotalMilliseconds > maxDuration) break;
 
+                                longTotalDataLen += read;
+                                longTotalAudioLen += read;
+
                                 // The header writes move the position back to 0, so the stream is
                                 // moved to its end before each append.
                                 writer.BaseStream.Position = writer.BaseStream.Length;
-                                // The whole buffer is written, not just the `read` bytes, while
-                                // the header totals count only `read`. A short read therefore adds
-                                // bytes the header does not count.
-                                writer.Write(audioBuffer);
+                                // Only the `read` bytes are written, as the header totals count.
+                                writer.Write(audioBuffer, 0, read);
                             }
                         }
                     }
@@ -259,9 +265,6 @@ namespace AIORecorder.Droid.Helpers
             return retVal;
         }
 
-        /// <summary>
-        /// Always reports false, even when resuming succeeds.
-        /// </summary>
         public Task<bool> Resume_Audio_Record_Audio()
         {
             Task<bool> retVal = Task.FromResult(false);
@@ -270,6 +273,8 @@ namespace AIORecorder.Droid.Helpers
             {
                 _isPaused = false;
                 RecordState = enRecordingState.Audio_Record_Started;
+
+                retVal = Task.FromResult(true);
 
                 W.MessagingCenter.Send($"{Global.AppResource.MsgRecordResumed} @ {DateTime.Now:HH:mm:ss}.",
                                         Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_RESUMED, new object[] { this });
@@ -285,10 +290,11 @@ namespace AIORecorder.Droid.Helpers
 
             try
             {
-                // Clearing _isRecording makes the loop in Start exit after its current read. The
-                // recorder is stopped and released here without waiting for that read to finish.
+                // Clearing _isRecording makes the loop in Start exit after its current read; the
+                // recorder is released here only once that loop has ended.
                 _isRecording = false;
                 _isPaused = false;
+                _readLoopEnded.Wait();
 
                 if (_audioRecorder != null)
                 {
@@ -358,9 +364,7 @@ namespace AIORecorder.Droid.Helpers
             header[29] = (byte)((byteRate >> 8) & 0xff);
             header[30] = (byte)((byteRate >> 16) & 0xff);
             header[31] = (byte)((byteRate >> 24) & 0xff);
-            // Block align is fixed at 4 bytes, which matches only 16-bit stereo. Mono recordings
-            // get a value that disagrees with the channel count.
-            header[32] = (byte)(4);  // block align
+            header[32] = (byte)(channels * 2);  // block align: 16-bit samples of every channel
             header[33] = 0;
             header[34] = (byte)(16);  // bits per sample
             header[35] = 0;

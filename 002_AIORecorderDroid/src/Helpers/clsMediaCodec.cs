@@ -54,7 +54,7 @@ namespace AIORecorder.Droid.Helpers
                         _mediaCodec = Create_Media_Codec(bufferSize, channels, bitRate, sampleRate, mimeType, Media.MediaCodecProfileType.Aacobjectlc);
                         _mediaCodec.Start();
                     }
-                    catch (IOException) { }
+                    catch (IOException ex) { throw new Java.Lang.RuntimeException(ex); }
                 }
                 // Once prepared, later calls only update the channel count and do not reopen the
                 // file or the codec.
@@ -69,7 +69,7 @@ namespace AIORecorder.Droid.Helpers
                 if (_fileOutputStream != null)
                 {
                     // The input is flagged EndOfStream only when the current thread is not alive,
-                    // which is always false here. No end-of-stream buffer is ever queued.
+                    // which is always false here; Finish_Recording queues the end of stream.
                     var encodeDone = Handle_Codec_Input(nread, buffer, _mediaCodec, Java.Lang.Thread.CurrentThread().IsAlive);
                     if (encodeDone) Handle_Codec_Output(_mediaCodec, _bufferInfo, _fileOutputStream);
                 }
@@ -83,12 +83,15 @@ namespace AIORecorder.Droid.Helpers
             {
                 try
                 {
-                    // The codec is stopped before the stream is closed. Any output still pending
-                    // in the codec is not drained.
+                    // End of stream is queued and the codec drained of the frames it still holds
+                    // before it is stopped and the stream is closed.
+                    Handle_Codec_Input(0, new byte[0], _mediaCodec, false);
+                    while ((_bufferInfo.Flags & Media.MediaCodecBufferFlags.EndOfStream) == 0) Handle_Codec_Output(_mediaCodec, _bufferInfo, _fileOutputStream);
                     Shutdown_Codec();
                     _fileOutputStream.Flush();
                     _fileOutputStream.Close();
                     _fileOutputStream = null;
+                    _isRecordingToFilePrepared = false;
                 }
                 catch (IOException ex) { throw new Java.Lang.RuntimeException(ex); }
             }
@@ -112,6 +115,7 @@ namespace AIORecorder.Droid.Helpers
             catch (Java.Lang.Exception) // egal welche exception(auch wenn sie im code ist)
             {
                 retVal.Release();
+                throw;
             }
 
             return retVal;
@@ -162,9 +166,8 @@ namespace AIORecorder.Droid.Helpers
                     // than framed.
                     if ((bufferInfo.Flags & Media.MediaCodecBufferFlags.CodecConfig) != Media.MediaCodecBufferFlags.CodecConfig)
                     {
-                        // Size minus Offset is used as the payload length, while the bytes written
-                        // span Offset to Offset+Size. The two agree only when Offset is 0.
-                        byte[] header = Create_Adts_Header(bufferInfo.Size - bufferInfo.Offset);
+                        // The payload is the Size bytes from Offset to Offset+Size.
+                        byte[] header = Create_Adts_Header(bufferInfo.Size);
                         outputStream.Write(header);
 
                         var temp = new byte[outputBuffer.Remaining()];
