@@ -201,8 +201,9 @@ namespace Android.App
 
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
+        public event EventHandler CancelEvent;
         public void Dismiss() => AndroidOS.Dialogs.Remove(this as AlertDialog);
-        public void Cancel() => Dismiss();
+        public void Cancel() { Dismiss(); CancelEvent?.Invoke(this, EventArgs.Empty); }
     }
 
     /// <summary>A dialog the device shows until one of its buttons is tapped.</summary>

@@ -241,7 +241,7 @@ namespace Stubs.Launcher
 
         void Back()
         {
-            if (AndroidOS.Dialogs.Count > 0) { AndroidOS.Dialogs.Last().Dismiss(); return; }
+            if (AndroidOS.Dialogs.Count > 0) { AndroidOS.Dialogs.Last().Cancel(); return; }
             if (AndroidOS.PendingPrompt != null) { AndroidOS.AnswerPrompt(false); return; }
             var screen = AndroidOS.Screens.LastOrDefault();
             if (screen != null) { AndroidOS.AnswerScreen(screen, Result.Canceled); return; }

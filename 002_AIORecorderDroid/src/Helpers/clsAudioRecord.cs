@@ -86,7 +86,7 @@ namespace AIORecorder.Droid.Helpers
             try
             {
                 //Start to recording.
-                if (RecordState == enRecordingState.Audio_Record_Started)
+                if (RecordState != enRecordingState.Record_Stopped)
                     return retVal;
 
                 if (_mrecorder == null)
@@ -128,7 +128,7 @@ namespace AIORecorder.Droid.Helpers
                 retVal = Task.FromResult(true);
                 W.MessagingCenter.Send($"{Global.AppResource.MsgAudioRecordStarted} @ {DateTime.Now:HH:mm:ss}", Model.clsServiceMsgs.Current.ON_AUDIO_RECORDING_STARTED, new object[] { this });
             }
-            catch (Exception ex) { throw new Exception(ex.Message, ex); }
+            catch (Exception ex) { _mrecorder?.Release(); _mrecorder = null; throw new Exception(ex.Message, ex); }
 
             return retVal;
         }

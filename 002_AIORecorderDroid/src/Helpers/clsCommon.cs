@@ -331,7 +331,7 @@ namespace AIORecorder.Droid.Helpers
         {
             CameraManager manager = (CameraManager)clsGeneralDroid.Get_Current_Activity().GetSystemService(Context.CameraService);
             CameraCharacteristics cc = manager.GetCameraCharacteristics(intCameraId.ToString());
-            return (int)cc.Get(CameraCharacteristics.LensPoseRotation);
+            return (int)cc.Get(CameraCharacteristics.SensorOrientation);
         }
         public List<string> Get_Camera_Ids()
         {
@@ -432,6 +432,7 @@ namespace AIORecorder.Droid.Helpers
             {
                 MediaProjectionManager manager = (MediaProjectionManager)clsGeneralDroid.Get_Current_Activity().GetSystemService(Context.MediaProjectionService);
                 clsGeneralDroid.Get_Current_Activity().StartActivityForResult(manager.CreateScreenCaptureIntent(), REQUEST_MEDIA_PROJECTION);
+                MessagingCenter.Unsubscribe<string, object[]>(this, clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION);
                 MessagingCenter.Subscribe<string, object[]>(this, clsServiceMsgs.Current.ON_ACTIVITY_RESULT_MEDIA_PROJECTION, (msg, values) =>
                 {
                     if (msg == "Success")
@@ -848,8 +849,8 @@ namespace AIORecorder.Droid.Helpers
         }
         /// <summary>
         /// The task completes when a button is pressed: true for OK or Yes, false for Cancel or No.
-        /// It also completes false if the dialog cannot be built. Dismissing the dialog without
-        /// pressing a button leaves the task incomplete. A null strOKText throws, which is caught
+        /// It also completes false if the dialog cannot be built, or is cancelled with back or an
+        /// outside tap. A null strOKText throws, which is caught
         /// and gives false. The second button appears only for OKCancel or YesNo with non-empty
         /// text.
         /// </summary>
@@ -899,6 +900,7 @@ namespace AIORecorder.Droid.Helpers
                         }
                     }
                 }
+                alertDialog.CancelEvent += (c, ev) => tcs.TrySetResult(false);
                 alertDialog.Show();
             }
             catch (System.Exception)

@@ -23,6 +23,8 @@ namespace AIORecorder.Droid.Helpers
 
         private MediaRecorder _mrecorder;
         private Camera _cam;
+        private SurfaceTexture _previewTexture;
+        private Surface _previewSurface;
         private int _intCameraId;
 
         private bool _blnCameraError;
@@ -203,7 +205,7 @@ namespace AIORecorder.Droid.Helpers
                 {
                     // MediaRecorder with a camera needs a preview surface; without a caller holder
                     // a throwaway SurfaceTexture with texture name 0 is used.
-                    _mrecorder.SetPreviewDisplay(new Surface(new SurfaceTexture(0)));
+                    _mrecorder.SetPreviewDisplay(_previewSurface = new Surface(_previewTexture = new SurfaceTexture(0)));
                 }
 
                 _mrecorder.SetOnInfoListener(this);
@@ -312,6 +314,8 @@ namespace AIORecorder.Droid.Helpers
                     try { _mrecorder.Dispose(); } catch (Exception) { }
 
                     _mrecorder = null;
+                    _previewSurface?.Release();
+                    _previewTexture?.Release();
 
                     // Camera cleanup happens only when a recorder exists, so a camera opened
                     // without one stays open. Lock must precede Release to take the camera back
@@ -319,8 +323,8 @@ namespace AIORecorder.Droid.Helpers
                     if (_cam != null)
                     {
                         _cam.SetErrorCallback(null);
-                        _cam.StopPreview();
-                        _cam.Lock();
+                        try { _cam.StopPreview(); } catch (Exception) { }
+                        try { _cam.Lock(); } catch (Exception) { }
                         _cam.Release();
 
                         _cam = null;
