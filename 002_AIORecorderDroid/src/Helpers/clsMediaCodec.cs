@@ -56,8 +56,8 @@ namespace AIORecorder.Droid.Helpers
                     }
                     catch (IOException ex) { throw new Java.Lang.RuntimeException(ex); }
                 }
-                // Once prepared, later calls only update the channel count and do not reopen the
-                // file or the codec.
+                // Once prepared, later calls until Finish_Recording only update the channel count
+                // and do not reopen the file or the codec.
                 _isRecordingToFilePrepared = true;
             }
         }

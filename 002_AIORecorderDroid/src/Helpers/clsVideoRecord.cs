@@ -204,7 +204,7 @@ namespace AIORecorder.Droid.Helpers
                 else
                 {
                     // MediaRecorder with a camera needs a preview surface; without a caller holder
-                    // a throwaway SurfaceTexture with texture name 0 is used.
+                    // a SurfaceTexture with texture name 0 is used, which Stop releases.
                     _mrecorder.SetPreviewDisplay(_previewSurface = new Surface(_previewTexture = new SurfaceTexture(0)));
                 }
 
