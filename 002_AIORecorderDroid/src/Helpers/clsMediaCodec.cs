@@ -163,8 +163,8 @@ namespace AIORecorder.Droid.Helpers
                     outputBuffer.Limit(bufferInfo.Offset + bufferInfo.Size);
 
                     // Codec-config buffers hold setup data, not audio, so they are skipped rather
-                    // than framed.
-                    if ((bufferInfo.Flags & Media.MediaCodecBufferFlags.CodecConfig) != Media.MediaCodecBufferFlags.CodecConfig)
+                    // than framed; so is an empty end-of-stream buffer.
+                    if ((bufferInfo.Flags & Media.MediaCodecBufferFlags.CodecConfig) != Media.MediaCodecBufferFlags.CodecConfig && bufferInfo.Size > 0)
                     {
                         // The payload is the Size bytes from Offset to Offset+Size.
                         byte[] header = Create_Adts_Header(bufferInfo.Size);
