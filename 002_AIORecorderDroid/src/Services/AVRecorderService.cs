@@ -177,7 +177,7 @@ namespace AIORecorder.Droid.Services
                 );
                 // From Android Q on, the foreground types must be passed and must match those
                 // declared in the Service attribute.
-                if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Q)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
                 {
                     // Notification id 64 is the same id used by every Show_Notification call here,
                     // so status updates replace this notification instead of adding new ones.
@@ -307,7 +307,7 @@ namespace AIORecorder.Droid.Services
                                 _audioRecordAudio.Start_Audio_Record_Audio(strPath,
                                     (enAudioSourceAudio)clsSettings.AUDIO_RECORD_AUDIO_SOURCE,
                                     (enFileFormat)clsSettings.AUDIO_RECORD_FILE_FORMAT,
-                                    clsSettings.AUDIO_RECORD_AUDIO_CHANNEL == 1? Android.Media.ChannelIn.Mono : Android.Media.ChannelIn.Stereo,
+                                    clsSettings.AUDIO_RECORD_AUDIO_CHANNEL == (int)enAudioChannels.Mono ? Android.Media.ChannelIn.Mono : Android.Media.ChannelIn.Stereo,
                                     Android.Media.Encoding.Pcm16bit,
                                     clsSettings.AUDIO_RECORD_AUDIO_BITRATE,
                                     clsSettings.AUDIO_RECORD_AUDIO_SAMPLERATE,
@@ -451,7 +451,7 @@ namespace AIORecorder.Droid.Services
                 Size size = clsFrequent.Get_Size_From_Resolution_Text(System.Enum.GetName(typeof(enScreenRecordResolutions), clsSettings.SCREEN_RECORD_RESOLUTION));
 
                 // -1 means no camera overlay during screen recording.
-                if (clsSettings.SCREEN_RECORD_PREVIEW_CAMERA != -1)
+                if (clsSettings.SCREEN_RECORD_PREVIEW_CAMERA != (int)AIORecorder.Enums.PreviewCamera.None)
                 {
                     Show_Screen_Record_Camera_Preview((PreviewCamera)clsSettings.SCREEN_RECORD_PREVIEW_CAMERA);
                 }
@@ -1093,7 +1093,7 @@ namespace AIORecorder.Droid.Services
                 _camViewScreen = layoutInflater.Inflate(Resource.Layout.cameraview3, null);
                 _camViewScreen.SetOnTouchListener(this);
                 var ibClose = _camViewScreen.FindViewById<ImageButton>(Resource.Id.ibClose);
-                var ibToggle = _camViewScreen.FindViewById<ImageButton>(Resource.Id.ibStop);
+                var ibStop = _camViewScreen.FindViewById<ImageButton>(Resource.Id.ibStop);
                 var ibSwitch = _camViewScreen.FindViewById<ImageButton>(Resource.Id.ibSwitch);
                 _camViewScreen.FindViewById<ImageButton>(Resource.Id.ibMove).SetOnTouchListener(this);
 
@@ -1109,7 +1109,7 @@ namespace AIORecorder.Droid.Services
                     }
                 };
 
-                ibToggle.Click += (c, e) =>
+                ibStop.Click += (c, e) =>
                 {
                     try
                     {
@@ -1182,10 +1182,10 @@ namespace AIORecorder.Droid.Services
         {
             var ibClose = v.FindViewById<ImageButton>(Resource.Id.ibClose);
             var ibSwitch = v.FindViewById<ImageButton>(Resource.Id.ibSwitch);
-            var ibToggle = v.FindViewById<ImageButton>(Resource.Id.ibStop);
+            var ibStop = v.FindViewById<ImageButton>(Resource.Id.ibStop);
             var ibMove = v.FindViewById<ImageButton>(Resource.Id.ibMove);
 
-            ibMove.Visibility = ibSwitch.Visibility = ibToggle.Visibility = ibClose.Visibility =
+            ibMove.Visibility = ibSwitch.Visibility = ibStop.Visibility = ibClose.Visibility =
                 ibClose.Visibility == ViewStates.Visible ? ViewStates.Invisible : ViewStates.Visible;
         }
 
@@ -1565,10 +1565,10 @@ namespace AIORecorder.Droid.Services
 
                         // ClearTop with NewTask brings the app's main activity forward from a
                         // service context. StartPage picks the page to open.
-                        Intent notificationIntent = new Intent(this, typeof(MainActivity));
-                        notificationIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
-                        notificationIntent.PutExtra("StartPage", "Home");
-                        StartActivity(notificationIntent);
+                        Intent mainActivityIntent = new Intent(this, typeof(MainActivity));
+                        mainActivityIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
+                        mainActivityIntent.PutExtra("StartPage", "Home");
+                        StartActivity(mainActivityIntent);
                     }
                     catch (System.Exception ex)
                     {
@@ -1582,10 +1582,10 @@ namespace AIORecorder.Droid.Services
                     {
                         ibClose?.PerformClick();
 
-                        Intent notificationIntent = new Intent(this, typeof(MainActivity));
-                        notificationIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
-                        notificationIntent.PutExtra("StartPage", "Files");
-                        StartActivity(notificationIntent);
+                        Intent mainActivityIntent = new Intent(this, typeof(MainActivity));
+                        mainActivityIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
+                        mainActivityIntent.PutExtra("StartPage", "Files");
+                        StartActivity(mainActivityIntent);
                     }
                     catch (System.Exception ex)
                     {
@@ -1599,10 +1599,10 @@ namespace AIORecorder.Droid.Services
                     {
                         ibClose?.PerformClick();
 
-                        Intent notificationIntent = new Intent(this, typeof(MainActivity));
-                        notificationIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
-                        notificationIntent.PutExtra("StartPage", "Settings");
-                        StartActivity(notificationIntent);
+                        Intent mainActivityIntent = new Intent(this, typeof(MainActivity));
+                        mainActivityIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
+                        mainActivityIntent.PutExtra("StartPage", "Settings");
+                        StartActivity(mainActivityIntent);
                     }
                     catch (System.Exception ex)
                     {
@@ -1644,7 +1644,7 @@ namespace AIORecorder.Droid.Services
                 {
                     // These values are read off the main thread, inside the background task.
                     int statusBarHeight = clsGeneralDroid.Get_Statusbar_Height_px();
-                    int navBarWidth = clsGeneralDroid.Get_System_Navigationbar_Height_px();
+                    int navBarHeight = clsGeneralDroid.Get_System_Navigationbar_Height_px();
 
                     // Shifts the on-screen Y into the overlay's frame, which starts below the
                     // status bar.
@@ -1659,7 +1659,7 @@ namespace AIORecorder.Droid.Services
                             { // Right
                                 // With the tablet rotated 90 degrees, the navigation bar takes
                                 // space on that side, so X is moved by its size.
-                                startX = startX - navBarWidth;
+                                startX = startX - navBarHeight;
                             }
                         }
                     }
@@ -1698,10 +1698,10 @@ namespace AIORecorder.Droid.Services
                         iPts = 6;
                         rt = RotationType.AntiClockwise;
                     }
-                    else if (((startX - r) < 0) && ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height))
+                    else if (((startX - r) < 0) && ((startY + r + statusBarHeight + navBarHeight) > DeviceDisplay.MainDisplayInfo.Height))
                     {
                         // Left
-                        if ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height)
+                        if ((startY + r + statusBarHeight + navBarHeight) > DeviceDisplay.MainDisplayInfo.Height)
                         {
                             //Left and Bottom
                             startAngle = -90;
@@ -1711,10 +1711,10 @@ namespace AIORecorder.Droid.Services
                             rt = RotationType.Clockwise;
                         }
                     }
-                    else if (((startX + r) > DeviceDisplay.MainDisplayInfo.Width) && ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height))
+                    else if (((startX + r) > DeviceDisplay.MainDisplayInfo.Width) && ((startY + r + statusBarHeight + navBarHeight) > DeviceDisplay.MainDisplayInfo.Height))
                     {
                         // Right
-                        if ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height)
+                        if ((startY + r + statusBarHeight + navBarHeight) > DeviceDisplay.MainDisplayInfo.Height)
                         {
                             //Right and Bottom
                             startAngle = 270;
@@ -1724,7 +1724,7 @@ namespace AIORecorder.Droid.Services
                             rt = RotationType.AntiClockwise;
                         }
                     }
-                    else if ((startY + r + statusBarHeight + navBarWidth) > DeviceDisplay.MainDisplayInfo.Height)
+                    else if ((startY + r + statusBarHeight + navBarHeight) > DeviceDisplay.MainDisplayInfo.Height)
                     {
                         // Bottom
                         startAngle = -180;
@@ -1786,7 +1786,7 @@ namespace AIORecorder.Droid.Services
                     // buttons to place.
                     double[,] coords = new double[7, 2];
 
-                    double[] d = clsFrequent.Get_Point_On_A_Circle(startX, startY, r, startAngle + (((int)0) * angleAtArc));
+                    double[] d = clsFrequent.Get_Point_On_A_Circle(startX, startY, r, startAngle + (0 * angleAtArc));
                     coords[0, 0] = d[0];
                     coords[0, 1] = d[1];
 
@@ -2051,43 +2051,156 @@ namespace AIORecorder.Droid.Services
         public bool OnTouch(View v, MotionEvent e)
         {
             var retVal = false;
+            try
             {
-                try
+                switch (e.Action)
                 {
-                    switch (e.Action)
-                    {
-                        case MotionEventActions.Down:
-                            // Raw coordinates are screen based, so the per-event deltas stay
-                            // correct while the window under the finger is being moved.
-                            _x = (int)e.RawX;
-                            _y = (int)e.RawY;
-                            _startTime = JavaSystem.CurrentTimeMillis();
-                            // Counts Down events since the last Up. A tap is recognised only when
-                            // exactly one Down came before the Up.
-                            _clickCount++;
-                            // A view that does not take touches itself (a camera overlay's frame)
-                            // gets the rest of the gesture only if its down is consumed.
-                            retVal = !v.Clickable;
-                            break;
-                        case MotionEventActions.Up:
-                                long upTime = JavaSystem.CurrentTimeMillis();
-                                long lD = upTime - _startTime;
-                            // A press of at most 150 ms with a single Down counts as a tap, and on
-                            // a camera overlay it shows or hides that overlay's buttons. A 200 ms
-                            // press is treated as a drag release and toggles nothing.
-                            if ((lD + _duration <= 150) && (_clickCount == 1))
+                    case MotionEventActions.Down:
+                        // Raw coordinates are screen based, so the per-event deltas stay
+                        // correct while the window under the finger is being moved.
+                        _x = (int)e.RawX;
+                        _y = (int)e.RawY;
+                        _startTime = JavaSystem.CurrentTimeMillis();
+                        // Counts Down events since the last Up. A tap is recognised only when
+                        // exactly one Down came before the Up.
+                        _clickCount++;
+                        // A view that does not take touches itself (a camera overlay's frame)
+                        // gets the rest of the gesture only if its down is consumed.
+                        retVal = !v.Clickable;
+                        break;
+                    case MotionEventActions.Up:
+                            long upTime = JavaSystem.CurrentTimeMillis();
+                            long lngPressDuration = upTime - _startTime;
+                        // A press of at most 150 ms with a single Down counts as a tap, and on
+                        // a camera overlay it shows or hides that overlay's buttons. A 200 ms
+                        // press is treated as a drag release and toggles nothing.
+                        if ((lngPressDuration + _duration <= 150) && (_clickCount == 1))
+                        {
+                            Device.BeginInvokeOnMainThread(() =>
                             {
+                                try
+                                {
+                                    if (v == _camViewScreen)
+                                    {
+                                        Toggle_Camera_On_Screen_Controls(_camViewScreen);
+                                    }
+                                    else if (v == _camPreviewVideo)
+                                    {
+                                        Toggle_Camera_On_Video_Controls(_camPreviewVideo);
+                                    }
+                                }
+                                catch (System.Exception ex)
+                                {
+                                    clsFrequent.Toast_Message(ex.Message, false, true, true);
+                                }
+                            });
+                        }
+                        // Reset after every Up, so the next gesture starts counting from zero.
+                        _clickCount = 0;
+                        _duration = 0;
+                        break;
+                    case MotionEventActions.Move:
+                        // Moves are only acted on after a Down has been seen in this gesture.
+                        if (_clickCount != 0)
+                        {
+                            var newX = (int)e.RawX;
+                            var newY = (int)e.RawY;
+
+                            var movedX = newX - _x;
+                            var movedY = newY - _y;
+
+                            _x = newX;
+                            _y = newY;
+
+                            // When the touch is on a button, the window to move is the
+                            // button's parent layout. When it is on the frame itself, the
+                            // frame is moved directly.
+                            View pv = null;
+                            if (v is ImageButton)
+                                pv = (View)v.Parent;
+                            else if (v is FrameLayout) pv = v;
+
+                            if (pv != null)
+                            {
+                                WindowManagerLayoutParams wmlp = null;
+                                // The parent layout's id selects which overlay's layout params
+                                // are changed: record button, screen-record camera or video
+                                // preview.
+                                if (pv.Id == Resource.Id.avsLinearView)
+                                {
+                                    wmlp = _lpRecord;
+                                }
+                                else if (pv.Id == Resource.Id.frameLayout)
+                                {
+                                    wmlp = _lpCamViewScreen;
+
+                                    // Dragging the ibMove button resizes the overlay instead
+                                    // of moving it. The break leaves the switch, so X and Y
+                                    // stay unchanged for a resize.
+                                    if (v.Id == Resource.Id.ibMove)
+                                    {
+                                        Device.BeginInvokeOnMainThread(() =>
+                                        {
+                                            try
+                                            {
+                                                wmlp = Get_New_Height_And_Width(wmlp, movedX, movedY);
+                                                // The new size is saved so the overlay reopens
+                                                // at the same size.
+                                                clsSettings.SCREEN_RECORD_CAMERA_WIDTH_PX = wmlp.Width;
+                                                clsSettings.SCREEN_RECORD_CAMERA_HEIGHT_PX = wmlp.Height;
+
+                                                if (pv.IsAttachedToWindow)
+                                                {
+                                                    _windowManager.UpdateViewLayout(pv, wmlp);
+                                                }
+                                            }
+                                            catch (System.Exception ex)
+                                            {
+                                                clsFrequent.Toast_Message(ex.Message, false, true, true);
+                                            }
+                                        });
+                                        break;
+                                    }
+                                }
+                                else if (pv.Id == Resource.Id.frameLayout2)
+                                {
+                                    wmlp = _lpCamPreviewVideo;
+
+                                    if (v.Id == Resource.Id.ibMove)
+                                    {
+                                        Device.BeginInvokeOnMainThread(() =>
+                                        {
+                                            try
+                                            {
+                                                wmlp = Get_New_Height_And_Width(wmlp, movedX, movedY);
+                                                clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX = wmlp.Width;
+                                                clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX = wmlp.Height;
+
+                                                if (pv.IsAttachedToWindow)
+                                                {
+                                                    _windowManager.UpdateViewLayout(pv, wmlp);
+                                                }
+                                            }
+                                            catch (System.Exception ex)
+                                            {
+                                                clsFrequent.Toast_Message(ex.Message, false, true, true);
+                                            }
+                                        });
+                                        break;
+                                    }
+                                }
+                                // A plain drag shifts the window by the finger delta. Example:
+                                // X = 100 and movedX = 15 gives X = 115.
+                                wmlp.X += movedX;
+                                wmlp.Y += movedY;
+
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
                                     try
                                     {
-                                        if (v == _camViewScreen)
+                                        if (pv.IsAttachedToWindow)
                                         {
-                                            Toggle_Camera_On_Screen_Controls(_camViewScreen);
-                                        }
-                                        else if (v == _camPreviewVideo)
-                                        {
-                                            Toggle_Camera_On_Video_Controls(_camPreviewVideo);
+                                            _windowManager.UpdateViewLayout(pv, wmlp);
                                         }
                                     }
                                     catch (System.Exception ex)
@@ -2095,148 +2208,33 @@ namespace AIORecorder.Droid.Services
                                         clsFrequent.Toast_Message(ex.Message, false, true, true);
                                     }
                                 });
-                            }
-                            // Reset after every Up, so the next gesture starts counting from zero.
-                            _clickCount = 0;
-                            _duration = 0;
-                            break;
-                        case MotionEventActions.Move:
-                            // Moves are only acted on after a Down has been seen in this gesture.
-                            if (_clickCount != 0)
-                            {
-                                var newX = (int)e.RawX;
-                                var newY = (int)e.RawY;
 
-                                var movedX = newX - _x;
-                                var movedY = newY - _y;
-
-                                _x = newX;
-                                _y = newY;
-
-                                // When the touch is on a button, the window to move is the
-                                // button's parent layout. When it is on the frame itself, the
-                                // frame is moved directly.
-                                View pv = null;
-                                if (v is ImageButton)
-                                    pv = (View)v.Parent;
-                                else if (v is FrameLayout) pv = v;
-
-                                if (pv != null)
+                                // Each overlay saves its own position, so the button and
+                                // previews reappear where they were left.
+                                if (pv.Id == Resource.Id.avsLinearView)
                                 {
-                                    WindowManagerLayoutParams wmlp = null;
-                                    // The parent layout's id selects which overlay's layout params
-                                    // are changed: record button, screen-record camera or video
-                                    // preview.
-                                    if (pv.Id == Resource.Id.avsLinearView)
-                                    {
-                                        wmlp = _lpRecord;
-                                    }
-                                    else if (pv.Id == Resource.Id.frameLayout)
-                                    {
-                                        wmlp = _lpCamViewScreen;
-
-                                        // Dragging the ibMove button resizes the overlay instead
-                                        // of moving it. The break leaves the switch, so X and Y
-                                        // stay unchanged for a resize.
-                                        if (v.Id == Resource.Id.ibMove)
-                                        {
-                                            Device.BeginInvokeOnMainThread(() =>
-                                            {
-                                                try
-                                                {
-                                                    wmlp = Get_New_Height_And_Width(wmlp, movedX, movedY);
-                                                    // The new size is saved so the overlay reopens
-                                                    // at the same size.
-                                                    clsSettings.SCREEN_RECORD_CAMERA_WIDTH_PX = wmlp.Width;
-                                                    clsSettings.SCREEN_RECORD_CAMERA_HEIGHT_PX = wmlp.Height;
-
-                                                    if (pv.IsAttachedToWindow)
-                                                    {
-                                                        _windowManager.UpdateViewLayout(pv, wmlp);
-                                                    }
-                                                }
-                                                catch (System.Exception ex)
-                                                {
-                                                    clsFrequent.Toast_Message(ex.Message, false, true, true);
-                                                }
-                                            });
-                                            break;
-                                        }
-                                    }
-                                    else if (pv.Id == Resource.Id.frameLayout2)
-                                    {
-                                        wmlp = _lpCamPreviewVideo;
-
-                                        if (v.Id == Resource.Id.ibMove)
-                                        {
-                                            Device.BeginInvokeOnMainThread(() =>
-                                            {
-                                                try
-                                                {
-                                                    wmlp = Get_New_Height_And_Width(wmlp, movedX, movedY);
-                                                    clsSettings.VIDEO_RECORD_PREVIEW_WIDTH_PX = wmlp.Width;
-                                                    clsSettings.VIDEO_RECORD_PREVIEW_HEIGHT_PX = wmlp.Height;
-
-                                                    if (pv.IsAttachedToWindow)
-                                                    {
-                                                        _windowManager.UpdateViewLayout(pv, wmlp);
-                                                    }
-                                                }
-                                                catch (System.Exception ex)
-                                                {
-                                                    clsFrequent.Toast_Message(ex.Message, false, true, true);
-                                                }
-                                            });
-                                            break;
-                                        }
-                                    }
-                                    // A plain drag shifts the window by the finger delta. Example:
-                                    // X = 100 and movedX = 15 gives X = 115.
-                                    wmlp.X += movedX;
-                                    wmlp.Y += movedY;
-
-                                    Device.BeginInvokeOnMainThread(() =>
-                                    {
-                                        try
-                                        {
-                                            if (pv.IsAttachedToWindow)
-                                            {
-                                                _windowManager.UpdateViewLayout(pv, wmlp);
-                                            }
-                                        }
-                                        catch (System.Exception ex)
-                                        {
-                                            clsFrequent.Toast_Message(ex.Message, false, true, true);
-                                        }
-                                    });
-
-                                    // Each overlay saves its own position, so the button and
-                                    // previews reappear where they were left.
-                                    if (pv.Id == Resource.Id.avsLinearView)
-                                    {
-                                        clsSettings.AVS_RECORD_X = wmlp.X;
-                                        clsSettings.AVS_RECORD_Y = wmlp.Y;
-                                    }
-                                    else if (pv.Id == Resource.Id.frameLayout)
-                                    {
-                                        clsSettings.SCREEN_RECORD_CAMERA_X = wmlp.X;
-                                        clsSettings.SCREEN_RECORD_CAMERA_Y = wmlp.Y;
-                                    }
-                                    else if (pv.Id == Resource.Id.frameLayout2)
-                                    {
-                                        clsSettings.VIDEO_RECORD_PREVIEW_POS_X = wmlp.X;
-                                        clsSettings.VIDEO_RECORD_PREVIEW_POS_Y = wmlp.Y;
-                                    }
-                                    retVal = true;
+                                    clsSettings.AVS_RECORD_X = wmlp.X;
+                                    clsSettings.AVS_RECORD_Y = wmlp.Y;
                                 }
+                                else if (pv.Id == Resource.Id.frameLayout)
+                                {
+                                    clsSettings.SCREEN_RECORD_CAMERA_X = wmlp.X;
+                                    clsSettings.SCREEN_RECORD_CAMERA_Y = wmlp.Y;
+                                }
+                                else if (pv.Id == Resource.Id.frameLayout2)
+                                {
+                                    clsSettings.VIDEO_RECORD_PREVIEW_POS_X = wmlp.X;
+                                    clsSettings.VIDEO_RECORD_PREVIEW_POS_Y = wmlp.Y;
+                                }
+                                retVal = true;
                             }
-                            break;
-                    }
+                        }
+                        break;
                 }
-                catch (System.Exception ex)
-                {
-                    clsFrequent.Toast_Message(ex.Message, false, true, false, ex.StackTrace);
-                }
+            }
+            catch (System.Exception ex)
+            {
+                clsFrequent.Toast_Message(ex.Message, false, true, false, ex.StackTrace);
             }
 
             return retVal;
