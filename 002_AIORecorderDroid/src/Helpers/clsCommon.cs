@@ -43,16 +43,16 @@ namespace AIORecorder.Droid.Helpers
         private bool Is_Headphones_Plugged()
         {
             AudioDeviceInfo[] audioDevices = ((AudioManager)clsGeneralDroid.Get_Current_Activity().GetSystemService(Context.AudioService)).GetDevices(GetDevicesTargets.All);
-            bool hdps = false;
+            bool blnHeadphonesPlugged = false;
             foreach (AudioDeviceInfo deviceInfo in audioDevices)
             {
                 if (deviceInfo.Type == AudioDeviceType.WiredHeadset || deviceInfo.Type == AudioDeviceType.WiredHeadphones)
                 {
-                    hdps = true;
+                    blnHeadphonesPlugged = true;
                     break;
                 }
             }
-            return hdps;
+            return blnHeadphonesPlugged;
         }
         /// <summary>
         /// Opens the store app page through a market URI. If the store package is not installed,
@@ -61,19 +61,19 @@ namespace AIORecorder.Droid.Helpers
         /// </summary>
         public void Rate_App()
         {
-            Context context = global::Android.App.Application.Context;
+            Context context = Android.App.Application.Context;
             string strMarketUrl = "market://details?id=" + context?.PackageName;
             try
             {
                 PackageInfo pkgMarket = context.PackageManager.GetPackageInfo("com.android.vending", PackageInfoFlags.Activities);
-                Intent goToMarket = new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(strMarketUrl));
+                Intent goToMarket = new Intent(Intent.ActionView, Android.Net.Uri.Parse(strMarketUrl));
                 goToMarket.SetFlags(ActivityFlags.NewTask | ActivityFlags.ResetTaskIfNeeded);
                 context.StartActivity(goToMarket);
             }
             catch (System.Exception ex)
             {
-                string marketUrl = clsResources.Current.PlayStoreUrl + "?id=" + global::Xamarin.Essentials.AppInfo.PackageName;
-                Intent goToMarket = new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(marketUrl));
+                string marketUrl = clsResources.Current.PlayStoreUrl + "?id=" + Xamarin.Essentials.AppInfo.PackageName;
+                Intent goToMarket = new Intent(Intent.ActionView, Android.Net.Uri.Parse(marketUrl));
                 goToMarket.AddFlags(ActivityFlags.NewTask | ActivityFlags.ResetTaskIfNeeded);
                 context.StartActivity(goToMarket);
             }
@@ -85,7 +85,7 @@ namespace AIORecorder.Droid.Helpers
         /// </summary>
         public bool Move_File_To_Download_Folder(string strSrcFilePath)
         {
-            string strDestFilePath = System.IO.Path.Combine(global::Android.OS.Environment.GetExternalStoragePublicDirectory(global::Android.OS.Environment.DirectoryDownloads).AbsolutePath, Path.GetFileName(strSrcFilePath));
+            string strDestFilePath = System.IO.Path.Combine(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).AbsolutePath, Path.GetFileName(strSrcFilePath));
             File.Move(strSrcFilePath, strDestFilePath);
             return true;
         }
@@ -126,18 +126,18 @@ namespace AIORecorder.Droid.Helpers
         public bool Start_Call_Recorder_Service()
         {
             bool blnStarted = false;
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 // The prompt is skipped when the service is already running. The dialog must run
                 // on the UI thread because this may be called from elsewhere.
-                if (!AIORAccessibilityService.IsServiceStarted && ContextCompat.CheckSelfPermission(Android.App.Application.Context, global::Android.Manifest.Permission.BindAccessibilityService) == global::Android.Content.PM.Permission.Denied)
+                if (!AIORAccessibilityService.IsServiceStarted && ContextCompat.CheckSelfPermission(Android.App.Application.Context, Android.Manifest.Permission.BindAccessibilityService) == Android.Content.PM.Permission.Denied)
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         bool blnReply = await clsGeneral.Message_Box_Await(AppInfo.Name, AppResource.MsgQnEnableCallSvc, clsGeneral.MessageType.Question, clsGeneral.MessageButtons.YesNo, AppResource.Yes, AppResource.No);
                         if (blnReply)
                         {
-                            var intent = new Intent(global::Android.Provider.Settings.ActionAccessibilitySettings);
+                            var intent = new Intent(Android.Provider.Settings.ActionAccessibilitySettings);
                             clsGeneralDroid.Get_Current_Activity().StartActivityForResult(intent, REQUEST_CALL_ACCESSIBILITY_SERVICE);
                         }
                     });
@@ -156,14 +156,14 @@ namespace AIORecorder.Droid.Helpers
             {
                 return false;
             }
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     bool blnReply = await clsGeneral.Message_Box_Await(AppInfo.Name, AppResource.MsgQnDisableCallSvc, clsGeneral.MessageType.Question, clsGeneral.MessageButtons.YesNo, AppResource.Yes, AppResource.No);
                     if (blnReply)
                     {
-                        var intent = new Intent(global::Android.Provider.Settings.ActionAccessibilitySettings);
+                        var intent = new Intent(Android.Provider.Settings.ActionAccessibilitySettings);
                         clsGeneralDroid.Get_Current_Activity().StartActivityForResult(intent, REQUEST_CALL_ACCESSIBILITY_SERVICE);
                     }
                 });
@@ -172,14 +172,14 @@ namespace AIORecorder.Droid.Helpers
         }
         public bool Start_AV_Recorder_Service()
         {
-            var intent = new Intent(global::Android.App.Application.Context, typeof(AVRecorderService));
-            global::Android.App.Application.Context.StartService(intent);
+            var intent = new Intent(Android.App.Application.Context, typeof(AVRecorderService));
+            Android.App.Application.Context.StartService(intent);
             return true;
         }
         public bool Stop_AV_Recorder_Service()
         {
-            var intent = new Intent(global::Android.App.Application.Context, typeof(AVRecorderService));
-            global::Android.App.Application.Context.StopService(intent);
+            var intent = new Intent(Android.App.Application.Context, typeof(AVRecorderService));
+            Android.App.Application.Context.StopService(intent);
             return true;
         }
         /// <summary>
@@ -189,9 +189,9 @@ namespace AIORecorder.Droid.Helpers
         /// sets 15 and returns 5, and a second call with 5 sets 5 and returns 0. A saved volume of
         /// 0 cannot be told apart from "not raised".
         /// </summary>
-        public int Change_Device_Stream_Volume(int intPrevVolume, Android.Media.Stream audioStream = 0)
+        public int Change_Device_Stream_Volume(int intPrevVolume, Android.Media.Stream audioStream = Android.Media.Stream.VoiceCall)
         {
-            var audioManager = (AudioManager)global::Android.App.Application.Context.GetSystemService(Context.AudioService);
+            var audioManager = (AudioManager)Android.App.Application.Context.GetSystemService(Context.AudioService);
             if (intPrevVolume == 0)
             {
                 intPrevVolume = audioManager.GetStreamVolume(audioStream);
@@ -207,7 +207,7 @@ namespace AIORecorder.Droid.Helpers
         }
         public void Mute_Microphone(bool blnMute = false)
         {
-            var audio = (AudioManager)global::Android.App.Application.Context.GetSystemService(Context.AudioService);
+            var audio = (AudioManager)Android.App.Application.Context.GetSystemService(Context.AudioService);
             audio.MicrophoneMute = blnMute;
         }
         /// <summary>
@@ -218,7 +218,7 @@ namespace AIORecorder.Droid.Helpers
         {
             if (!blnEnable)
             {
-                var audioManager = (AudioManager)global::Android.App.Application.Context.GetSystemService(Context.AudioService);
+                var audioManager = (AudioManager)Android.App.Application.Context.GetSystemService(Context.AudioService);
                 audioManager.Mode = Mode.Normal;
                 audioManager.BluetoothScoOn = true;
                 audioManager.StartBluetoothSco();
@@ -240,16 +240,16 @@ namespace AIORecorder.Droid.Helpers
         }
         public string Get_Device_ID()
         {
-            return global::Android.Provider.Settings.Secure.GetString(global::Android.App.Application.Context.ContentResolver, global::Android.Provider.Settings.Secure.AndroidId);
+            return Android.Provider.Settings.Secure.GetString(Android.App.Application.Context.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
         }
         public void Toast_Message(string strMessage, bool blnShort = true, bool blnShowInMiddle = false)
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                var toast = global::Android.Widget.Toast.MakeText(global::Android.App.Application.Context, strMessage, blnShort ? global::Android.Widget.ToastLength.Short : global::Android.Widget.ToastLength.Long);
+                var toast = Android.Widget.Toast.MakeText(Android.App.Application.Context, strMessage, blnShort ? Android.Widget.ToastLength.Short : Android.Widget.ToastLength.Long);
                 if (blnShowInMiddle)
                 {
-                    toast.SetGravity(global::Android.Views.GravityFlags.Center, 0, 0);
+                    toast.SetGravity(Android.Views.GravityFlags.Center, 0, 0);
                 }
                 toast.Show();
             });
@@ -261,14 +261,14 @@ namespace AIORecorder.Droid.Helpers
         /// </summary>
         public bool Is_Accessibility_Service_Active()
         {
-            var accessibilityManager = (global::Android.Views.Accessibility.AccessibilityManager)clsGeneralDroid.Get_Current_Activity().GetSystemService(Context.AccessibilityService);
+            var accessibilityManager = (Android.Views.Accessibility.AccessibilityManager)clsGeneralDroid.Get_Current_Activity().GetSystemService(Context.AccessibilityService);
             bool blnActive = false;
             if (accessibilityManager != null)
             {
                 foreach (var service in accessibilityManager.GetEnabledAccessibilityServiceList(Android.AccessibilityServices.FeedbackFlags.AllMask))
                 {
-                    var serviceInfo = service.Id;
-                    if (serviceInfo.Contains("in.mirenor.aior.accessibility.callrecorder", StringComparison.OrdinalIgnoreCase))
+                    var strServiceId = service.Id;
+                    if (strServiceId.Contains("in.mirenor.aior.accessibility.callrecorder", StringComparison.OrdinalIgnoreCase))
                     {
                         blnActive = true;
                     }
@@ -313,11 +313,11 @@ namespace AIORecorder.Droid.Helpers
         {
             try
             {
-                int _front_facing_id = (int)LensFacing.Front;
+                int intFrontFacingId = (int)LensFacing.Front;
                 CameraManager manager = (CameraManager)clsGeneralDroid.Get_Current_Activity().GetSystemService(Context.CameraService);
                 CameraCharacteristics characteristics = manager.GetCameraCharacteristics(intCameraId.ToString());
                 int lensFacing = (int)characteristics.Get(CameraCharacteristics.LensFacing);
-                if (lensFacing == _front_facing_id)
+                if (lensFacing == intFrontFacingId)
                 {
                     return true;
                 }
@@ -391,18 +391,18 @@ namespace AIORecorder.Droid.Helpers
         /// </summary>
         public Xamarin.Forms.Size Get_Camera_Default_Size(int intCameraId)
         {
-            Xamarin.Forms.Size minSize = new Xamarin.Forms.Size(480.0, 720.0);
+            Xamarin.Forms.Size defaultSize = new Xamarin.Forms.Size(480.0, 720.0);
             Android.Util.Size[] supportedSizes = Get_Supported_Video_Sizes(intCameraId.ToString());
             foreach (var supportedSize in supportedSizes)
             {
                 if (supportedSize.Width <= 1920 && supportedSize.Height <= 1080)
                 {
-                    minSize.Width = supportedSize.Width;
-                    minSize.Height = supportedSize.Height;
+                    defaultSize.Width = supportedSize.Width;
+                    defaultSize.Height = supportedSize.Height;
                     break;
                 }
             }
-            return minSize;
+            return defaultSize;
         }
         /// <summary>
         /// The sizes returned are JPEG output sizes from the stream configuration map. The map is
@@ -460,7 +460,7 @@ namespace AIORecorder.Droid.Helpers
             List<string> permissionRequestedList = new List<string>();
             foreach (string permission in strPermissions)
             {
-                if (ContextCompat.CheckSelfPermission(Android.App.Application.Context, permission) != global::Android.Content.PM.Permission.Granted)
+                if (ContextCompat.CheckSelfPermission(Android.App.Application.Context, permission) != Android.Content.PM.Permission.Granted)
                 {
                     permissionRequestedList.Add(permission);
                 }
@@ -475,9 +475,9 @@ namespace AIORecorder.Droid.Helpers
         public bool Check_Common_Permissions(RecordingType enRecordingType)
         {
             var reqPermissions = new[] {
-                global::Android.Manifest.Permission.ReadContacts,
-                global::Android.Manifest.Permission.WriteExternalStorage,
-                global::Android.Manifest.Permission.ReadExternalStorage,
+                Android.Manifest.Permission.ReadContacts,
+                Android.Manifest.Permission.WriteExternalStorage,
+                Android.Manifest.Permission.ReadExternalStorage,
             };
             return Check_And_Request_Permissions(enRecordingType, reqPermissions);
         }
@@ -493,9 +493,9 @@ namespace AIORecorder.Droid.Helpers
             if (this.Check_Common_Permissions(RecordingType.CallRecorder))
             {
                 blnReturn = Check_And_Request_Permissions(RecordingType.CallRecorder, strActualPermissions);
-                if (blnReturn && !global::Android.Provider.Settings.CanDrawOverlays(MainApplication.CurrentActivity))
+                if (blnReturn && !Android.Provider.Settings.CanDrawOverlays(MainApplication.CurrentActivity))
                 {
-                    Intent myIntent = new Intent(global::Android.Provider.Settings.ActionManageOverlayPermission, Android.Net.Uri.Parse("package:" + AppInfo.PackageName));
+                    Intent myIntent = new Intent(Android.Provider.Settings.ActionManageOverlayPermission, Android.Net.Uri.Parse("package:" + AppInfo.PackageName));
                     clsGeneralDroid.Get_Current_Activity().StartActivityForResult(myIntent, ACTION_MANAGE_OVERLAY_PERMISSION_REQUEST_CODE);
                     blnReturn = false;
                 }
@@ -544,9 +544,9 @@ namespace AIORecorder.Droid.Helpers
                 };
                 blnReturn = Check_And_Request_Permissions(RecordingType.VideoRecorder, strPermissions);
             }
-            if (blnReturn && !global::Android.Provider.Settings.CanDrawOverlays(MainApplication.CurrentActivity))
+            if (blnReturn && !Android.Provider.Settings.CanDrawOverlays(MainApplication.CurrentActivity))
             {
-                Intent myIntent = new Intent(global::Android.Provider.Settings.ActionManageOverlayPermission, Android.Net.Uri.Parse("package:" + global::Xamarin.Essentials.AppInfo.PackageName));
+                Intent myIntent = new Intent(Android.Provider.Settings.ActionManageOverlayPermission, Android.Net.Uri.Parse("package:" + Xamarin.Essentials.AppInfo.PackageName));
                 clsGeneralDroid.Get_Current_Activity().StartActivityForResult(myIntent, ACTION_MANAGE_OVERLAY_PERMISSION_REQUEST_CODE);
                 blnReturn = false;
             }
@@ -570,8 +570,8 @@ namespace AIORecorder.Droid.Helpers
             {
                 if (clsSettings.SHOW_NOTIFICATIONS || blnShowForcefully)
                 {
-                    NotificationManager manager = (NotificationManager)global::Android.App.Application.Context.GetSystemService(Context.NotificationService);
-                    Notification notification = (Notification)Prepare_Notification(channelId, strNtfTitle, strNtfText, intNtfSmallIcon, blnShowForcefully, strType, blnCallServiceStarted, blnAVSServiceStarted, currentlyRecording, recordingState, context);
+                    NotificationManager manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
+                    Notification notification = Prepare_Notification(channelId, strNtfTitle, strNtfText, intNtfSmallIcon, blnShowForcefully, strType, blnCallServiceStarted, blnAVSServiceStarted, currentlyRecording, recordingState, context);
                     if (notification != null)
                     {
                         manager.Notify(intNtfId, notification);
@@ -594,7 +594,7 @@ namespace AIORecorder.Droid.Helpers
             Notification notification = null;
             try
             {
-                NotificationManager manager = (NotificationManager)global::Android.App.Application.Context.GetSystemService(Context.NotificationService);
+                NotificationManager manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
                 if (context == null)
                 {
                     context = Android.App.Application.Context;
@@ -607,9 +607,9 @@ namespace AIORecorder.Droid.Helpers
                 // Notification channels exist from API 26, so only newer devices create the
                 // channel and bind the builder to it. Creating a channel that already exists with
                 // the same id is accepted by the platform.
-                if ((int)global::Android.OS.Build.VERSION.SdkInt > 25)
+                if (Android.OS.Build.VERSION.SdkInt > BuildVersionCodes.NMr1)
                 {
-                    NotificationChannel notificationChannel = new NotificationChannel(channelId, channelId, global::Android.App.NotificationImportance.Min);
+                    NotificationChannel notificationChannel = new NotificationChannel(channelId, channelId, Android.App.NotificationImportance.Min);
                     manager.CreateNotificationChannel(notificationChannel);
                     builder = new AndroidX.Core.App.NotificationCompat.Builder(context, notificationChannel.Id);
                 }
@@ -634,14 +634,14 @@ namespace AIORecorder.Droid.Helpers
                 // is current. It offers a single action that shows the call recorder tool.
                 if (blnCallServiceStarted && currentlyRecording != RecordingType.AudioRecorder && currentlyRecording != RecordingType.VideoRecorder && currentlyRecording != RecordingType.ScreenRecorder)
                 {
-                    var stopIntent = new Intent()
+                    var toolIntent = new Intent()
                             .SetAction("SHOW_CR_TOOL");
                     // All broadcast PendingIntents here use request code 0 and differ only by
                     // action. Their intents therefore do not match each other, and UpdateCurrent
                     // refreshes each one in place instead of creating duplicates.
-                    PendingIntent closePendingIntent = PendingIntent.GetBroadcast(Android.App.Application.Context, 0, stopIntent, PendingIntentFlags.UpdateCurrent);
-                    AndroidX.Core.App.NotificationCompat.Action stopAction = new AndroidX.Core.App.NotificationCompat.Action(Resource.Drawable.ntf_aior_tool96, AppResource.ShowCRTool, closePendingIntent);
-                    builder.AddAction(stopAction);
+                    PendingIntent toolPendingIntent = PendingIntent.GetBroadcast(Android.App.Application.Context, 0, toolIntent, PendingIntentFlags.UpdateCurrent);
+                    AndroidX.Core.App.NotificationCompat.Action toolAction = new AndroidX.Core.App.NotificationCompat.Action(Resource.Drawable.ntf_aior_tool96, AppResource.ShowCRTool, toolPendingIntent);
+                    builder.AddAction(toolAction);
 
                     //Registering Receiver
                     IntentFilter filter = new();
@@ -663,8 +663,8 @@ namespace AIORecorder.Droid.Helpers
                 {
                     var stopIntent = new Intent()
                     .SetAction("STOP_RECORD");
-                    PendingIntent closePendingIntent = PendingIntent.GetBroadcast(Android.App.Application.Context, 0, stopIntent, PendingIntentFlags.UpdateCurrent);
-                    AndroidX.Core.App.NotificationCompat.Action stopAction = new AndroidX.Core.App.NotificationCompat.Action(Resource.Drawable.ntf_aior_stop96, AppResource.Stop, closePendingIntent);
+                    PendingIntent stopPendingIntent = PendingIntent.GetBroadcast(Android.App.Application.Context, 0, stopIntent, PendingIntentFlags.UpdateCurrent);
+                    AndroidX.Core.App.NotificationCompat.Action stopAction = new AndroidX.Core.App.NotificationCompat.Action(Resource.Drawable.ntf_aior_stop96, AppResource.Stop, stopPendingIntent);
                     builder.AddAction(stopAction);
 
                     //pause/resume
@@ -746,15 +746,15 @@ namespace AIORecorder.Droid.Helpers
         {
             try
             {
-                Java.IO.File fileImageBitmap = new Java.IO.File(strFilePath);
-                fileImageBitmap.SetReadable(true);
+                Java.IO.File fileToOpen = new Java.IO.File(strFilePath);
+                fileToOpen.SetReadable(true);
                 string strAppID = Xamarin.Essentials.AppInfo.PackageName;
-                Android.Net.Uri imageBitmapUri = FileProvider.GetUriForFile(MainApplication.CurrentActivity, strAppID + ".fileprovider", fileImageBitmap);
+                Android.Net.Uri fileUri = FileProvider.GetUriForFile(MainApplication.CurrentActivity, strAppID + ".fileprovider", fileToOpen);
                 Intent intent = new Intent(Intent.ActionView);
                 intent.SetFlags(ActivityFlags.GrantReadUriPermission);
-                intent.SetDataAndType(imageBitmapUri, strFileType);
-                ActivityInfo resolveIntent = intent.ResolveActivityInfo(clsGeneralDroid.Get_Current_Activity().PackageManager, 0);
-                if (resolveIntent != null)
+                intent.SetDataAndType(fileUri, strFileType);
+                ActivityInfo resolvedActivity = intent.ResolveActivityInfo(clsGeneralDroid.Get_Current_Activity().PackageManager, 0);
+                if (resolvedActivity != null)
                 {
                     clsGeneralDroid.Get_Current_Activity().StartActivity(intent);
                 }
@@ -780,8 +780,8 @@ namespace AIORecorder.Droid.Helpers
                 Intent intent = new Intent(Intent.ActionView);
                 intent.SetFlags(ActivityFlags.NewTask);
                 intent.SetDataAndType(destFolderUri, "resource/folder");
-                ActivityInfo resolveIntent = intent.ResolveActivityInfo(clsGeneralDroid.Get_Current_Activity().PackageManager, 0);
-                if (resolveIntent != null)
+                ActivityInfo resolvedActivity = intent.ResolveActivityInfo(clsGeneralDroid.Get_Current_Activity().PackageManager, 0);
+                if (resolvedActivity != null)
                 {
                     clsGeneralDroid.Get_Current_Activity().StartActivity(intent);
                 }
@@ -810,9 +810,9 @@ namespace AIORecorder.Droid.Helpers
                 {
                     return strName;
                 }
-                global::Android.Net.Uri queryUri = global::Android.Net.Uri.WithAppendedPath(ContactsContract.PhoneLookup.ContentFilterUri, global::Android.Net.Uri.Encode(strPhoneNo));
+                Android.Net.Uri queryUri = Android.Net.Uri.WithAppendedPath(ContactsContract.PhoneLookup.ContentFilterUri, Android.Net.Uri.Encode(strPhoneNo));
                 string[] projection = { ContactsContract.Contacts.InterfaceConsts.DisplayName };
-                global::Android.Database.ICursor cursor = MainApplication.CurrentActivity?.ContentResolver.Query(queryUri, projection, null, null, null);
+                Android.Database.ICursor cursor = MainApplication.CurrentActivity?.ContentResolver.Query(queryUri, projection, null, null, null);
                 if (cursor == null)
                 {
                     return strName;
@@ -836,11 +836,11 @@ namespace AIORecorder.Droid.Helpers
         {
             try
             {
-                var intent = new Intent(global::Android.Provider.Settings.ActionApplicationDetailsSettings);
+                var intent = new Intent(Android.Provider.Settings.ActionApplicationDetailsSettings);
                 intent.AddFlags(ActivityFlags.NewTask);
-                global::Android.Net.Uri uri = global::Android.Net.Uri.FromParts("package", strPacakgeName, null);
+                Android.Net.Uri uri = Android.Net.Uri.FromParts("package", strPacakgeName, null);
                 intent.SetData(uri);
-                global::Android.App.Application.Context.StartActivity(intent);
+                Android.App.Application.Context.StartActivity(intent);
             }
             catch (System.Exception ex)
             {
