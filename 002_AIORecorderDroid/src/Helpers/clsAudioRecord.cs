@@ -27,7 +27,7 @@ namespace AIORecorder.Droid.Helpers
         /// <summary>
         /// Compared against the raw MediaRecorder error code in OnError.
         /// </summary>
-        private const int MEDIA_ERROR_VIDEO_SIZE_NOT_SUPPORTED = 268435556;
+        private const int MEDIA_RECORDER_ERROR_UNSUPPORTED_VIDEO_CODEC = 268435556;
 
         private Media.MediaRecorder? _mrecorder;
 
@@ -78,8 +78,8 @@ namespace AIORecorder.Droid.Helpers
         }
 
         public Task<bool> Start_Media_Record_Audio(bool blnCallRecorder, string strFilePath, enAudioSource audioSource = enAudioSource.Default, 
-        enFileFormat outputFormat = enFileFormat.Default, enAudioChannels audioChannels = enAudioChannels.Stereo, int audioBitRate = 16000, 
-        int audioSampleRate = 44100, enAudioCodec audioCodec = enAudioCodec.Default, int maxDuration = 3600000, long maxFileSize = 1073741824L, A.Content.Intent? permissionIntent = null, int permissionResult = 0)
+        enFileFormat outputFormat = enFileFormat.Default, enAudioChannels audioChannels = enAudioChannels.Stereo, int audioBitRate = (int)enAudioBitRate.Default, 
+        int audioSampleRate = (int)enAudioSampleRate.Default, enAudioCodec audioCodec = enAudioCodec.Default, int maxDuration = (int)enMaxDuration.One_Hour, long maxFileSize = (long)enMaxFileSize.One_GB, A.Content.Intent? permissionIntent = null, int permissionResult = 0)
         {
             Task<bool> retVal = Task.FromResult(false);
 
@@ -149,9 +149,9 @@ namespace AIORecorder.Droid.Helpers
                 W.MessagingCenter.Send($"{Global.AppResource.SetFileSizeReached} @ {DateTime.Now:HH:mm:ss}", Model.clsServiceMsgs.Current.ON_AUDIO_SIZE_TIME_OUT_REACHED, new object[] { this });
         }
 
-        public void OnError(Media.MediaRecorder mp, Media.MediaRecorderError what, int extra)
+        public void OnError(Media.MediaRecorder mr, Media.MediaRecorderError what, int extra)
         {
-            string strMsg = (int)what == MEDIA_ERROR_VIDEO_SIZE_NOT_SUPPORTED ? "Video codec not supported. Change from settings and try again."
+            string strMsg = (int)what == MEDIA_RECORDER_ERROR_UNSUPPORTED_VIDEO_CODEC ? "Video codec not supported. Change from settings and try again."
                                                                                                  : Global.AppResource.MsgAudioRecordStopped;
 
             W.MessagingCenter.Send("ERROR: " + strMsg, Model.clsServiceMsgs.Current.ON_AVS_MEDIA_RECORD_ERROR, new object[] { this, what, extra });

@@ -12,7 +12,7 @@ using Media = Android.Media;
 using Model = AIORecorder.Models;
 using OS = Android.OS;
 using R = AIORecorder.Droid.Resource;
-using Stream = System.IO;
+using IO = System.IO;
 using W = Xamarin.Forms;
 using ProjectionMGR = Android.Media.Projection;
 
@@ -36,8 +36,8 @@ namespace AIORecorder.Droid.Helpers
 
         public void Start_Audio_Record_Audio(string strFilePath, enAudioSourceAudio audioSource = enAudioSourceAudio.Default,
         enFileFormat fileFormat = enFileFormat.Default, Media.ChannelIn channelIn = Media.ChannelIn.Stereo,
-        Media.Encoding encoding = Media.Encoding.Pcm16bit, int bitRate = 16000, int sampleRateInHz = 44100,
-        enAudioCodec audioCodec = enAudioCodec.Default, int maxDuration = 3600000, long maxFileSize = 1073741824L, A.Content.Intent? permissionIntent = null, int permissionResult = 0, int bufferSize = 1024, double dcbThresholdStart = 0, double dcbThresholdStop = 150, bool blnRawFormat = false)
+        Media.Encoding encoding = Media.Encoding.Pcm16bit, int bitRate = (int)enAudioBitRate.Default, int sampleRateInHz = (int)enAudioSampleRate.Default,
+        enAudioCodec audioCodec = enAudioCodec.Default, int maxDuration = (int)enMaxDuration.One_Hour, long maxFileSize = (long)enMaxFileSize.One_GB, A.Content.Intent? permissionIntent = null, int permissionResult = 0, int bufferSize = 1024, double dcbThresholdStart = 0, double dcbThresholdStop = 150, bool blnRawFormat = false)
         {
             byte[]? audioBuffer = null;
 
@@ -54,8 +54,8 @@ namespace AIORecorder.Droid.Helpers
                     bufferSize = Media.AudioRecord.GetMinBufferSize(sampleRateInHz, channelIn, encoding) + 2048;
 
                 // Playback capture needs API 29 or higher and a granted projection result. Without
-                // both, even OreoMic falls through to the plain AudioSource constructor below.
-                if (audioSource == enAudioSourceAudio.InternalAudio && (int)OS.Build.VERSION.SdkInt >= 29 && permissionIntent != null && permissionResult != 0)
+                // both, even InternalAudio falls through to the plain AudioSource constructor below.
+                if (audioSource == enAudioSourceAudio.InternalAudio && OS.Build.VERSION.SdkInt >= OS.BuildVersionCodes.Q && permissionIntent != null && permissionResult != 0)
                 {
                     Media.Projection.MediaProjectionManager? mediaProjectionManager = (Media.Projection.MediaProjectionManager?)clsGeneralDroid.Get_Current_Activity()
                                                         ?.GetSystemService(Android.App.Activity.MediaProjectionService);
@@ -63,7 +63,7 @@ namespace AIORecorder.Droid.Helpers
                     _mediaProjection = mediaProjectionManager?.GetMediaProjection(permissionResult, permissionIntent);
                     // Only Unknown, Media and Game usages are captured, so streams with any other
                     // usage are not recorded.
-                    Media.AudioPlaybackCaptureConfiguration configBuilder = new Media.AudioPlaybackCaptureConfiguration.Builder(_mediaProjection!)
+                    Media.AudioPlaybackCaptureConfiguration captureConfig = new Media.AudioPlaybackCaptureConfiguration.Builder(_mediaProjection!)
                                                                     .AddMatchingUsage(Media.AudioUsageKind.Unknown)
                                                                     .AddMatchingUsage(Media.AudioUsageKind.Media)
                                                                     .AddMatchingUsage(Media.AudioUsageKind.Game)
@@ -75,7 +75,7 @@ namespace AIORecorder.Droid.Helpers
                     Media.ChannelOut channels = channelIn == Media.ChannelIn.Mono ? Media.ChannelOut.Mono : Media.ChannelOut.Stereo;
                     Media.AudioFormat audioFormat = builderFormat.SetChannelMask(channels).SetEncoding(encoding).Build();
 
-                    _audioRecorder = new Media.AudioRecord.Builder().SetAudioFormat(audioFormat).SetAudioPlaybackCaptureConfig(configBuilder)
+                    _audioRecorder = new Media.AudioRecord.Builder().SetAudioFormat(audioFormat).SetAudioPlaybackCaptureConfig(captureConfig)
                                                                       .SetBufferSizeInBytes(bufferSize).Build();
                 }
                 else
@@ -101,7 +101,7 @@ namespace AIORecorder.Droid.Helpers
                 {
                     // The extension comes from the codec, so the encoded file does not keep the
                     // extension the caller passed in.
-                    string audioFilePath = Stream.Path.ChangeExtension(strFilePath, Helper.clsFrequent.Get_Audio_File_Extension_From_Codec(audioCodec));
+                    string audioFilePath = IO.Path.ChangeExtension(strFilePath, Helper.clsFrequent.Get_Audio_File_Extension_From_Codec(audioCodec));
 
                     clsMediaCodec mediaCodec = new clsMediaCodec();
                     mediaCodec.Prepare_File_And_Codec(audioFilePath, bufferSize, numberOfChannels, bitRate, sampleRateInHz, Get_Mime_Type_From_Codec(audioCodec));
@@ -165,8 +165,8 @@ namespace AIORecorder.Droid.Helpers
                                                int maxDuration, long maxFileSize, double dcbThresholdStart, double dcbThresholdStop,
                                                   DateTime dtmStartTime)
         {
-            Stream.FileStream? audioFile = null;
-            Stream.BinaryWriter? writer = null;
+            IO.FileStream? audioFile = null;
+            IO.BinaryWriter? writer = null;
 
             try
             {
@@ -178,11 +178,11 @@ namespace AIORecorder.Droid.Helpers
                 // Assumes 16-bit samples. For example, 44100 Hz stereo gives 16 × 44100 × 2 / 8 =
                 // 176400 bytes per second.
                 long longByteRate = 16 * sampleRateInHz * numberOfChannels / 8;
-                strFilePath = Stream.Path.ChangeExtension(strFilePath, "wav");
+                strFilePath = IO.Path.ChangeExtension(strFilePath, "wav");
 
                 // Create truncates an older file of the same name.
-                audioFile = Stream.File.Open(strFilePath, Stream.FileMode.Create);
-                writer = new Stream.BinaryWriter(audioFile);
+                audioFile = IO.File.Open(strFilePath, IO.FileMode.Create);
+                writer = new IO.BinaryWriter(audioFile);
                 Write_Wave_File_Header(writer, longTotalAudioLen, longTotalDataLen, sampleRateInHz, numberOfChannels, longByteRate);
 
                 _audioRecorder.StartRecording();
@@ -328,7 +328,7 @@ namespace AIORecorder.Droid.Helpers
         /// Builds the standard 44-byte PCM WAV header with little-endian fields. Lengths above 4
         /// GiB wrap, because only the low 32 bits are stored.
         /// </summary>
-        private void Write_Wave_File_Header(Stream.BinaryWriter bWriter, long totalAudioLen, long totalDataLen, long sampleRateInHz,
+        private void Write_Wave_File_Header(IO.BinaryWriter bWriter, long totalAudioLen, long totalDataLen, long sampleRateInHz,
                                             int channels, long byteRate)
         {
             byte[] header = new byte[44];
@@ -366,7 +366,7 @@ namespace AIORecorder.Droid.Helpers
             header[31] = (byte)((byteRate >> 24) & 0xff);
             header[32] = (byte)(channels * 2);  // block align: 16-bit samples of every channel
             header[33] = 0;
-            header[34] = (byte)(16);  // bits per sample
+            header[34] = 16;  // bits per sample
             header[35] = 0;
             header[36] = (byte)'d';
             header[37] = (byte)'a';
@@ -385,7 +385,7 @@ namespace AIORecorder.Droid.Helpers
         /// Patches only the RIFF size at offset 4 and the data size at offset 40, leaving the rest
         /// of the header as it is.
         /// </summary>
-        private void Update_Data_Audio_Len_In_Header(Stream.BinaryWriter bWriter, long totalDataLen, long totalAudioLen)
+        private void Update_Data_Audio_Len_In_Header(IO.BinaryWriter bWriter, long totalDataLen, long totalAudioLen)
         {
             byte[] totalDataByte = new byte[4];
             totalDataByte[0] = (byte)(totalDataLen & 0xff);
@@ -411,20 +411,20 @@ namespace AIORecorder.Droid.Helpers
         /// </summary>
         public double Get_Decibel(byte[] audioBuffer, int dataLen)
         {
-            double retVal = 0;
+            double amplitudeSum = 0;
 
             // Reads the samples as little-endian 16-bit values. An odd dataLen would read one byte
             // past the data.
             for (int i = 0; i < dataLen; i += 2)
             {
                 short sValue = BitConverter.ToInt16(audioBuffer, i);
-                retVal += Math.Abs((sValue / 32768.0));
+                amplitudeSum += Math.Abs((sValue / 32768.0));
             }
 
             // A silent buffer or an empty read returns 0 instead of taking the log of 0.
-            if (retVal != 0)
+            if (amplitudeSum != 0)
             {
-                double avgAmp = retVal / (dataLen / 2);
+                double avgAmp = amplitudeSum / (dataLen / 2);
                 return (20 * Math.Log10(avgAmp) + 90);
             }
             else return 0;

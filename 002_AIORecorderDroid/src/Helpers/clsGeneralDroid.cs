@@ -4,7 +4,7 @@ using App = Android.App;
 using OS = Android.OS;
 using Widget = Android.Widget;
 using Global = AIORecorder.ResX;
-using A = Android.Content.Res;
+using Res = Android.Content.Res;
 using WebKit = Android.Webkit;
 using AIORecorder.Helpers;
 
@@ -52,7 +52,7 @@ namespace AIORecorder.Droid.Helpers
             {
                 // Reads the theme's actionBarSize attribute. GetDimension returns a float in
                 // pixels, with 0 as the default.
-                A.TypedArray styledAttributes = Android.App.Application.Context.Theme.ObtainStyledAttributes(new int[] { Android.Resource.Attribute.ActionBarSize });
+                Res.TypedArray styledAttributes = Android.App.Application.Context.Theme.ObtainStyledAttributes(new int[] { Android.Resource.Attribute.ActionBarSize });
 
                 actionBarHeight = (int)styledAttributes.GetDimension(0, 0);
                 // The typed array must be recycled after the read, so it is released as soon as

@@ -143,7 +143,7 @@ namespace AIORecorder.Droid.Helpers
                 var inputBuffer = mediaCodec.GetInputBuffer(inputBufferIndex);
                 inputBuffer.Clear();
                 inputBuffer.Put(buffer, 0, length);
-                mediaCodec.QueueInputBuffer(inputBufferIndex, 0, length, 0, ((running) ? 0 : Media.MediaCodecBufferFlags.EndOfStream));
+                mediaCodec.QueueInputBuffer(inputBufferIndex, 0, length, 0, ((running) ? Media.MediaCodecBufferFlags.None : Media.MediaCodecBufferFlags.EndOfStream));
             }
             return true;
         }
@@ -170,9 +170,9 @@ namespace AIORecorder.Droid.Helpers
                         byte[] header = Create_Adts_Header(bufferInfo.Size);
                         outputStream.Write(header);
 
-                        var temp = new byte[outputBuffer.Remaining()];
-                        outputBuffer.Get(temp);
-                        outputStream.Write(temp);
+                        var payload = new byte[outputBuffer.Remaining()];
+                        outputBuffer.Get(payload);
+                        outputStream.Write(payload);
                     }
 
                     outputBuffer.Clear();

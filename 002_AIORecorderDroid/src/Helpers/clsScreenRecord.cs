@@ -110,15 +110,15 @@ namespace AIORecorder.Droid.Helpers
             enAudioSource audioSource = enAudioSource.Mic,
             enFileFormat fileFormat = enFileFormat.Default,
             enAudioChannels audioChannels = enAudioChannels.Stereo,
-            int audioBitRate = 16000,
-            int audioSampleRate = 44100,
+            int audioBitRate = (int)enAudioBitRate.Default,
+            int audioSampleRate = (int)enAudioSampleRate.Default,
             enAudioCodec audioCodec = enAudioCodec.Aac,
-            int videoBitRate = 384000,
-            int videoFrameRate = 30,
+            int videoBitRate = (int)enVideoBitRate.Default,
+            int videoFrameRate = (int)enVideoFrameRate.Default,
             enVideoCodec videoCodec = enVideoCodec.H264,
             double screenWidth = 480,
             double screenHeight = 800,
-            double displayDensity = 160,
+            double displayDensity = (int)enDisplayDensity.Default,
             int maxDuration = (60 * 60) * 1000, //60 Minutes
             long maxFileSize = 1024 * 1024 * 1024, //1 GB
             enOrientationHint orientationHint = enOrientationHint.Orientation_0,
@@ -231,7 +231,7 @@ namespace AIORecorder.Droid.Helpers
             }
         }
 
-        public void OnError(MediaRecorder mp, MediaRecorderError what, int extra)
+        public void OnError(MediaRecorder mr, MediaRecorderError what, int extra)
         {
             // Any error other than the unsupported codec is reported with the generic stopped
             // text; the raw what and extra values travel in the message arguments.

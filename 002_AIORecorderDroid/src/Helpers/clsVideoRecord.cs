@@ -102,11 +102,11 @@ namespace AIORecorder.Droid.Helpers
             enAudioSource audioSource = enAudioSource.Mic,
             enFileFormat fileFormat = enFileFormat.Mpeg4,
             enAudioChannels audioChannels = enAudioChannels.Stereo,
-            int audioBitRate = 16000,
-            int audioSampleRate = 44100,
+            int audioBitRate = (int)enAudioBitRate.Default,
+            int audioSampleRate = (int)enAudioSampleRate.Default,
             enAudioCodec audioCodec = enAudioCodec.Aac,
-            int videoBitRate = 384000,
-            int videoFrameRate = 30,
+            int videoBitRate = (int)enVideoBitRate.Default,
+            int videoFrameRate = (int)enVideoFrameRate.Default,
             enVideoCodec videoCodec = enVideoCodec.H264,
             double camWidth = 480,
             double camHeight = 800,
@@ -168,12 +168,12 @@ namespace AIORecorder.Droid.Helpers
                 //Set File Path
                 _mrecorder.SetOutputFile(strFilePath);
 
-                var detector = new clsCommon();
+                var common = new clsCommon();
                 // A zero in either dimension replaces both with the camera default size, so a
                 // partly given size is dropped.
                 if (camWidth == 0 || camHeight == 0)
                 {
-                    Size camDefaultSize = detector.Get_Camera_Default_Size(intCameraId);
+                    Size camDefaultSize = common.Get_Camera_Default_Size(intCameraId);
                     camWidth = camDefaultSize.Width;
                     camHeight = camDefaultSize.Height;
                 }
@@ -185,7 +185,7 @@ namespace AIORecorder.Droid.Helpers
 
                 // Front cameras use 270 and back cameras 90 degrees, so the saved file is upright
                 // in portrait whatever hint was passed.
-                if (detector.Is_Front_Facing_Camera(intCameraId))
+                if (common.Is_Front_Facing_Camera(intCameraId))
                 {
                     _mrecorder.SetOrientationHint((int)enOrientationHint.Orientation_270);
                 }
@@ -246,7 +246,7 @@ namespace AIORecorder.Droid.Helpers
             }
         }
 
-        public void OnError(MediaRecorder mp, MediaRecorderError what, int extra)
+        public void OnError(MediaRecorder mr, MediaRecorderError what, int extra)
         {
             string strMsg = what switch
             {
