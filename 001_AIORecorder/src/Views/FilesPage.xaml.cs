@@ -75,7 +75,7 @@ namespace AIORecorder.Views
                 {
                     // Only the calls tab passes true for blnFindCN. Pull to refresh passes true
                     // for every tab.
-                    Fill_Files(lvCallFiles, lblTitleCalls, "calls", true);
+                    Fill_Files(lvCallFiles, lblTitleCalls, clsFrequent.CALLS_DEFAULT_FOLDER, true);
                     // Each tab is filled once, on its first visit. After that only pull to refresh
                     // reloads it, so files created while the page is open appear only after a
                     // refresh.
@@ -84,19 +84,19 @@ namespace AIORecorder.Views
                 //fill Audio tab
                 else if (CurrentPage == cpAudioRecordedFiles && !_blnAudioFilesLoaded)
                 {
-                    Fill_Files(lvAudioFiles, lblTilteAudio, "audio");
+                    Fill_Files(lvAudioFiles, lblTilteAudio, clsFrequent.AUDIO_DEFAULT_FOLDER);
                     _blnAudioFilesLoaded = true;
                 }
                 //fill Video tab
                 else if (CurrentPage == cpVideoRecordedFiles && !_blnVideoFilesLoaded)
                 {
-                    Fill_Files(lvVideoFiles, lblTilteVideo, "video");
+                    Fill_Files(lvVideoFiles, lblTilteVideo, clsFrequent.VIDEO_DEFAULT_FOLDER);
                     _blnVideoFilesLoaded = true;
                 }
                 //fill Screen tab
                 else if (CurrentPage == cpScreenRecordedFiles && !_blnScreenFilesLoaded)
                 {
-                    Fill_Files(lvScreenFiles, lblTilteScreen, "screen");
+                    Fill_Files(lvScreenFiles, lblTilteScreen, clsFrequent.SCREEN_DEFAULT_FOLDER);
                     _blnScreenFilesLoaded = true;
                 }
             }
@@ -118,7 +118,7 @@ namespace AIORecorder.Views
                 lvCallFiles.IsRefreshing = true;
 
                 //call your get request
-                Fill_Files(lvCallFiles, lblTitleCalls, "calls", true);
+                Fill_Files(lvCallFiles, lblTitleCalls, clsFrequent.CALLS_DEFAULT_FOLDER, true);
 
                 //set to false when you want to HIDE refreshing indicator
                 lvCallFiles.IsRefreshing = false;
@@ -131,7 +131,7 @@ namespace AIORecorder.Views
                 lvAudioFiles.IsRefreshing = true;
 
                 //call your get request
-                Fill_Files(lvAudioFiles, lblTilteAudio, "audio", true);
+                Fill_Files(lvAudioFiles, lblTilteAudio, clsFrequent.AUDIO_DEFAULT_FOLDER, true);
 
                 //set to false when you want to HIDE refreshing indicator
                 lvAudioFiles.IsRefreshing = false;
@@ -144,7 +144,7 @@ namespace AIORecorder.Views
                 lvVideoFiles.IsRefreshing = true;
 
                 //call your get request
-                Fill_Files(lvVideoFiles, lblTilteVideo, "video", true);
+                Fill_Files(lvVideoFiles, lblTilteVideo, clsFrequent.VIDEO_DEFAULT_FOLDER, true);
 
                 //set to false when you want to HIDE refreshing indicator
                 lvVideoFiles.IsRefreshing = false;
@@ -157,7 +157,7 @@ namespace AIORecorder.Views
                 lvScreenFiles.IsRefreshing = true;
 
                 //call your get request
-                Fill_Files(lvScreenFiles, lblTilteScreen, "screen", true);
+                Fill_Files(lvScreenFiles, lblTilteScreen, clsFrequent.SCREEN_DEFAULT_FOLDER, true);
 
                 //set to false when you want to HIDE refreshing indicator
                 lvScreenFiles.IsRefreshing = false;

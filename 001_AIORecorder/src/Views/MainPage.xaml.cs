@@ -228,9 +228,9 @@ namespace AIORecorder.Views
                         {
                             if (await clsGeneral.Message_Box_Await(AppInfo.Name, ResX.AppResource.MsgDeniedAndDontAskAgain, clsGeneral.MessageType.Question, clsGeneral.MessageButtons.YesNo, ResX.AppResource.Yes, ResX.AppResource.No))
                             {
-                                Intent intent = new Intent(global::Android.Provider.Settings.ActionApplicationDetailsSettings, global::Android.Net.Uri.Parse("package:" + global::Android.App.Application.Context.PackageName));
+                                Intent intent = new Intent(Android.Provider.Settings.ActionApplicationDetailsSettings, Android.Net.Uri.Parse("package:" + Android.App.Application.Context.PackageName));
                                 intent.SetFlags(ActivityFlags.NewTask);
-                                global::Android.App.Application.Context.StartActivity(intent);
+                                Android.App.Application.Context.StartActivity(intent);
                             }
                         });
                         break;

@@ -56,7 +56,7 @@ namespace AIORecorder.Views
                 else if(this.Title == AppResource.Privacy)
                 {
                     string strLink = @"file:///android_asset/aior_privacy.html";
-                    webView.Source = (strLink);
+                    webView.Source = strLink;
                 }
             }
             catch (Exception ex)
@@ -100,7 +100,7 @@ namespace AIORecorder.Views
                 webSource.Html = @"<html><body>" +
                                  "<p>" + strFileContent.Replace("\r\n", "<br>") + "</p>" +
                                  "</body></html>";
-                webView.Source = (webSource);
+                webView.Source = webSource;
                 blnValue = true;
             }
 

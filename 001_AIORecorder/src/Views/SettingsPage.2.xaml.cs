@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 using System.Runtime.CompilerServices;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
-using AIORecorder.Views;
-using Xamarin.Essentials;
 namespace AIORecorder.Views
 {
 	public partial class SettingsPage : global::Xamarin.Forms.TabbedPage

@@ -166,7 +166,7 @@ namespace AIORecorder.Views
 					// the preset profile, so the stored values always match the chosen quality.
 					Helpers.clsSettings.CALL_RECORD_QUALITY = (int)pikrCallRecordQuality.SelectedItem;
 
-					if (Helpers.clsSettings.CALL_RECORD_QUALITY == -1)
+					if (Helpers.clsSettings.CALL_RECORD_QUALITY == (int)Enums.enAudioQuality.Custom)
 					{
 						Helpers.clsSettings.CALL_RECORD_AUDIO_CHANNEL = (int)pikrCallRecordAudioChannel.SelectedItem;
 						Helpers.clsSettings.CALL_RECORD_AUDIO_BITRATE = (int)pikrCallRecordAudioBitRate.SelectedItem;
@@ -217,7 +217,7 @@ namespace AIORecorder.Views
 					Helpers.clsSettings.AUDIO_RECORD_DB_THRESHOLD_START = (int)rsAudioRecordDbRange.LowerValue;
 					Helpers.clsSettings.AUDIO_RECORD_DB_THRESHOLD_STOP = (int)rsAudioRecordDbRange.UpperValue;
 
-					if (Helpers.clsSettings.AUDIO_RECORD_QUALITY == -1)
+					if (Helpers.clsSettings.AUDIO_RECORD_QUALITY == (int)Enums.enAudioQuality.Custom)
 					{
 						Helpers.clsSettings.AUDIO_RECORD_AUDIO_CHANNEL = (int)pikrAudioRecordAudioChannel.SelectedItem;
 						Helpers.clsSettings.AUDIO_RECORD_AUDIO_BITRATE = (int)pikrAudioRecordAudioBitRate.SelectedItem;
@@ -262,7 +262,7 @@ namespace AIORecorder.Views
 					Helpers.clsSettings.VIDEO_RECORD_MAX_FILE_SIZE = (long)pikrVideoRecordMaxFileSize.SelectedItem;
 					Helpers.clsSettings.VIDEO_RECORD_QUALITY = (int)pikrVideoRecordQuality.SelectedItem;
 
-					if (Helpers.clsSettings.VIDEO_RECORD_QUALITY == -1)
+					if (Helpers.clsSettings.VIDEO_RECORD_QUALITY == (int)Enums.enVideoRecordQuality.Custom)
 					{
 						Helpers.clsSettings.VIDEO_RECORD_AUDIO_CHANNEL = (int)pikrVideoAudioChannel.SelectedItem;
 						Helpers.clsSettings.VIDEO_RECORD_FILE_FORMAT = (int)pikrVideoFileFormat.SelectedItem;
@@ -316,7 +316,7 @@ namespace AIORecorder.Views
 
 					Helpers.clsSettings.SCREEN_RECORD_QUALITY = (int)pikrScreenRecordQuality.SelectedItem;
 
-					if (Helpers.clsSettings.SCREEN_RECORD_QUALITY == -1)
+					if (Helpers.clsSettings.SCREEN_RECORD_QUALITY == (int)Enums.enScreenRecordQuality.Custom)
 					{
 						Helpers.clsSettings.SCREEN_RECORD_DISPLAY_DENSITY_V1 = (int)pikrScreenDisplayDensity.SelectedItem;
 						Helpers.clsSettings.SCREEN_RECORD_AUDIO_CHANNEL = (int)pikrScreenAudioChannel.SelectedItem;
@@ -401,7 +401,7 @@ namespace AIORecorder.Views
 		private void Button_Clicked(object sender, EventArgs e)
 		{
 			string strAction = string.Empty;
-			Android.Content.Intent? intSettings = null;
+			Android.Content.Intent? settingsIntent = null;
 			try
 			{
 				Button? btn = sender as Button;
@@ -409,23 +409,23 @@ namespace AIORecorder.Views
 				if (btn == btnSettingsPage)
 				{
 					strAction = Android.Provider.Settings.ActionApplicationDetailsSettings;
-					intSettings = new Android.Content.Intent(strAction, Android.Net.Uri.Parse("package:" + Android.App.Application.Context.PackageName));
+					settingsIntent = new Android.Content.Intent(strAction, Android.Net.Uri.Parse("package:" + Android.App.Application.Context.PackageName));
 					// NewTask is set because the activity is started from the application context
 					// rather than from an activity.
-					intSettings.SetFlags(Android.Content.ActivityFlags.NewTask);
+					settingsIntent.SetFlags(Android.Content.ActivityFlags.NewTask);
 				}
 				else if (btn == btnOverlaySettings)
 				{
 					strAction = Android.Provider.Settings.ActionManageOverlayPermission;
-					intSettings = new Android.Content.Intent(strAction, Android.Net.Uri.Parse("package:" + Android.App.Application.Context.PackageName));
-					intSettings.SetFlags(Android.Content.ActivityFlags.NewTask);
+					settingsIntent = new Android.Content.Intent(strAction, Android.Net.Uri.Parse("package:" + Android.App.Application.Context.PackageName));
+					settingsIntent.SetFlags(Android.Content.ActivityFlags.NewTask);
 				}
 				else if (btn == btnAccessibilitySettings)
 				{
 					strAction = Android.Provider.Settings.ActionAccessibilitySettings;
 					// The accessibility settings page takes no package URI.
-					intSettings = new Android.Content.Intent(Android.Provider.Settings.ActionAccessibilitySettings);
-					intSettings.SetFlags(Android.Content.ActivityFlags.NewTask);
+					settingsIntent = new Android.Content.Intent(Android.Provider.Settings.ActionAccessibilitySettings);
+					settingsIntent.SetFlags(Android.Content.ActivityFlags.NewTask);
 				}
 				else if (btn == btnStoragePath)
 				{
@@ -433,7 +433,7 @@ namespace AIORecorder.Views
 				}
 
 				if (!string.IsNullOrEmpty(strAction))
-					Android.App.Application.Context.StartActivity(intSettings);
+					Android.App.Application.Context.StartActivity(settingsIntent);
 			}
 			catch (Exception ex)
 			{
@@ -454,9 +454,9 @@ namespace AIORecorder.Views
 				{
 					// With AudioRecorder the dB trigger range applies and the file format cannot
 					// be chosen.
-					bool blnIsHybrid = pikrAudioRecordAudioEngine.SelectedItem == Enums.AudioRecordingEngine.AudioRecorder;
-					fraAudioRecordDbRange.IsVisible = blnIsHybrid;
-					fraAudioRecordFileFormat.IsVisible = !blnIsHybrid && pikrAudioRecordQuality.SelectedItem == Enums.enAudioQuality.Custom;
+					bool blnIsAudioRecorder = pikrAudioRecordAudioEngine.SelectedItem == Enums.AudioRecordingEngine.AudioRecorder;
+					fraAudioRecordDbRange.IsVisible = blnIsAudioRecorder;
+					fraAudioRecordFileFormat.IsVisible = !blnIsAudioRecorder && pikrAudioRecordQuality.SelectedItem == Enums.enAudioQuality.Custom;
 				}
 				else if (sender == pikrCallRecordQuality)
 				{
@@ -500,7 +500,7 @@ namespace AIORecorder.Views
 				{
 					// The slider value runs from 0 to 255 and opacity from 0 to 1. Example: 128 /
 					// 255 is about 0.50.
-					imgAVSTransparency.Opacity = slAVSTransparency.Value / (double)255;
+					imgAVSTransparency.Opacity = slAVSTransparency.Value / 255;
 				}
 			}
 			catch (Exception ex)
