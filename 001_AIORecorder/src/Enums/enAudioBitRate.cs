@@ -12,7 +12,7 @@ namespace AIORecorder.Enums
         kbps_6 = 6000,
 
         [Description("8 kbps")]
-        kbps_88 = 8000,
+        kbps_8 = 8000,
 
         [Description("10 kbps")]
         kbps_10 = 10000,

@@ -39,19 +39,19 @@ namespace AIORecorder.Helpers
                 // This is re-parsed on every pass because the current best can change inside the
                 // loop. Each supported size is compared against the latest best, not the starting
                 // one.
-                var cQuality = clsFrequent.Get_Size_From_Resolution_Text(MAX_SUPPORTED_QUALITY.ToString());
+                var bestSize = clsFrequent.Get_Size_From_Resolution_Text(MAX_SUPPORTED_QUALITY.ToString());
                 // Only the height decides whether a size is a candidate. The exact width is
                 // checked below, so a size with a taller height but an unlisted aspect ratio
                 // changes nothing. Sizes at or below the current best height are skipped, which
                 // also stops the result from dropping below w640x480h.
-                if (x.Height > cQuality.Height)
+                if (x.Height > bestSize.Height)
                 {
                     // Scans every enum member for an exact width and height match. If several
                     // matched, the last one in enum order would win.
                     foreach (var t in System.Enum.GetValues(typeof(enVideoRecordQuality)))
                     {
-                        var sText = clsFrequent.Get_Size_From_Resolution_Text(t.ToString());
-                        if(x.Height == (int)sText.Height && x.Width == (int)sText.Width)
+                        var memberSize = clsFrequent.Get_Size_From_Resolution_Text(t.ToString());
+                        if(x.Height == (int)memberSize.Height && x.Width == (int)memberSize.Width)
                         {
                             MAX_SUPPORTED_QUALITY = (enVideoRecordQuality)t;
                         }
@@ -222,7 +222,7 @@ namespace AIORecorder.Helpers
                         screenResolution = Get_Screen_Resolution_From_Values(DeviceDisplay.MainDisplayInfo.Width, DeviceDisplay.MainDisplayInfo.Height),
                         Width = (int)DeviceDisplay.MainDisplayInfo.Width,
                         Height = (int)DeviceDisplay.MainDisplayInfo.Height,
-                        DisplayDensity = 120
+                        DisplayDensity = (int)DisplayMetricsDensity.Low
                     };
                     break;
                 case enScreenRecordQuality.Medium:
@@ -239,7 +239,7 @@ namespace AIORecorder.Helpers
                         screenResolution = Get_Screen_Resolution_From_Values(DeviceDisplay.MainDisplayInfo.Width, DeviceDisplay.MainDisplayInfo.Height),
                         Width = (int)DeviceDisplay.MainDisplayInfo.Width,
                         Height = (int)DeviceDisplay.MainDisplayInfo.Height,
-                        DisplayDensity = 160
+                        DisplayDensity = (int)DisplayMetricsDensity.Default
                     };
                     break;
                 case enScreenRecordQuality.High:
@@ -256,7 +256,7 @@ namespace AIORecorder.Helpers
                         screenResolution = Get_Screen_Resolution_From_Values(DeviceDisplay.MainDisplayInfo.Width, DeviceDisplay.MainDisplayInfo.Height),
                         Width = (int)DeviceDisplay.MainDisplayInfo.Width,
                         Height = (int)DeviceDisplay.MainDisplayInfo.Height,
-                        DisplayDensity = (DeviceDisplay.MainDisplayInfo.Density * 160)
+                        DisplayDensity = (DeviceDisplay.MainDisplayInfo.Density * (int)DisplayMetricsDensity.Default)
                     };
                     break;
             }
@@ -269,26 +269,26 @@ namespace AIORecorder.Helpers
         /// </summary>
         public void Get_And_Save_Initial_Settings()
         {
-            clsSettings.CALL_RECORD_QUALITY = 3;
-            clsSettings.AUDIO_RECORD_QUALITY = 3;
-            clsSettings.SCREEN_RECORD_QUALITY = 2;
+            clsSettings.CALL_RECORD_QUALITY = (int)enAudioQuality.High;
+            clsSettings.AUDIO_RECORD_QUALITY = (int)enAudioQuality.High;
+            clsSettings.SCREEN_RECORD_QUALITY = (int)enScreenRecordQuality.Medium;
 
             //get back one camera
-            DependencyService.Get<clsICommon>().Get_Cam_Ids_Facing(out List<string> cameraFront, out List<string> cameraRear, out List<string> cameraExternal);
+            DependencyService.Get<clsICommon>().Get_Cam_Ids_Facing(out List<string> cameraRear, out List<string> cameraFront, out List<string> cameraExternal);
             string cameraId = null;
 
-            // Front cameras are preferred over rear ones, and only the first ID in each list is
-            // used. External cameras are never chosen. With no front or rear camera, cameraId
+            // Rear cameras are preferred over front ones, and only the first ID in each list is
+            // used. External cameras are never chosen. With no rear or front camera, cameraId
             // stays null and VIDEO_RECORD_CAMERA is left unchanged.
-            if (cameraFront != null && cameraFront.Count > 0)
-            {
-                cameraId = cameraFront[0];
-                clsSettings.VIDEO_RECORD_CAMERA = 1;
-            }
-            else if (cameraRear != null && cameraRear.Count > 0)
+            if (cameraRear != null && cameraRear.Count > 0)
             {
                 cameraId = cameraRear[0];
-                clsSettings.VIDEO_RECORD_CAMERA = 0;
+                clsSettings.VIDEO_RECORD_CAMERA = (int)CameraFacing.Rear;
+            }
+            else if (cameraFront != null && cameraFront.Count > 0)
+            {
+                cameraId = cameraFront[0];
+                clsSettings.VIDEO_RECORD_CAMERA = (int)CameraFacing.Front;
             }
 
             // The camera quality has to be known before the video preset is looked up two steps

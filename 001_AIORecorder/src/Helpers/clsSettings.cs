@@ -1,6 +1,7 @@
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using System.Reflection;
+using AIORecorder.Enums;
 
 namespace AIORecorder.Helpers;
 /// <summary>
@@ -54,7 +55,7 @@ public class clsSettings
 
     public static int CALL_RECORD_RECORD_ENGINE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_RECORD_ENGINE), 1); }
+        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_RECORD_ENGINE), (int)AudioRecordingEngine.MediaRecorder); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -84,7 +85,7 @@ public class clsSettings
 
     public static int CALL_RECORD_CONTACT_TYPE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_CONTACT_TYPE), 0); }
+        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_CONTACT_TYPE), (int)enRecordContactTypes.Auto_Record_All_Calls); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -107,13 +108,13 @@ public class clsSettings
 
     public static int CALL_RECORD_QUALITY
     {
-        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_QUALITY), 3); }
+        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_QUALITY), (int)enAudioQuality.High); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int CALL_RECORD_AUDIO_CHANNEL
     {
-        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_AUDIO_CHANNEL), 2); }
+        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_AUDIO_CHANNEL), (int)enAudioChannels.Stereo); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -122,13 +123,13 @@ public class clsSettings
         // The same 16000 bitrate and 44100 sample rate defaults are repeated for the call, audio,
         // video and screen groups. Each group keeps its own key, so changing one group leaves the
         // others unchanged.
-        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_AUDIO_BITRATE), 16000); }
+        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_AUDIO_BITRATE), (int)enAudioBitRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int CALL_RECORD_AUDIO_SAMPLERATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_AUDIO_SAMPLERATE), 44100); }
+        get { return AppSettings.GetValueOrDefault(nameof(CALL_RECORD_AUDIO_SAMPLERATE), (int)enAudioSampleRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -163,7 +164,7 @@ public class clsSettings
 
     public static int AUDIO_RECORD_RECORD_ENGINE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_RECORD_ENGINE), 1); }
+        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_RECORD_ENGINE), (int)AudioRecordingEngine.MediaRecorder); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -175,25 +176,25 @@ public class clsSettings
 
     public static int AUDIO_RECORD_QUALITY
     {
-        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_QUALITY), 3); }
+        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_QUALITY), (int)enAudioQuality.High); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int AUDIO_RECORD_AUDIO_CHANNEL
     {
-        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_AUDIO_CHANNEL), 2); }
+        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_AUDIO_CHANNEL), (int)enAudioChannels.Stereo); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int AUDIO_RECORD_AUDIO_BITRATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_AUDIO_BITRATE), 16000); }
+        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_AUDIO_BITRATE), (int)enAudioBitRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int AUDIO_RECORD_AUDIO_SAMPLERATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_AUDIO_SAMPLERATE), 44100); }
+        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_AUDIO_SAMPLERATE), (int)enAudioSampleRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -213,7 +214,7 @@ public class clsSettings
     {
         // 18,000,000 is five times the 60 * 60 * 1000 = 3,600,000 default used for video and
         // screen recording, so audio recordings get five times that limit.
-        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_MAX_DURATION), 18000000); }
+        get { return AppSettings.GetValueOrDefault(nameof(AUDIO_RECORD_MAX_DURATION), (int)enMaxDuration.Five_Hours); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -259,7 +260,7 @@ public class clsSettings
 
     public static int VIDEO_RECORD_CAMERA
     {
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_CAMERA), 1); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_CAMERA), (int)CameraFacing.Rear); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -293,7 +294,7 @@ public class clsSettings
     {
         // Shares its default with VIDEO_RECORD_RESOLUTION and SCREEN_RECORD_RESOLUTION, but each
         // is stored under its own key.
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_QUALITY), 640480); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_QUALITY), (int)enVideoRecordQuality.w640x480h); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -305,19 +306,19 @@ public class clsSettings
 
     public static int VIDEO_RECORD_AUDIO_CHANNEL
     {
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_AUDIO_CHANNEL), 2); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_AUDIO_CHANNEL), (int)enAudioChannels.Stereo); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int VIDEO_RECORD_AUDIO_BITRATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_AUDIO_BITRATE), 16000); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_AUDIO_BITRATE), (int)enAudioBitRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int VIDEO_RECORD_AUDIO_SAMPLERATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_AUDIO_SAMPLERATE), 44100); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_AUDIO_SAMPLERATE), (int)enAudioSampleRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -331,13 +332,13 @@ public class clsSettings
     {
         // Default 384000 for the video bitrate, paired with 30 frames per second. The screen group
         // repeats both values.
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_VIDEO_BITRATE), 384000); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_VIDEO_BITRATE), (int)enVideoBitRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int VIDEO_RECORD_VIDEO_FRAMERATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_VIDEO_FRAMERATE), 30); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_VIDEO_FRAMERATE), (int)enVideoFrameRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -349,7 +350,7 @@ public class clsSettings
 
     public static int VIDEO_RECORD_RESOLUTION
     {
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_RESOLUTION), 640480); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_RESOLUTION), (int)enCameraResolutions.w640x480h); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -369,7 +370,7 @@ public class clsSettings
     public static int VIDEO_RECORD_ORIENTATION_HINT
     {
         // The camera recording defaults to 90 here, while screen recording defaults to 0.
-        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_ORIENTATION_HINT), 90); }
+        get { return AppSettings.GetValueOrDefault(nameof(VIDEO_RECORD_ORIENTATION_HINT), (int)enOrientationHint.Orientation_90); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -379,7 +380,7 @@ public class clsSettings
 
     public static int SCREEN_RECORD_START_SECONDS
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_START_SECONDS), 3); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_START_SECONDS), (int)DelaySeconds.ThreeSeconds); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -387,7 +388,7 @@ public class clsSettings
     {
         // Default -1, which is outside the range of the other camera values in this class
         // (VIDEO_RECORD_CAMERA defaults to 1).
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_PREVIEW_CAMERA), -1); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_PREVIEW_CAMERA), (int)PreviewCamera.None); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
     public static int SCREEN_RECORD_CAMERA_WIDTH_PX
@@ -438,7 +439,7 @@ public class clsSettings
     public static int SCREEN_RECORD_QUALITY
     {
         // Screen recording defaults to quality 2, while call and audio recording default to 3.
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_QUALITY), 2); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_QUALITY), (int)enScreenRecordQuality.Medium); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -450,19 +451,19 @@ public class clsSettings
 
     public static int SCREEN_RECORD_AUDIO_CHANNEL
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_AUDIO_CHANNEL), 2); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_AUDIO_CHANNEL), (int)enAudioChannels.Stereo); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int SCREEN_RECORD_AUDIO_BITRATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_AUDIO_BITRATE), 16000); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_AUDIO_BITRATE), (int)enAudioBitRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int SCREEN_RECORD_AUDIO_SAMPLERATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_AUDIO_SAMPLERATE), 44100); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_AUDIO_SAMPLERATE), (int)enAudioSampleRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -474,13 +475,13 @@ public class clsSettings
 
     public static int SCREEN_RECORD_VIDEO_BITRATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_VIDEO_BITRATE), 384000); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_VIDEO_BITRATE), (int)enVideoBitRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
     public static int SCREEN_RECORD_VIDEO_FRAMERATE
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_VIDEO_FRAMERATE), 30); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_VIDEO_FRAMERATE), (int)enVideoFrameRate.Default); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -492,7 +493,7 @@ public class clsSettings
 
     public static int SCREEN_RECORD_RESOLUTION
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_RESOLUTION), 640480); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_RESOLUTION), (int)enScreenRecordResolutions.w640x480h); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 
@@ -518,7 +519,7 @@ public class clsSettings
 
     public static int SCREEN_RECORD_ORIENTATION_HINT
     {
-        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_ORIENTATION_HINT), 0); }
+        get { return AppSettings.GetValueOrDefault(nameof(SCREEN_RECORD_ORIENTATION_HINT), (int)enOrientationHint.Orientation_0); }
         set { AppSettings.AddOrUpdateValue(MethodBase.GetCurrentMethod().Name.Replace(SET_STRING, string.Empty), value); }
     }
 

@@ -93,10 +93,7 @@ namespace AIORecorder.Interfaces
 
         void Media_Projection_Permission_Request();
 
-        /// <summary>
-        /// The parameter is named requestCode but is typed as the recording type.
-        /// </summary>
-        bool Check_Common_Permissions(AIORecorder.Enums.RecordingType requestCode);
+        bool Check_Common_Permissions(AIORecorder.Enums.RecordingType enRecordingType);
 
         bool Check_Call_Recording_Permissions();
         bool Check_Audio_Recording_Permissions();
