@@ -10,11 +10,7 @@ namespace AIORecorder.ViewModels
     { 
         #region Methods
 
-        /// <summary>
-        /// Declared with a void return, so this is an ordinary method and not a constructor;
-        /// creating the view model does not call it.
-        /// </summary>
-        public void FilePageVM() { }
+        public FilesPageVM() { }
 
         #endregion
     }
